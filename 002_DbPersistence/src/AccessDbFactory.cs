@@ -1,0 +1,12 @@
+using DbPersistence.DbObject;
+using System.Data.OleDb;
+
+namespace DbPersistence
+{
+    /// <summary>
+    /// Access数据库访问
+    /// </summary>
+    public class AccessDbFactory : DbFactory
+    {
+    }
+}
