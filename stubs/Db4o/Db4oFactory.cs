@@ -4,17 +4,33 @@ using System.Collections;
 using System.Collections.Generic;
 using Db4objects.Db4o.Config;
 using Db4objects.Db4o.Ext;
+using Db4objects.Db4o.Internal;
 using Db4objects.Db4o.Query;
 
 namespace Db4objects.Db4o
 {
     public static class Db4oFactory
     {
-        public static IObjectContainer OpenFile(string path) { throw new NotImplementedException(); }
+        static readonly Configuration config = new Configuration();
 
-        public static IObjectServer OpenServer(string path, int port) { throw new NotImplementedException(); }
+        internal static Configuration Config { get { return config; } }
 
-        public static IConfiguration Configure() { throw new NotImplementedException(); }
+        /// <summary>A container on the store in path, created when missing; opening a file open already in this process shares its store.</summary>
+        public static IObjectContainer OpenFile(string path)
+        {
+            return new Container(Store.Acquire(path));
+        }
+
+        /// <summary>A server on the store in path. Its clients are opened in this process, so no port is listened on.</summary>
+        public static IObjectServer OpenServer(string path, int port)
+        {
+            return new Server(Store.Acquire(path));
+        }
+
+        public static IConfiguration Configure()
+        {
+            return config;
+        }
     }
 
     public interface IObjectContainer

@@ -1,5 +1,5 @@
 // Stands in for db4o (Db4objects.Db4o.Diagnostic): diagnostic messages and the listener that traces them.
-using System;
+using System.Diagnostics;
 
 namespace Db4objects.Db4o.Diagnostic
 {
@@ -15,6 +15,9 @@ namespace Db4objects.Db4o.Diagnostic
 
     public class DiagnosticToTrace : IDiagnosticListener
     {
-        public void OnDiagnostic(string message) { throw new NotImplementedException(); }
+        public void OnDiagnostic(string message)
+        {
+            Trace.WriteLine(message, "db4o");
+        }
     }
 }

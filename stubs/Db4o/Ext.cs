@@ -1,6 +1,4 @@
 // Stands in for db4o (Db4objects.Db4o.Ext): IDs, UUIDs, activation state and backups.
-using System;
-
 namespace Db4objects.Db4o.Ext
 {
     public interface IExtObjectContainer : IObjectContainer
@@ -30,9 +28,15 @@ namespace Db4objects.Db4o.Ext
     }
 
     /// <summary>A store-wide unique object identity: the object's number in its store plus the store's signature.</summary>
-    [Serializable]
     public class Db4oUUID
     {
-        public Db4oUUID(long longPart, byte[] signaturePart) { throw new NotImplementedException(); }
+        internal readonly long LongPart;
+        internal readonly byte[] Signature;
+
+        internal Db4oUUID(long longPart, byte[] signature)
+        {
+            LongPart = longPart;
+            Signature = signature;
+        }
     }
 }
