@@ -53,7 +53,7 @@ namespace PrintModel
             {
                 InitialIzeComponent();
                 if (ppd.ShowDialog() == DialogResult.OK)
-                    pd.Print();
+                    { pd.PrintController = new StandardPrintController(); pd.Print(); } // Mono's preview leaves its own controller on the document
             }
         }
         /// <summary>
@@ -85,6 +85,7 @@ namespace PrintModel
         {
             #region 初始化组件
             pd = new PrintDocument();
+            pd.BeginPrint += delegate { count = pagecol = 0; }; // the preview runs the pages first: each run starts at the first row
             psd = new PageSetupDialog();
             ppd = new PrintPreviewDialog();
             #endregion

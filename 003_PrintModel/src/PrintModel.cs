@@ -57,6 +57,7 @@ namespace PrintModel
             {
                 if (ppd.ShowDialog() == DialogResult.OK)
                 {
+                    pd.PrintController = new StandardPrintController(); // Mono's preview leaves its own controller on the document
                     pd.Print();
                 }
             }
@@ -70,6 +71,7 @@ namespace PrintModel
         {
             psd = new PageSetupDialog();
             pd = new PrintDocument();
+            pd.BeginPrint += delegate { count = pageNonPayment = pagecol = 0; }; // the preview runs the pages first: each run starts at the first row
             ppd = new PrintPreviewDialog();
 
             // The document takes the PrintDialog's printer settings, so the printer chosen there
@@ -216,7 +218,7 @@ namespace PrintModel
                     // field at 0.70 × width.
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + (float)2 * f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -432,7 +434,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
 
                         if (_printset.PrintRemark)
@@ -456,7 +458,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (_printset.PrintRemark)
                         {
@@ -534,7 +536,7 @@ namespace PrintModel
                     float jl = 0;
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     // The header rows here sit 35 points plus one company-font height below the
@@ -712,7 +714,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
 
                         if (_printset.PrintRemark)
@@ -736,7 +738,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (_printset.PrintRemark)
                         {
@@ -812,7 +814,7 @@ namespace PrintModel
                     float jl = 0;
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -984,7 +986,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
 
                         if (_printset.PrintRemark)
@@ -1008,7 +1010,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (_printset.PrintRemark)
                         {
@@ -1098,7 +1100,7 @@ namespace PrintModel
                     float jl = 0;
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -1285,7 +1287,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (_printset.PrintRemark)
                         {
@@ -1308,7 +1310,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
 
                         if (_printset.PrintRemark)
@@ -1386,7 +1388,7 @@ namespace PrintModel
                     float jl = 0;
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 55 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -1560,7 +1562,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
 
                         if (_printset.PrintRemark)
@@ -1584,7 +1586,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (_printset.PrintRemark)
                         {
@@ -1786,7 +1788,7 @@ namespace PrintModel
                     float jl = 0;
                     for (int s = 0; s < f1col; s++)
                     {
-                        jl += _printset.PrintHeaderColWidth[s] / 100;
+                        jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -2034,7 +2036,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         // f1 carries over between cells. Signature line 1 always uses bold
                         // 12-point 宋体. On other lines, column 1 is made bold from whatever f1 was
@@ -2075,7 +2077,7 @@ namespace PrintModel
                         float jl = 0;
                         for (int s = 0; s < y; s++)
                         {
-                            jl += _printset.ButtonsColWidth[s] / 100;
+                            jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         if (x == 1)
                         {

@@ -38,7 +38,7 @@ namespace PrintModel
          private string _printName;
         public string PrintName
         {
-            get { return _printName; }
+            get { return string.IsNullOrEmpty(_printName) ? new System.Drawing.Printing.PrinterSettings().PrinterName : _printName; }
             set { _printName = value; }
         }
         private string _remark;

@@ -47,6 +47,7 @@ namespace PrintModel
                 InitialIzeComponent();
                 if (ppd.ShowDialog() == DialogResult.OK)
                 {
+                    pd.PrintController = new StandardPrintController(); // Mono's preview leaves its own controller on the document
                     pd.Print();
                 }
             }
@@ -82,6 +83,7 @@ namespace PrintModel
         public void InitialIzeComponent()
         {
             pd = new PrintDocument();
+            pd.BeginPrint += delegate { count = pagecol = 0; }; // the preview runs the pages first: each run starts at the first row
             psd = new PageSetupDialog();
             ppd = new PrintPreviewDialog();
 

@@ -5,8 +5,8 @@ namespace PrintModel
     /// </summary>
     public class TableHeader
     {
-        private int _percent;
-        public int Percent
+        private float _percent;
+        public float Percent
         {
             get
             {
