@@ -131,13 +131,18 @@ namespace Tests
             AssertBand(pdf, left, width, new[] { "合计", "1050.5", "收款:赵", "已付" });
         }
 
-        [Fact]
-        public void LayoutThreePrintsTheAmountInChineseCapitals()
+        [Theory]
+        [InlineData("1050.5", "壹仟零伍拾元伍角")]
+        [InlineData("105000", "壹拾万零伍仟元")]
+        [InlineData("1000500", "壹佰万零伍佰元")]
+        public void LayoutThreePrintsTheAmountInChineseCapitals(string number, string capitals)
         {
-            var pdf = Print(Set(ModelType.modelTre));
+            var set = Set(ModelType.modelTre);
+            set.TableButtomHeader[1] = number;
+            var pdf = Print(set);
             var (_, left, width) = AssertLayout(pdf);
-            var amount = pdf.Find("壹仟零伍拾元伍角", 1);
-            Assert.Equal(new[] { "合计", "壹仟零伍拾元伍角", "收款:赵", "已付" }, Line(pdf, amount).Select(w => w.Text));
+            var amount = pdf.Find(capitals, 1);
+            Assert.Equal(new[] { "合计", capitals, "收款:赵", "已付" }, Line(pdf, amount).Select(w => w.Text));
             Assert.InRange(amount.X, left + width * 0.2, left + width * 0.38);
         }
 

@@ -1649,28 +1649,26 @@ namespace PrintModel
 
 
                             // A zero followed by a non-zero digit writes 零 once. A zero followed
-                            // by another zero writes nothing, except 万 while five or more digits
-                            // remain (conunt / 5 != 0), then skips to the next digit.
+                            // by another zero writes nothing; a zero in the 万 place (conunt == 5)
+                            // writes 万 first either way.
                             if (int.Parse(charnumber[i + 1].ToString()) != 0)
                             {
 
-                                big = big + number[j];
+                                big = big + (conunt == 5 ? "万" : "") + number[j];
                             }
 
                             else
                             {
 
                                 // conunt is the number of digits still to go, including this one.
-                                // The continue skips the conunt-- below, so after a run of zeros
-                                // the 万 test uses a count that has not dropped.
-                                if (conunt / 5 != 0)
+                                if (conunt == 5)
                                 {
 
                                     big = big + "万";
 
                                 }
 
-                                continue;
+                                conunt--; continue;
                             }
                         }
                     }
