@@ -32,15 +32,11 @@ namespace Tests
             CompanyAddress = "地址:北路", CompanyTel = "电话:110", CompanyFax = "传真:120",
         };
 
-        /// <summary>The words on the line of the given word, left to right.</summary>
-        static List<PrintedPdf.Word> Line(PrintedPdf pdf, PrintedPdf.Word first) =>
-            pdf.Words.Where(w => w.Page == first.Page && Math.Abs(w.Y - first.Y) < 4).OrderBy(w => w.X).ToList();
-
         /// <summary>Asserts the line starting with cells[0] holds exactly these cells, each centred inside
         /// the span [from, to] of the cumulative percents given for it.</summary>
         static void AssertLine(PrintedPdf pdf, int page, double left, double width, string[] cells, Func<int, (int from, int to)> span)
         {
-            var line = Line(pdf, pdf.Find(cells[0], page));
+            var line = pdf.Line(pdf.Find(cells[0], page));
             Assert.Equal(cells, line.Select(w => w.Text).ToArray());
             for (int i = 0; i < cells.Length; i++)
             {
@@ -71,7 +67,7 @@ namespace Tests
                 left = a.X;
                 width = (b.X - left) / 0.3;
                 Assert.InRange(c.X - left - 0.7 * width, -2, 2);
-                Assert.Equal(new[] { a, b, c }, Line(pdf, a));
+                Assert.Equal(new[] { a, b, c }, pdf.Line(a));
                 AssertLine(pdf, page, left, width, Heads, Column);
                 rows[page - 1] = pdf.Words.Where(w => w.Page == page && w.Text.StartsWith("R")).OrderBy(w => w.Y).Select(w => int.Parse(w.Text.Substring(1))).ToList();
                 foreach (int n in rows[page - 1])
@@ -142,7 +138,7 @@ namespace Tests
             var pdf = Print(set);
             var (_, left, width) = AssertLayout(pdf);
             var amount = pdf.Find(capitals, 1);
-            Assert.Equal(new[] { "合计", capitals, "收款:赵", "已付" }, Line(pdf, amount).Select(w => w.Text));
+            Assert.Equal(new[] { "合计", capitals, "收款:赵", "已付" }, pdf.Line(amount).Select(w => w.Text));
             Assert.InRange(amount.X, left + width * 0.2, left + width * 0.38);
         }
 
@@ -188,7 +184,7 @@ namespace Tests
             double left = first.X, width = (pdf.Find(header[0][1]).X - left) / 0.55;
             foreach (var line in header.Concat(new[] { heads }).Concat(rows))
             {
-                var words = Line(pdf, pdf.Find(line[0]));
+                var words = pdf.Line(pdf.Find(line[0]));
                 Assert.Equal(line, words.Select(w => w.Text).ToArray());
                 for (int i = 0; i < line.Length; i++)
                     Assert.InRange(words[i].X - left - width * (header.Contains(line) ? 55 * i : percents.Take(i).Sum()) / 100, -2, 2);

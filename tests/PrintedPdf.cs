@@ -92,6 +92,9 @@ namespace Tests
             return found[0];
         }
 
+        /// <summary>The words on the line of the given word, left to right.</summary>
+        public List<Word> Line(Word word) => Words.Where(w => w.Page == word.Page && Math.Abs(w.Y - word.Y) < 4).OrderBy(w => w.X).ToList();
+
         public static string Run(string tool, string args)
         {
             var p = Process.Start(new ProcessStartInfo(tool, args) { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false });
