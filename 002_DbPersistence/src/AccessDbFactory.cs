@@ -6,7 +6,7 @@ namespace DbPersistence
     /// <summary>
     /// Access数据库访问
     /// </summary>
-    public class AccessDbFactory : DbFactory
+    public class AccessDbFactory : 数据库工厂.SqlDbFactory, DbFactory
     {
     }
 }

@@ -1,5 +1,5 @@
 // Stands in for Microsoft SQL Server's storage engine: a SQLite database file per catalog. It
-// translates the T-SQL that differs in SQLite: SCOPE_IDENTITY(), "int IDENTITY(1,1) PRIMARY KEY"
+// translates the T-SQL that differs in SQLite: SCOPE_IDENTITY(), "int IDENTITY(1,1) PRIMARY KEY", "(max)"
 // and "BACKUP DATABASE <db> to disk = <file>" (the file is replaced by a copy of the database).
 using System;
 using System.Collections.Generic;
@@ -98,6 +98,7 @@ namespace SqlServerStandIn
         {
             RegexOptions o = RegexOptions.IgnoreCase;
             sql = Regex.Replace(sql, @"\bSCOPE_IDENTITY\s*\(\s*\)", "last_insert_rowid()", o);
+            sql = Regex.Replace(sql, @"\b(n?varchar|varbinary)\s*\(\s*max\s*\)", "$1", o);
             sql = Regex.Replace(sql, @"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+(NOT\s+NULL\s+)?PRIMARY\s+KEY", "INTEGER PRIMARY KEY AUTOINCREMENT", o);
             return Regex.Replace(sql, @"\bBACKUP\s+DATABASE\s+\S+\s+TO\s+DISK\s*=", "VACUUM INTO", o);
         }
