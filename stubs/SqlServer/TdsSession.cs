@@ -169,16 +169,20 @@ namespace SqlServerStandIn
             if (nameLen == 0xFFFF) r.ReadUInt16(); else r.ReadBytes(nameLen * 2);
             r.ReadUInt16();
             string sql = null;
+            string missing = null;
             List<SqliteParameter> pars = new List<SqliteParameter>();
             for (int i = 0; r.BaseStream.Position < msg.Length; i++)
             {
                 string name = Encoding.Unicode.GetString(r.ReadBytes(r.ReadByte() * 2));
-                r.ReadByte();
+                bool byDefault = (r.ReadByte() & 0x02) != 0;
                 object value = ReadValue(r);
                 if (i == 0) sql = (string)value;
                 else if (i > 1) pars.Add(new SqliteParameter(name, value ?? DBNull.Value));
+                // A parameter sent as "default" has no value: sp_executesql declares no defaults.
+                if (i > 1 && byDefault && missing == null) missing = name;
             }
-            Execute(sql, pars, w, true);
+            if (missing == null) Execute(sql, pars, w, true);
+            else Error(w, string.Format("The parameterized query expects the parameter '{0}', which was not supplied.", missing), DONEINPROC);
             w.Write((byte)0x79); w.Write(0);
             Done(w, DONEPROC, 0, 0xE0, 0);
         }
@@ -214,13 +218,17 @@ namespace SqlServerStandIn
             }
             catch (Exception ex)
             {
-                string text = ex.Message;
-                w.Write((byte)0xAA); w.Write((ushort)(4 + 1 + 1 + 2 + text.Length * 2 + 1 + 1 + 4));
-                w.Write(50000); w.Write((byte)1); w.Write((byte)16);
-                w.Write((ushort)text.Length); w.Write(Encoding.Unicode.GetBytes(text));
-                w.Write((byte)0); w.Write((byte)0); w.Write(1);
-                Done(w, done, 0x03, 0, 0);
+                Error(w, ex.Message, done);
             }
+        }
+
+        static void Error(BinaryWriter w, string text, byte done)
+        {
+            w.Write((byte)0xAA); w.Write((ushort)(4 + 1 + 1 + 2 + text.Length * 2 + 1 + 1 + 4));
+            w.Write(50000); w.Write((byte)1); w.Write((byte)16);
+            w.Write((ushort)text.Length); w.Write(Encoding.Unicode.GetBytes(text));
+            w.Write((byte)0); w.Write((byte)0); w.Write(1);
+            Done(w, done, 0x03, 0, 0);
         }
 
         // Result set: COLMETADATA, ROW tokens, DONE with the row count.

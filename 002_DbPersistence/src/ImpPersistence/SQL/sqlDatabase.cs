@@ -860,7 +860,7 @@ namespace DbPersistence.ImpPersistence.SQL
                 baseSQL = string.Format("{0}{1},", baseSQL, GetFieldsName(fields[index]));
                 middleSQL = string.Format("{0}@{1},", middleSQL, GetFieldsName(fields[index]));
                 //解决保存空处理问题
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
@@ -881,7 +881,7 @@ namespace DbPersistence.ImpPersistence.SQL
             {
                 baseSQL = string.Format("{0}{1}=@{1},", baseSQL, GetFieldsName(fields[index]));
                 //解决保存空处理问题
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
@@ -914,7 +914,7 @@ namespace DbPersistence.ImpPersistence.SQL
                 if (!string.IsNullOrEmpty(whereSQL))
                     whereSQL = string.Format("{0} AND", whereSQL);
                 whereSQL = string.Format("{0} {1}=@{1}", whereSQL, GetFieldsName(fields[index]));
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
