@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 
-using DbPersistence.Interface;
 
 namespace DbPersistence.DbObject
 {

@@ -3,14 +3,13 @@ namespace DbPersistence.DbObject
     using Db4objects.Db4o;
     using Db4objects.Db4o.Ext;
     using Db4objects.Db4o.Query;
-    using DbPersistence.DbObject.基础资料;
     using System;
     using System.Data;
 
     /// <summary>
     /// 实体类，对应数据库中的一张表，不能改名，否则报错找不到表可能会丢失数据
     /// </summary>
-    public class CompanyCategory : DbPersistence.DbObject.客户管理.客户.ICustomer, DbPersistence.DbObject.客户管理.IParentChild, IReplication, IRelationDataBase
+    public class CompanyCategory : DbPersistence.DbObject.ICustomer, DbPersistence.DbObject.IParentChild, IReplication, IRelationDataBase
     {
         /// <summary>
         /// A new GUID is made for each new instance; Equals and Replication look records up by this
@@ -52,7 +51,7 @@ namespace DbPersistence.DbObject
         /// entry always, and otherwise when the argument equals this category or one of its
         /// ancestors. A cycle in ParentCategory would recurse until the stack overflows.
         /// </summary>
-        public bool IsOwner(DbPersistence.DbObject.客户管理.IParentChild theParentOrChild)
+        public bool IsOwner(DbPersistence.DbObject.IParentChild theParentOrChild)
         {
             if (theParentOrChild == null) return false;
             if (theParentOrChild is DbPersistence.DbObject.客户管理.企业单位.AllCompany) return true;
@@ -67,7 +66,7 @@ namespace DbPersistence.DbObject
         /// <summary>
         /// Matches only this same category (same GUID); it does not look at child categories.
         /// </summary>
-        public bool Contains(DbPersistence.DbObject.客户管理.客户.ICustomer theCustomer)
+        public bool Contains(DbPersistence.DbObject.ICustomer theCustomer)
         {
             if (theCustomer == null) return false;
             else return Equals(theCustomer);
@@ -121,7 +120,7 @@ namespace DbPersistence.DbObject
         }
         #region IParentChild 成员
 
-        public bool IsOwnOrContains(DbPersistence.DbObject.客户管理.客户.ICustomer theCustomer)
+        public bool IsOwnOrContains(DbPersistence.DbObject.ICustomer theCustomer)
         {
             return IsOwner(theCustomer);
         }
@@ -158,7 +157,7 @@ namespace DbPersistence.DbObject
         #region IParentChild 成员
 
 
-        public DbPersistence.DbObject.客户管理.IParentChild GetIParent()
+        public DbPersistence.DbObject.IParentChild GetIParent()
         {
             return _ParentCategory;
         }
@@ -168,7 +167,7 @@ namespace DbPersistence.DbObject
         #region ICustomer 成员
 
 
-        public DbPersistence.DbObject.客户管理.客户.ICustomer OwnParentCustomer
+        public DbPersistence.DbObject.ICustomer OwnParentCustomer
         {
             get { throw new NotImplementedException(); }
         }

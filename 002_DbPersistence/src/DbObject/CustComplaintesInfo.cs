@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using ADO;
 using System.Data.Common;
 
 namespace DbPersistence.DbObject

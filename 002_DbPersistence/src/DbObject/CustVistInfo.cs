@@ -108,7 +108,7 @@ namespace DbPersistence.DbObject
 
         #region IReplication Members
 
-        public DbPersistence.IReplication Replication(Db4objects.Db4o.IObjectDatabase destination)
+        public DbPersistence.DbObject.IReplication Replication(DbPersistence.IObjectDatabase destination)
         {
             if (destination == null)
                 return null;

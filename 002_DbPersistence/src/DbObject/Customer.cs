@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using System.Collections.Generic;
 using DbPersistence.DbObject.会员管理;
-using DbPersistence.DbObject.基础数据枚举类型;
 
 namespace DbPersistence.DbObject
 {

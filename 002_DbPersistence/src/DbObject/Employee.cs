@@ -138,7 +138,7 @@ namespace DbPersistence.DbObject
         /// Looks for an existing copy by GUID. If one is found, that copy is returned and this
         /// instance is not saved, so callers must use the return value.
         /// </summary>
-        public IReplication Replication(Db4objects.Db4o.IObjectDatabase destination)
+        public IReplication Replication(DbPersistence.IObjectDatabase destination)
         {
             if (destination == null)
                 return null;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Data;
 using DbPersistence;
-using DbPersistence.Networks;
 
 namespace DbPersistence.DbObject
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using Db4objects.Db4o.Query;
 
-using DbPersistence.Interface;
-using DbPersistence.DbObject.统计中心;
 using DbPersistence.DbObject.财务管理;
 
 namespace DbPersistence.DbObject

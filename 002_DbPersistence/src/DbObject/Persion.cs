@@ -164,21 +164,6 @@ namespace DbPersistence.DbObject
     }
 
     /// <summary>
-    /// 性别
-    /// </summary>
-    public enum Sex
-    {
-        /// <summary>
-        /// 性别-男
-        /// </summary>
-        男 = 0,
-        /// <summary>
-        /// 性别-女
-        /// </summary>
-        女 = 1
-    };
-
-    /// <summary>
     /// 岗位管理
     /// </summary>
     public class Post : IReplication, IRelationDataBase

@@ -2,9 +2,6 @@ using System;
 using System.Text;
 
 using System.Data;
-using DbPersistence.DbObject.经营管理.销售管理;
-using DbPersistence.DbObject.财务管理.应收应付管理;
-using DbPersistence.DbObject.财务管理.资金管理;
 
 namespace DbPersistence.DbObject
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using DbPersistence;
 
-using DataBaseObject.DbObject.MyType;
 using DbPersistence.DbObject.系统安全;
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using SysModel;
 using DbPersistence.DbObject.提成管理;
 namespace DbPersistence.DbObject
 {

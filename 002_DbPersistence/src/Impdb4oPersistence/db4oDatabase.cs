@@ -427,7 +427,7 @@ namespace DbPersistence.Impdb4oPersistence
         {
             try
             {
-                SysLogFactory.SysLog("开始提交数据", ELogTypes.信息);
+                SysLogFactory.SysLog("开始提交数据", ELogTypes.信息, null);
                 dbService.Commit();
                 // After a commit or rollback the container is marked not alive in the factory, so
                 // it is reopened rather than reused.
@@ -445,7 +445,7 @@ namespace DbPersistence.Impdb4oPersistence
         {
             try
             {
-                SysLogFactory.SysLog("开始回滚数据", ELogTypes.信息);
+                SysLogFactory.SysLog("开始回滚数据", ELogTypes.信息, null);
                 dbService.Rollback();
                 dbContainerOptFactory.SetContainerNotAlive(dbService);
             }

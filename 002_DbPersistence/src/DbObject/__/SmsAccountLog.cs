@@ -8,7 +8,6 @@ using System.Data.OleDb;
 
 using Db4objects.Db4o;
 
-using DbPersistence.DbAttri;
 
 namespace DbPersistence.DbObject.短信
 {

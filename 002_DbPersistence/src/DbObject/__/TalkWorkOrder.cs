@@ -2,7 +2,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 
-using DbPersistence.Document;
 
 namespace DbPersistence.DbObject.工单
 {

@@ -1,7 +1,6 @@
 using System.Text;
 using System.Data;
 
-using DbPersistence.DbAttri;
 
 namespace DbPersistence.DbObject.工单
 {

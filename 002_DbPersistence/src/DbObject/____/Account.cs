@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ADO;
 using System.Data.Common;
 using DbPersistence.DbObject.财务管理.帐户管理;
 

@@ -1,6 +1,5 @@
 namespace DbPersistence.DbObject.连锁店管理
 {
-    using 非完结单机版总部管理;
     using System;
     using 公司管理;
     /// <summary>

@@ -12,7 +12,7 @@ namespace DbPersistence.ImpPersistence.SQL
     /// <summary>
     /// SQL数据库
     /// </summary>
-    public class sqlDatabase : IObjectDatabase
+    public class sqlDatabase : IObjectDatabase, IRelationHelper
     {
         private static object _SynObj = new object();
         private string dataBaseName = string.Empty;
@@ -633,6 +633,29 @@ namespace DbPersistence.ImpPersistence.SQL
         public object GetByUUIDs(Db4oUUID uuids, bool isActivate, int activeateDeep)
         {
             return null;
+        }
+        /// <summary>
+        /// db4o原生查询 SQL数据库没有 与GetUUIDs一样不作回答
+        /// </summary>
+        public IQuery GetIQuery()
+        {
+            return null;
+        }
+        public List<T> GetQueryResult<T>(IQuery query)
+        {
+            return new List<T>();
+        }
+        public List<T> GetQueryResult<T>(IQuery query, int Count) where T : class
+        {
+            return new List<T>();
+        }
+        public T GetQueryOneResult<T>(IQuery query) where T : class
+        {
+            return null;
+        }
+        public int GetQueryCount(IQuery query)
+        {
+            return 0;
         }
        
 

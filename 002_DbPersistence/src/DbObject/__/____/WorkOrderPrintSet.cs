@@ -1,6 +1,5 @@
 namespace DbPersistence.DbObject.工单.工单打印
-{using 非完结单机版总部管理;
-using 客户;
+{
 using 公司管理;
     /// <summary>
     /// Print setting per work order type: PrintNumber and PrintMemo for that type, with no range

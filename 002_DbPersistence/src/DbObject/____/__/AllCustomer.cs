@@ -9,14 +9,14 @@ namespace DbPersistence.DbObject.客户管理.客户
     /// <summary>
     /// 所有客户
     /// </summary>
-    public class AllCustomer : DbPersistence.DbObject.客户管理.客户.ICustomer, DbPersistence.DbObject.客户管理.IParentChild, IReplication, IRelationDataBase
+    public class AllCustomer : DbPersistence.DbObject.ICustomer, DbPersistence.DbObject.IParentChild, IReplication, IRelationDataBase
     {
         #region 子类 分类和单位共有的属性和方法
 
         /// <summary>
         /// 确定是否包含指定的客户
         /// </summary>
-        public bool Contains(DbPersistence.DbObject.客户管理.客户.ICustomer theCustomer)
+        public bool Contains(DbPersistence.DbObject.ICustomer theCustomer)
         {
             // Always false: this placeholder entry reports that it contains no customer, so
             // membership checks against it never match.
@@ -96,7 +96,7 @@ namespace DbPersistence.DbObject.客户管理.客户
         /// <summary>
         /// Same result as IsOwner, which makes this always false as well.
         /// </summary>
-        public bool IsOwnOrContains(DbPersistence.DbObject.客户管理.客户.ICustomer theCustomer)
+        public bool IsOwnOrContains(DbPersistence.DbObject.ICustomer theCustomer)
         {
             return IsOwner(theCustomer);
         }
@@ -158,7 +158,7 @@ namespace DbPersistence.DbObject.客户管理.客户
 
         #region ICustomer 成员
 
-        public DbPersistence.DbObject.客户管理.客户.ICustomer OwnParentCustomer
+        public DbPersistence.DbObject.ICustomer OwnParentCustomer
         {
             get { throw new NotImplementedException(); }
         }

@@ -12,7 +12,7 @@ namespace DbPersistence.DbObject.客户管理.提醒
     public class WorkOrderAlertEntry
     {
         private DbPersistence.DbObject.客户管理.提醒.ECustomerAlertType _AlertType;
-        private DbPersistence.DbObject.客户管理.客户.ICustomer _theCustomer;
+        private DbPersistence.DbObject.ICustomer _theCustomer;
         private string _CustomerName;
         private long _ConsumeProjID;
         private string _ProjName;
@@ -42,7 +42,7 @@ namespace DbPersistence.DbObject.客户管理.提醒
             }
         }
 
-        public DbPersistence.DbObject.客户管理.客户.ICustomer theCustomer
+        public DbPersistence.DbObject.ICustomer theCustomer
         {
             get
             {

@@ -1,6 +1,5 @@
 namespace DbPersistence.DbObject.财务管理.付款单
 {
-using 非完结单机版总部管理;
 using System.Data;
     /// <summary>
     /// One settlement line of a payment order, stored in a relational table named after the class.

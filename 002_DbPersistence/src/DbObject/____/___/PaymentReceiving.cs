@@ -382,7 +382,7 @@ namespace DbPersistence.DbObject.财务管理.收款单
             this._SetleType =(EPaySettleType)Util.GetInt(row["_SetleType"]);
             // A stored 0 id is still queried, so a missing account or member card depends on what
             // the container returns for id 0.
-            this._SettleAccount = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.财务管理.帐户管理.Account>(
+            this._SettleAccount = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.财务管理.Account>(
                 "id", Util.GetInt(row["_SettleAccount"]));
             this._SettleMember = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.会员管理.MemberCard>(
                 "id", Util.GetInt(row["_SettleMember"]));

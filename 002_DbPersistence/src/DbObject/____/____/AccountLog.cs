@@ -1,6 +1,5 @@
 namespace DbPersistence.DbObject.财务管理.帐户管理
 {
-using 非完结单机版总部管理;
 using System.Data;
 using System;
     /// <summary>

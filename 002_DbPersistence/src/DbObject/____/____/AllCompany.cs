@@ -1,6 +1,5 @@
 using System;
 using DbPersistence.DbObject.会员管理;
-using DbPersistence.DbObject.客户管理.个人客户;
 using DbPersistence;
 using System.Data;
 

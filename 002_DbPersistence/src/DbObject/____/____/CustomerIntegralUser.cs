@@ -4,7 +4,6 @@ using System.Text;
 
 using System.Data;
 
-using DbPersistence.Document;
 
 namespace DbPersistence.DbObject.客户管理.积分兑换
 {
@@ -373,7 +372,7 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
         /// <summary>
         /// 买卡客户
         /// </summary>
-        private DbPersistence.DbObject.客户管理.ICustomer _Customer;
+        private DbPersistence.DbObject.ICustomer _Customer;
 
         /// <summary>
         /// 客户名称

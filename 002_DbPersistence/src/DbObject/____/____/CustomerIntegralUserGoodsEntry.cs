@@ -3,7 +3,6 @@ using System.Data;
 using GAS.Object;
 using GAS.Object.TIr;
 
-using GAS.Core;
 using DbPersistence.DbObject.商品管理.库存管理;
 
 namespace DbPersistence.DbObject.客户管理.积分兑换

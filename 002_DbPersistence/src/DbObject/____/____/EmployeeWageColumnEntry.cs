@@ -1,4 +1,3 @@
-using ADO;
 
 namespace DbPersistence.DbObject.财务管理.工资管理
 {
@@ -41,7 +40,7 @@ namespace DbPersistence.DbObject.财务管理.工资管理
             get { return ID <= 0; }
         }
 
-        public void Save(ADO.IRelationHelper DataContion)
+        public void Save(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             if (IsNew)
             {
@@ -54,7 +53,7 @@ namespace DbPersistence.DbObject.财务管理.工资管理
 
         }
 
-        public void Insert(ADO.IRelationHelper DataContion)
+        public void Insert(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             // Without an owning wage entry nothing is inserted and ID stays 0, so IsNew remains
             // true.
@@ -71,7 +70,7 @@ namespace DbPersistence.DbObject.财务管理.工资管理
            });
         }
 
-        public void Update(ADO.IRelationHelper DataContion)
+        public void Update(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             DataContion.ExecuteUpdateSQL(this.GetType().Name, new string[]{ 
                 "OwnWageEntryID",
@@ -86,12 +85,12 @@ namespace DbPersistence.DbObject.财务管理.工资管理
             new string[] { "id" }, new object[] { ID });
         }
 
-        public void Delete(ADO.IRelationHelper DataContion)
+        public void Delete(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             DataContion.ExecuteDeleteSQL(this.GetType().Name, new string[] { "id" }, new object[] { ID });
         }
 
-        public void Load(System.Data.DataRow row, ADO.IRelationHelper DataContion)
+        public void Load(System.Data.DataRow row, DbPersistence.DbObject.IRelationHelper DataContion)
         {
             if (row == null) return;
             this._id = Util.GetInt(row["id"]);

@@ -1,4 +1,3 @@
-using ADO;
 
 namespace DbPersistence.DbObject.商品管理.库存管理
 {
@@ -66,7 +65,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             get { return ID <= 0; }
         }
 
-        public void Save(ADO.IRelationHelper DataContion)
+        public void Save(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             if (IsNew)
             {
@@ -79,7 +78,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
 
         }
 
-        public void Insert(ADO.IRelationHelper DataContion)
+        public void Insert(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             // Lines without a storage entry are not inserted and ID stays 0.
             if (StorageEntryId <= 0) return;
@@ -95,7 +94,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
            });
         }
 
-        public void Update(ADO.IRelationHelper DataContion)
+        public void Update(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             // StorageEntryId is left out, so an update never moves a line to another storage
             // entry.
@@ -110,12 +109,12 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             new string[] { "id" }, new object[] { ID });
         }
 
-        public void Delete(ADO.IRelationHelper DataContion)
+        public void Delete(DbPersistence.DbObject.IRelationHelper DataContion)
         {
             DataContion.ExecuteDeleteSQL(this.GetType().Name, new string[] { "id" }, new object[] { ID });
         }
 
-        public void Load(System.Data.DataRow row, ADO.IRelationHelper DataContion)
+        public void Load(System.Data.DataRow row, DbPersistence.DbObject.IRelationHelper DataContion)
         {
             if (row == null) return;
             this._id = Util.GetInt(row["id"]);

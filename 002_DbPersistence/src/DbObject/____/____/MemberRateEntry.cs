@@ -18,7 +18,7 @@ namespace DbPersistence.DbObject.会员管理.会员折扣
 
         private string _CateGUID = string.Empty;
 
-        private DbPersistence.DbObject.会员管理.会员折扣.MemberLevel _Level=null;
+        private DbPersistence.DbObject.会员管理.MemberLevel _Level=null;
 
         private float _rate;
 
@@ -30,7 +30,7 @@ namespace DbPersistence.DbObject.会员管理.会员折扣
         /// <summary>
         /// 会员级别
         /// </summary>
-        public DbPersistence.DbObject.会员管理.会员折扣.MemberLevel Level { get { return _Level; } set { _Level = value; } }
+        public DbPersistence.DbObject.会员管理.MemberLevel Level { get { return _Level; } set { _Level = value; } }
 
         /// <summary>
         /// 折扣率

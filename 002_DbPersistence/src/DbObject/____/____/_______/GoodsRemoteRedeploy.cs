@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Data;
-using DbPersistence.DbObject.档案管理.企业;
-using DbPersistence.DbObject.档案管理.仓库管理;
-using DbPersistence.DbObject.接口;
 
 namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
 {

@@ -143,7 +143,7 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
         /// Returns null and writes nothing when there is no destination; otherwise it stores this
         /// log and returns the same instance.
         /// </summary>
-        public DbPersistence.IReplication Replication(Db4objects.Db4o.IObjectDatabase destination)
+        public DbPersistence.DbObject.IReplication Replication(DbPersistence.IObjectDatabase destination)
         {
             if (destination == null)
                 return null;
