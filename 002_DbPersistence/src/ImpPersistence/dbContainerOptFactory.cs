@@ -112,9 +112,9 @@ namespace DbPersistence.ImpPersistence
                 if (HasOpenedServer(DataBaseName)) { dbServer[DataBaseName] = dbOpenServer; }
                 else { dbServer.Add(DataBaseName, dbOpenServer); }
 
-                // The backup thread is created once and started on the first registration; it is a
+                // The backup thread is created on the first registration and again after a close ended it; it is a
                 // background thread so it never keeps the process alive.
-                if (BackDbServerThread == null)
+                if (BackDbServerThread == null || !BackDbServerThread.IsAlive)
                 {
                     BackDbServerThread = new Thread(AutoRunBackDbServerThread); BackDbServerThread.IsBackground = true;
                     BackDbServerThread.Name = "Auto_Save_DbFile";
@@ -269,7 +269,7 @@ namespace DbPersistence.ImpPersistence
 
 
         /// <summary>
-        /// Once true it stays true; the backup loop ends and CloseDatabase() runs only once.
+        /// True while CloseDatabase() runs; the backup loop ends and a second close returns at once.
         /// </summary>
         public static bool IsWillCloseDb
         {
@@ -340,7 +340,7 @@ namespace DbPersistence.ImpPersistence
             // Polls every 100 ms until every registered user has called RemoveDbUser and no backup
             // pass is running.
             while (HasDbUser() || IsBusy) { Thread.Sleep(100); }
-            // Left true so that no later backup pass touches the servers being closed.
+            // Kept true until all is closed so that no backup pass touches the servers being closed.
             IsBusy = true;
             foreach (string dbName in dbContainers.Keys)
             {
@@ -356,6 +356,7 @@ namespace DbPersistence.ImpPersistence
             }
             dbServer.Clear();
             SysLogFactory.Close();
+            _isWillCloseDb = IsBusy = false;
         }
 
         /// <summary>
