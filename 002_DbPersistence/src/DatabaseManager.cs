@@ -346,8 +346,8 @@ namespace DbPersistence
 
         public void ReOpenDatabase(string dataBaseDirectory)
         {
-            Util.SetDataBaseDirectory(dataBaseDirectory);
             CloseDatabase();
+            Util.SetDataBaseDirectory(dataBaseDirectory);
         }
 
         /// <summary>

@@ -645,8 +645,9 @@ namespace DbPersistence.Impdb4oPersistence
                     File.Delete(backFileName);
 
                 if (Directory.Exists(Path.GetDirectoryName(backFileName)))
-                    //调用数据划分文件备份功能
-                    dbContainerOptFactory.GetDbServer(Util.YapFileName).Ext().Backup(backFileName);
+                    //调用数据划分文件备份功能; a single open file has no server, so its own container backs up
+                    if (dbContainerOptFactory.GetDbServer(Util.YapFileName) == null) dbService.Ext().Backup(backFileName);
+                    else dbContainerOptFactory.GetDbServer(Util.YapFileName).Ext().Backup(backFileName);
                 else
                     //调用数据划分文件备份功能
                     dbService.Ext().Backup(Util.backDbFilePath(string.Empty));
