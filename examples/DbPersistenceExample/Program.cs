@@ -44,6 +44,7 @@ namespace DbPersistenceExample
                 Console.WriteLine("workorder {0}  projects {1}  goods {2}  total {3}", o.WorkId, o.ProjectList.Count, o.GoodsList.Count, o.TotaleMoney);
 
             DatabaseManager.OnDataBaseBackupHadle += file => Console.WriteLine("backup    " + file);
+            Util.GetLastBackNumber();
             DatabaseManager.dbManager.BackupDatabase(Util.backDbFilePath(string.Empty));
             DatabaseManager.dbManager.CloseDatabase();
         }
