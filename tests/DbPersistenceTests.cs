@@ -204,6 +204,7 @@ namespace Tests
         public void BackupRaisesItsEventAndRestoreBringsTheSavedStateBack(string openType)
         {
             IObjectDatabase db = Open(openType);
+            DatabaseManager.dbManager.GetOtherDbcontainer.Load<Warehouse>();
             db.Save(new Warehouse { Name = "备份前" });
             db.Commit();
 
@@ -222,6 +223,7 @@ namespace Tests
             Assert.Equal(2, db.Load<Warehouse>().Count);
             DatabaseManager.dbManager.RestoreDatabase(file);
             Assert.Equal("备份前", DatabaseManager.dbManager.GetDbcontainer.Load<Warehouse>().Single().Name);
+            Assert.Empty(DatabaseManager.dbManager.GetOtherDbcontainer.Load<Warehouse>());
         }
 
         [Fact]

@@ -358,7 +358,7 @@ namespace DbPersistence
         {
             lock ( _synObj )
             {
-                _iObjectContainer = null;
+                _iObjectContainer = _iOtherObjectContainer = null;
                 if ( dbFactory == null )
                     return;
 
