@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using DbPersistence;
+using DbPersistence.DbObject;
+using DbPersistence.DbObject.系统安全;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Starts the SQL Server stand-in (stubs/SqlServer) unless one already listens on the port, and
+    /// gives each run a fresh database.
+    /// </summary>
+    public class SqlServerFixture : IDisposable
+    {
+        public readonly string Conn = string.Format("Data Source=127.0.0.1,14330;Initial Catalog=CarCare{0};User ID=sa;Password=sa", DateTime.Now.Ticks);
+        readonly Process server;
+        readonly string dbType = ConfigurationManager.AppSettings["dbType"];
+
+        public SqlServerFixture()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            if (Listening()) return;
+            server = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" \"{2}\"",
+                Path.Combine(dir, "SqlServer.exe"), Conn, Path.Combine(dir, "Schema.sql"))) { UseShellExecute = false, WorkingDirectory = dir });
+            for (int i = 0; i < 100 && !Listening(); i++) Thread.Sleep(100);
+        }
+
+        static bool Listening()
+        {
+            try { new TcpClient("127.0.0.1", 14330).Close(); return true; }
+            catch (SocketException) { return false; }
+        }
+
+        /// <summary>
+        /// DatabaseManager reads appSettings once: save them to the config file and make it start
+        /// anew. The update script thread is marked as run so that only the test of it runs it.
+        /// </summary>
+        public IObjectDatabase Use(string dbType)
+        {
+            Set(dbType);
+            return DatabaseManager.dbManager.GetDbcontainer;
+        }
+
+        void Set(string dbType)
+        {
+            Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+            config.AppSettings.Settings.Remove("dbType");
+            if (dbType != null) config.AppSettings.Settings.Add("dbType", dbType);
+            config.AppSettings.Settings.Remove("SqlConn");
+            config.AppSettings.Settings.Add("SqlConn", Conn);
+            config.Save();
+            ConfigurationManager.RefreshSection("appSettings");
+            // Mono's RefreshSection keeps the file it loaded: drop it so that the saved one is read.
+            object system = typeof(ConfigurationManager).GetField("configSystem", BindingFlags.NonPublic | BindingFlags.Static)?.GetValue(null);
+            system?.GetType().GetField("cfg", BindingFlags.NonPublic | BindingFlags.Instance)?.SetValue(system, null);
+            typeof(DatabaseManager).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(DatabaseManager).GetField("_isBeginUpdateDataBase", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        }
+
+        public void Dispose()
+        {
+            Set(dbType);
+            if (server != null) { server.Kill(); server.WaitForExit(); }
+        }
+    }
+
+    [Collection("Database")]
+    public class SqlServerTests : IClassFixture<SqlServerFixture>
+    {
+        readonly SqlServerFixture fx;
+        readonly IObjectDatabase db;
+
+        public SqlServerTests(SqlServerFixture fx)
+        {
+            this.fx = fx;
+            db = fx.Use("sql");
+        }
+
+        static BeautyProject Project(string name, decimal price)
+        {
+            return new BeautyProject { Name = name, Price = price, Number = 1 };
+        }
+
+        [Fact]
+        public void SaveInsertsThenUpdatesById()
+        {
+            GoodsUnit unit = new GoodsUnit { Name = "瓶" };
+            db.Save(unit);
+            db.Commit();
+            Assert.False(unit.IsNew);
+            unit.Name = "箱";
+            db.Save(unit);
+            db.Commit();
+            GoodsUnit back = db.Query<GoodsUnit>("id", unit.ID);
+            Assert.Equal("箱", back.Name);
+            Assert.Equal(0, db.Count<GoodsUnit>("_Name", "瓶"));
+        }
+
+        [Fact]
+        public void LoadsByField()
+        {
+            db.Save(new CarPlate { Name = "京" });
+            db.Save(new CarPlate { Name = "沪", IsDef = true });
+            db.Save(new CarPlate { Name = "沪" });
+            db.Commit();
+            Assert.Equal(2, db.QueryList<CarPlate>("_Name", "沪").Count);
+            Assert.True(db.Query<CarPlate>(new[] { "_Name", "_IsDef" }, new object[] { "沪", true }).IsDef);
+            Assert.Equal("京", db.Query<CarPlate>("_Name", "京").Name);
+            Assert.Equal(2, db.Count<CarPlate>("_Name", "沪"));
+        }
+
+        [Fact]
+        public void LoadsByConditionCollection()
+        {
+            foreach (BeautyProject p in new[] { Project("洗车", 10), Project("打蜡", 20), Project("精洗车", 30) }) db.Save(p);
+            db.Commit();
+            Func<EDbExpressions, object, string> names = (ex, v) =>
+            {
+                DbConditionCollection q = new DbConditionCollection(typeof(BeautyProject));
+                q.ConditionList.Add(new DbCondition(v is string ? "_Name" : "_Price", v, ex));
+                q.SortConditionList.Add(new SortCondition("_Price"));
+                return string.Join(",", db.GetQueryResult<BeautyProject>(q).Select(p => p.Name));
+            };
+            Assert.Equal("精洗车", names(EDbExpressions.大于, 20m));
+            Assert.Equal("洗车", names(EDbExpressions.小于, 20m));
+            Assert.Equal("打蜡", names(EDbExpressions.等于, 20m));
+            Assert.Equal("打蜡,精洗车", names(EDbExpressions.大于等于, 20m));
+            Assert.Equal("洗车,打蜡", names(EDbExpressions.小于等于, 20m));
+            Assert.Equal("洗车,精洗车", names(EDbExpressions.不等于, 20m));
+            Assert.Equal("洗车,精洗车", names(EDbExpressions.包含, "洗车"));
+            Assert.Equal("洗车", names(EDbExpressions.以此开始, "洗"));
+            DbConditionCollection inList = new DbConditionCollection(typeof(BeautyProject));
+            inList.ConditionList.Add(new DbCondition("_Price", "10,30", EDbExpressions.在其中));
+            Assert.Equal(2, db.GetQueryCount(inList));
+
+            // (price > 25 OR name = 洗车) AND number = 1, by price descending, the first one.
+            DbConditionCollection either = new DbConditionCollection { JointType = EDbConditionJointType.OR };
+            either.ConditionList.Add(new DbCondition("_Price", 25m, EDbExpressions.大于));
+            either.ConditionList.Add(new DbCondition("_Name", "洗车"));
+            DbConditionCollection q2 = new DbConditionCollection(typeof(BeautyProject));
+            q2.ConditionList.Add(either);
+            q2.ConditionList.Add(new DbCondition("_Number", 1));
+            q2.SortConditionList.Add(new SortCondition("_Price", false));
+            Assert.Equal(2, db.GetQueryCount(q2));
+            Assert.Equal("精洗车", db.GetQueryResult<BeautyProject>(q2, 1).Single().Name);
+            Assert.Equal("精洗车", db.GetQueryOneResult<BeautyProject>(q2).Name);
+        }
+
+        [Fact]
+        public void DeletesOneAndAll()
+        {
+            CarName a = new CarName { Name = "桑塔纳" }, b = new CarName { Name = "捷达" };
+            db.Save(a);
+            db.Save(b);
+            db.Commit();
+            db.Delete(a);
+            db.Commit();
+            Assert.Equal(new[] { "捷达" }, db.Load<CarName>().Select(c => c.Name));
+            Assert.Equal(1, db.Delete<CarName>());
+            Assert.Empty(db.Load<CarName>());
+        }
+
+        [Fact]
+        public void CommitsAndRollsBack()
+        {
+            db.Save(new Post { Name = "撤回" });
+            db.Rollback();
+            db.Save(new Post { Name = "留下" });
+            db.Commit();
+            Assert.Equal(new[] { "留下" }, db.Load<Post>().Select(p => p.Name));
+        }
+
+        [Fact]
+        public void WorkOrderKeepsItsEntries()
+        {
+            BeautyProject wash = Project("洗车", 10);
+            db.Save(wash);
+            WorkOrder order = new WorkOrder { WorkId = "W001", CreatTime = new DateTime(2020, 5, 6, 7, 8, 9), TotaleProj = 10 };
+            order.ProjectList.Add(new WorkOrderProjectEntry { OwnBeautyProject = wash, Price = 10, Number = 1 });
+            order.GoodsList.Add(new GoodsSaleEntry { Price = 5, Number = 2 });
+            db.Save(order);
+            db.Commit();
+            WorkOrder back = db.Query<WorkOrder>("_WorkId", "W001");
+            Assert.Equal(new DateTime(2020, 5, 6, 7, 8, 9), back.CreatTime);
+            Assert.Equal(10m, back.TotaleProj);
+            Assert.Equal("洗车", back.ProjectList.Single().OwnBeautyProject.Name);
+            Assert.Equal(2f, back.GoodsList.Single().Number);
+        }
+
+        [Fact]
+        public void GetDbVersionStoresTheFirstVersion()
+        {
+            db.Delete<DBVersion>();
+            Assert.Equal("1.0", DatabaseManager.dbManager.GetDbVersion());
+            Assert.Equal("1.0", db.Load<DBVersion>().Single().Version);
+        }
+
+        [Fact]
+        public void RunsNewerUpdateScripts()
+        {
+            db.Delete<DBVersion>();
+            File.WriteAllText(Util.UpdateDataFilePath(),
+                "0.9;INSERT INTO Warehouse(_Name) VALUES('旧库')#\r\n" +
+                "2.0;INSERT INTO Warehouse(_Name) VALUES('新库');UPDATE DBVersion SET _Version='2.0'#");
+            typeof(DatabaseManager).GetField("_isBeginUpdateDataBase", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            DatabaseManager.dbManager.RunAutoUpdateDatabaseThread();
+            File.Delete(Util.UpdateDataFilePath());
+            Assert.Equal(new[] { "新库" }, db.Load<Warehouse>().Select(w => w.Name));
+            Assert.Equal("2.0", DatabaseManager.dbManager.GetDbVersion());
+        }
+
+        [Fact]
+        public void BacksUpToTheGivenFile()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "carcare-backup-" + Guid.NewGuid() + ".bak");
+            string told = null;
+            DatabaseManager.OnDataBaseBackupHadle += f => told = f;
+            DatabaseManager.dbManager.BackupDatabase(file);
+            Assert.True(new FileInfo(file).Length > 0);
+            Assert.Equal(file, told);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void AccessOpensAWorkingStore()
+        {
+            IObjectDatabase access = fx.Use("Access");
+            Assert.Equal(DataBaseType.Access, DatabaseManager.dbManager.DbType);
+            access.Save(new CarCategory { Name = "轿车" });
+            access.Commit();
+            Assert.Equal("轿车", access.Query<CarCategory>("_Name", "轿车").Name);
+        }
+    }
+}
