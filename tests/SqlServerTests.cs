@@ -152,6 +152,10 @@ namespace Tests
             Assert.Equal(2, db.GetQueryCount(q2));
             Assert.Equal("精洗车", db.GetQueryResult<BeautyProject>(q2, 1).Single().Name);
             Assert.Equal("精洗车", db.GetQueryOneResult<BeautyProject>(q2).Name);
+            // The nearest above or below a value, by the order asked for.
+            Assert.Equal("打蜡", db.Query<BeautyProject>("_Price", "15", true, true).Name);
+            Assert.Equal("精洗车", db.Query<BeautyProject>("_Price", "15", false, true).Name);
+            Assert.Equal("打蜡", db.Query<BeautyProject>("_Price", "25", false, false).Name);
         }
 
         [Fact]
@@ -209,10 +213,12 @@ namespace Tests
             db.Delete<DBVersion>();
             File.WriteAllText(Util.UpdateDataFilePath(),
                 "0.9;INSERT INTO Warehouse(_Name) VALUES('旧库')#\r\n" +
-                "2.0;INSERT INTO Warehouse(_Name) VALUES('新库');UPDATE DBVersion SET _Version='2.0'#");
+                "2.0;INSERT INTO Warehouse(_Name) VALUES('新库');UPDATE DBVersion SET _Version='2.0'#" +
+                "3.0;INSERT INTO Warehouse(_Name) VALUES('半');INSERT INTO NoSuchTable(_Name) VALUES('x')#");
             typeof(DatabaseManager).GetField("_isBeginUpdateDataBase", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             DatabaseManager.dbManager.RunAutoUpdateDatabaseThread();
             File.Delete(Util.UpdateDataFilePath());
+            // A script that fails is rolled back as a whole.
             Assert.Equal(new[] { "新库" }, db.Load<Warehouse>().Select(w => w.Name));
             Assert.Equal("2.0", DatabaseManager.dbManager.GetDbVersion());
         }
