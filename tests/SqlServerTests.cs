@@ -228,8 +228,10 @@ namespace Tests
         {
             string file = Path.Combine(Path.GetTempPath(), "carcare-backup-" + Guid.NewGuid() + ".bak");
             string told = null;
-            DatabaseManager.OnDataBaseBackupHadle += f => told = f;
+            DatabaseManager.OnDataBaseBackup handler = f => told = f;
+            DatabaseManager.OnDataBaseBackupHadle += handler;
             DatabaseManager.dbManager.BackupDatabase(file);
+            DatabaseManager.OnDataBaseBackupHadle -= handler;
             Assert.True(new FileInfo(file).Length > 0);
             Assert.Equal(file, told);
             File.Delete(file);
