@@ -346,8 +346,8 @@ namespace DbPersistence
 
         public void ReOpenDatabase(string dataBaseDirectory)
         {
-            Util.SetDataBaseDirectory(dataBaseDirectory);
             CloseDatabase();
+            Util.SetDataBaseDirectory(dataBaseDirectory);
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace DbPersistence
         {
             lock ( _synObj )
             {
-                _iObjectContainer = null;
+                _iObjectContainer = _iOtherObjectContainer = null;
                 if ( dbFactory == null )
                     return;
 

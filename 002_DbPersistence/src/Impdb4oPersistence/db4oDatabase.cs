@@ -427,7 +427,7 @@ namespace DbPersistence.Impdb4oPersistence
         {
             try
             {
-                SysLogFactory.SysLog("开始提交数据", ELogTypes.信息);
+                SysLogFactory.SysLog("开始提交数据", ELogTypes.信息, null);
                 dbService.Commit();
                 // After a commit or rollback the container is marked not alive in the factory, so
                 // it is reopened rather than reused.
@@ -445,7 +445,7 @@ namespace DbPersistence.Impdb4oPersistence
         {
             try
             {
-                SysLogFactory.SysLog("开始回滚数据", ELogTypes.信息);
+                SysLogFactory.SysLog("开始回滚数据", ELogTypes.信息, null);
                 dbService.Rollback();
                 dbContainerOptFactory.SetContainerNotAlive(dbService);
             }
@@ -645,8 +645,9 @@ namespace DbPersistence.Impdb4oPersistence
                     File.Delete(backFileName);
 
                 if (Directory.Exists(Path.GetDirectoryName(backFileName)))
-                    //调用数据划分文件备份功能
-                    dbContainerOptFactory.GetDbServer(Util.YapFileName).Ext().Backup(backFileName);
+                    //调用数据划分文件备份功能; a single open file has no server, so its own container backs up
+                    if (dbContainerOptFactory.GetDbServer(Util.YapFileName) == null) dbService.Ext().Backup(backFileName);
+                    else dbContainerOptFactory.GetDbServer(Util.YapFileName).Ext().Backup(backFileName);
                 else
                     //调用数据划分文件备份功能
                     dbService.Ext().Backup(Util.backDbFilePath(string.Empty));
