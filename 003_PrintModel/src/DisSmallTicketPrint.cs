@@ -18,7 +18,12 @@ namespace PrintModel
         modelTre=2,
         modelFour=3,
         modelFive=4,
-        modelSix = 5 
+        modelSix = 5,
+        模板 = model0ne,
+        小票 = modelTre,
+        结算 = modelFour,
+        小计 = modelFive,
+        详细 = modelSix
     }
     #endregion
 

@@ -7,9 +7,6 @@ namespace print
     using System.Text;
     using System.Data;
 
-    using DbPersistence;
-    using DbPersistence.DbObject;
-    using DbPersistence.DbObject.会员管理;
     using Business;
     using Business.BusinessObject;
     using Business.BusinessObject.会员;
