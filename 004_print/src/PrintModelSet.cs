@@ -1273,11 +1273,11 @@ namespace print
                                 emploee = emploee + empdeductlist[i].SubDeductEntry.Name + "、";
                         }
 
-                        // name|memo|employees followed by "|||||" gives seven fields ending in an
-                        // empty one. The check label appended later becomes the eighth field.
+                        // name|memo|employees followed by "|||||" gives eight fields ending in an
+                        // empty one, which the check label appended later fills, as for goods rows.
                         str = worlproject[idx].Name + "|"
                             + worlproject[idx].GetOwnEntry().Memo + "|"
-                            + emploee + "|"
+                            + emploee
                             + "|||||";
                         strlist.Add(str);
                     }
