@@ -24,10 +24,6 @@ using DbReceive = DbPersistence.DbObject.财务管理.收款单;
 using DbRedeploy = DbPersistence.DbObject.商品管理.商品单据.商品调拨单;
 using DbRemote = DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单;
 
-// DatabaseManager is one process-wide store, opened by these tests and by the "Database" collection's:
-// no two test classes run at once.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
@@ -50,6 +46,10 @@ namespace Tests
         public PrintTests()
         {
             WriteSettings(Shipped());
+            // DatabaseManager is one per process and the "Database" tests reconfigure it: start from
+            // a new one that reads App.config (db4o), on a new data folder
+            DatabaseManager.dbManager.CloseDatabase();
+            typeof(DatabaseManager).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             DatabaseManager.dbManager.ReOpenDatabase(Path.Combine(Path.GetTempPath(), "print-tests", Guid.NewGuid().ToString("N")));
             Seed(DatabaseManager.dbManager.GetDbcontainer);
         }
@@ -181,7 +181,7 @@ namespace Tests
 
         /// <summary>The work-order documents print the latest saved work order (GD-002, not GD-001) in each template.</summary>
         [Theory]
-        [InlineData("消费单", "消费单通用模板", new[] { "车美店消费单", "单号:GD-002", "车牌号:京A12345", "会员类型:金卡", "会员卡号:M001", "原卡金额:580", "现卡金额:500", "客户:张三", "洗车", "预付卡", "机油", "地址:北京路1号", "折扣金额:￥12", "未付金额:￥18", "已付金额:￥80", "合计金额：￥98", "工单备注谢谢惠顾" })]
+        [InlineData("消费单", "消费单通用模板", new[] { "车美店消费单", "单号:GD-002", "车牌号:京A12345", "会员类型:金卡", "会员卡号:M001", "原卡金额:580", "现卡金额:500", "客户:张三", "洗车", "预付卡", "机油", "本页小计：￥98", "地址:北京路1号", "折扣金额:￥12", "未付金额:￥18", "已付金额:￥80", "合计金额：￥98", "工单备注谢谢惠顾" })]
         [InlineData("消费单", "消费模板一", new[] { "车美店消费单", "单号:GD-002", "客户姓名:张三", "洗车", "48", "机油", "玖拾捌元", "电话:010-1234" })]
         [InlineData("消费单", "消费模板二", new[] { "车美店消费单", "客户名称:京A12345", "联系人:张三", "车名:桑塔纳", "联系电话:13800000000", "卡余额:500", "北京路1号", "电话:010-1234", "传真:010-5678" })]
         [InlineData("消费单", "消费模板三", new[] { "车美店消费单", "单号:GD-002", "原卡余额:580", "客户电话:138", "洗车", "机油" })]

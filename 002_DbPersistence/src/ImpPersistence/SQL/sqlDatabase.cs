@@ -12,7 +12,7 @@ namespace DbPersistence.ImpPersistence.SQL
     /// <summary>
     /// SQL数据库
     /// </summary>
-    public class sqlDatabase : IObjectDatabase
+    public class sqlDatabase : IObjectDatabase, IRelationHelper
     {
         private static object _SynObj = new object();
         private string dataBaseName = string.Empty;
@@ -634,6 +634,29 @@ namespace DbPersistence.ImpPersistence.SQL
         {
             return null;
         }
+        /// <summary>
+        /// db4o原生查询 SQL数据库没有 与GetUUIDs一样不作回答
+        /// </summary>
+        public IQuery GetIQuery()
+        {
+            return null;
+        }
+        public List<T> GetQueryResult<T>(IQuery query)
+        {
+            return new List<T>();
+        }
+        public List<T> GetQueryResult<T>(IQuery query, int Count) where T : class
+        {
+            return new List<T>();
+        }
+        public T GetQueryOneResult<T>(IQuery query) where T : class
+        {
+            return null;
+        }
+        public int GetQueryCount(IQuery query)
+        {
+            return 0;
+        }
        
 
         public void Activate(object item, int activeateDeep)
@@ -860,7 +883,7 @@ namespace DbPersistence.ImpPersistence.SQL
                 baseSQL = string.Format("{0}{1},", baseSQL, GetFieldsName(fields[index]));
                 middleSQL = string.Format("{0}@{1},", middleSQL, GetFieldsName(fields[index]));
                 //解决保存空处理问题
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
@@ -881,7 +904,7 @@ namespace DbPersistence.ImpPersistence.SQL
             {
                 baseSQL = string.Format("{0}{1}=@{1},", baseSQL, GetFieldsName(fields[index]));
                 //解决保存空处理问题
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
@@ -914,7 +937,7 @@ namespace DbPersistence.ImpPersistence.SQL
                 if (!string.IsNullOrEmpty(whereSQL))
                     whereSQL = string.Format("{0} AND", whereSQL);
                 whereSQL = string.Format("{0} {1}=@{1}", whereSQL, GetFieldsName(fields[index]));
-                if (values[index] == null && values[index] is string)
+                if (values[index] == null)
                     values[index] = string.Empty;
                 sqlParlist.Add(string.Format("@{0}", GetFieldsName(fields[index])), values[index]);
             }
