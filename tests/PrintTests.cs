@@ -253,36 +253,16 @@ namespace Tests
             AssertPrinted(Printed(() => PrintModelSet.Print(type, document == null ? null : document(), document != null)), expected);
         }
 
-        /// <summary>Runs action, closing each message box it shows, and gives their texts.</summary>
-        static List<string> Messages(Action action)
-        {
-            var texts = new List<string>();
-            using (var timer = new Timer { Interval = 300 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
-                    {
-                        texts.Add((string)form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form) ?? form.Text);
-                        form.DialogResult = DialogResult.OK;
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return texts;
-        }
-
         [Fact]
         public void MissingTableTemplateNotDefaultAndNothingToPrintEndAtTheirMessage()
         {
             UseTemplate("消费单", null);
-            Assert.Equal(new[] { "请先设置打印消费单模板！" }, Messages(() => PrintModelSet.Print("消费单", null, true)));
+            Assert.Equal(new[] { "请先设置打印消费单模板！" }, Dialogs.Answer(() => PrintModelSet.Print("消费单", null, true), DialogResult.OK));
             UseTemplate("采购入库单", "采购入库单模板二");
-            Assert.Equal(new[] { "将模板设为默认模板，即可预览！" }, Messages(() => PrintModelSet.Print("采购入库单", null, true)));
-            Assert.Equal(new[] { "没有要打印的销售退货单" }, Messages(() => PrintModelSet.Print("销售退货单", null, true)));
+            Assert.Equal(new[] { "将模板设为默认模板，即可预览！" }, Dialogs.Answer(() => PrintModelSet.Print("采购入库单", null, true), DialogResult.OK));
+            Assert.Equal(new[] { "没有要打印的销售退货单" }, Dialogs.Answer(() => PrintModelSet.Print("销售退货单", null, true), DialogResult.OK));
             DatabaseManager.dbManager.ReOpenDatabase(Path.Combine(Path.GetTempPath(), "print-tests", Guid.NewGuid().ToString("N")));
-            Assert.Equal(new[] { "没有要打印的工单" }, Messages(() => PrintModelSet.Print("派工单", null, true)));
+            Assert.Equal(new[] { "没有要打印的工单" }, Dialogs.Answer(() => PrintModelSet.Print("派工单", null, true), DialogResult.OK));
         }
     }
 }

@@ -108,17 +108,20 @@ namespace Tests
     /// Answers the modal dialogs (PrintPreviewDialog, PrintDialog, MessageBox forms) that code run
     /// on this thread opens: a WinForms timer ticks inside their modal loop, lets each dialog paint
     /// (so a preview renders its pages), then presses its accept button or sets its DialogResult.
+    /// Gives the text of each dialog answered (a message box's message).
     /// </summary>
     public static class Dialogs
     {
-        public static void Answer(Action action, DialogResult result)
+        public static List<string> Answer(Action action, DialogResult result)
         {
+            var texts = new List<string>();
             using (var timer = new System.Windows.Forms.Timer { Interval = 300 })
             {
                 timer.Tick += (s, e) =>
                 {
                     foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
                     {
+                        texts.Add((string)form.GetType().GetField("msgbox_text", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)?.GetValue(form) ?? form.Text);
                         form.Refresh();
                         if (result == DialogResult.OK && form.AcceptButton != null) form.AcceptButton.PerformClick();
                         else form.DialogResult = result;
@@ -127,6 +130,7 @@ namespace Tests
                 timer.Start();
                 action();
             }
+            return texts;
         }
     }
 }
