@@ -20,7 +20,7 @@ namespace Tests
     /// </summary>
     public class PrintedPdf
     {
-        public class Word { public int Page; public double X, Y, Right, Bottom; public string Text; public double Mid => (X + Right) / 2; }
+        public class Word { public int Page; public double X, Y, Right; public string Text; public double Mid => (X + Right) / 2; }
 
         /// <summary>cups-pdf's "Out ${HOME}/PDF" (/etc/cups/cups-pdf.conf) for the user printing.</summary>
         public static string Folder => Path.Combine(Environment.GetEnvironmentVariable("HOME") ?? "/root", "PDF");
@@ -78,7 +78,7 @@ namespace Tests
                     w.Text += System.Net.WebUtility.HtmlDecode(m.Groups[5].Value);
                 }
                 else
-                    Words.Add(new Word { Page = page, X = D(m, 1), Y = D(m, 2), Right = D(m, 3), Bottom = D(m, 4), Text = System.Net.WebUtility.HtmlDecode(m.Groups[5].Value) });
+                    Words.Add(new Word { Page = page, X = D(m, 1), Y = D(m, 2), Right = D(m, 3), Text = System.Net.WebUtility.HtmlDecode(m.Groups[5].Value) });
             }
         }
 
