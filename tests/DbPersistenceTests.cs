@@ -30,7 +30,7 @@ namespace Tests
         /// Closes what the manager holds, gives a new manager the open type (appSettings are read once, and Mono
         /// keeps them for the process) and points it at a new data folder.
         /// </summary>
-        static IObjectDatabase Open(string openType = "localServer", string dir = null)
+        internal static IObjectDatabase Open(string openType = "localServer", string dir = null)
         {
             DatabaseManager.dbManager.CloseDatabase();
             typeof(DatabaseManager).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

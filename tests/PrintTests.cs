@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -47,11 +46,8 @@ namespace Tests
         {
             WriteSettings(Shipped());
             // DatabaseManager is one per process and the "Database" tests reconfigure it: start from
-            // a new one that reads App.config (db4o), on a new data folder
-            DatabaseManager.dbManager.CloseDatabase();
-            typeof(DatabaseManager).GetField("_inst", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            DatabaseManager.dbManager.ReOpenDatabase(Path.Combine(Path.GetTempPath(), "print-tests", Guid.NewGuid().ToString("N")));
-            Seed(DatabaseManager.dbManager.GetDbcontainer);
+            // a new one (db4o, as App.config says), on a new data folder
+            Seed(DbPersistenceTests.Open());
         }
 
         public void Dispose()
