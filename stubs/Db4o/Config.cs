@@ -23,8 +23,6 @@ namespace Db4objects.Db4o.Config
 
     public enum QueryEvaluationMode
     {
-        IMMEDIATE,
-        SNAPSHOT,
         LAZY
     }
 
