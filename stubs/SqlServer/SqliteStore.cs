@@ -46,8 +46,6 @@ namespace SqlServerStandIn
 
         public void Rollback() { if (inTransaction) NonQuery("ROLLBACK"); inTransaction = false; }
 
-        public void Reset() { Rollback(); }
-
         public void Dispose() { Rollback(); db.Dispose(); }
 
         void NonQuery(string sql)

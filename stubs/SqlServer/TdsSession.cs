@@ -40,7 +40,7 @@ namespace SqlServerStandIn
                     BinaryWriter w = new BinaryWriter(o, Encoding.Unicode);
                     if (reset && store != null)
                     {
-                        store.Reset();
+                        store.Rollback();
                         w.Write((byte)0xE3); w.Write((ushort)3); w.Write((byte)18); w.Write((byte)0); w.Write((byte)0);
                     }
                     switch (type)
