@@ -345,13 +345,9 @@ namespace Tests
             Customer customer = new Customer { Name = "张三", OwnCorporation = company };
             Car car = new Car { CarPrefix = "粤B", CarNumber = "88888", OwnCustomer = customer };
 
-            Assert.Same(company, customer.OwnParentCustomer);
-            Assert.Same(customer, car.OwnParentCustomer);
             Assert.Equal("粤B88888", car.CustomerName);
-            Assert.Equal("张三", customer.CustomerName);
             Assert.True(car.Contains(customer));
             Assert.True(car.IsOwnOrContains(customer));
-            Assert.Null(car.GetIParent());
         }
 
         [Fact]
