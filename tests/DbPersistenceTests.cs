@@ -153,7 +153,7 @@ namespace Tests
             Assert.Equal("W2", one("_TotaleProj", 20m, EDbExpressions.等于));
             Assert.Equal("W2,W3,W4", one("_TotaleProj", 20m, EDbExpressions.大于等于));
             Assert.Equal("W1,W2", one("_TotaleProj", 20m, EDbExpressions.小于等于));
-            Assert.Equal("W1,W2,W3", one("_Memo", "保养", EDbExpressions.不等于));
+            Assert.Equal("W1,W3,W4", one("_Memo", "打蜡", EDbExpressions.不等于));
             Assert.Equal("W1,W4", one("_WorkId", new[] { "W1", "W4" }, EDbExpressions.在其中));
             Assert.Equal("W2,W3", one("_Memo", "打蜡", EDbExpressions.包含));
             Assert.Equal("W1,W3", one("_Memo", "洗", EDbExpressions.以此开始));

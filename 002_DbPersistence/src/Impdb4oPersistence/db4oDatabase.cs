@@ -264,9 +264,7 @@ namespace DbPersistence.Impdb4oPersistence
                     constraint = constraint.Contains();
                     break;
                 case EDbExpressions.不等于:
-                    // The not-equal case is implemented as "does not contain", which also excludes
-                    // values that merely contain the given value.
-                    constraint = constraint.Contains().Not();
+                    constraint = constraint.Not();
                     break;
                 case EDbExpressions.大于:
                     constraint = constraint.Greater();
@@ -487,9 +485,7 @@ namespace DbPersistence.Impdb4oPersistence
 
             foreach (T item in resultList)
             {
-                // The check happens before decrementing, so count + 1 items are returned, for
-                // example 11 for count = 10.
-                if (count-- < 0) break;
+                if (count-- <= 0) break;
                 resultList2.Add(item);
             }
 
@@ -503,7 +499,7 @@ namespace DbPersistence.Impdb4oPersistence
 
             foreach (T item in resultList)
             {
-                if (count-- < 0) break;
+                if (count-- <= 0) break;
                 resultList2.Add(item);
             }
 
@@ -530,11 +526,10 @@ namespace DbPersistence.Impdb4oPersistence
             IList<T> resultList = dbService.Query<T>(match, comparer);
             List<T> resultList2 = new List<T>();
 
-            // Skips the first starIndex sorted matches, then takes up to count + 1 items, for the
-            // same reason as above.
+            // Skips the first starIndex sorted matches, then takes up to count items.
             while (starIndex < resultList.Count)
             {
-                if (count-- < 0) break;
+                if (count-- <= 0) break;
                 resultList2.Add(resultList[starIndex]);
                 starIndex++;
             }
