@@ -140,6 +140,9 @@ namespace Tests
             DbConditionCollection inList = new DbConditionCollection(typeof(BeautyProject));
             inList.ConditionList.Add(new DbCondition("_Price", "10,30", EDbExpressions.在其中));
             Assert.Equal(2, db.GetQueryCount(inList));
+            DbConditionCollection all = new DbConditionCollection(typeof(BeautyProject));
+            all.SortConditionList.Add(new SortCondition("_Price", false));
+            Assert.Equal("精洗车,打蜡,洗车", string.Join(",", db.GetQueryResult<BeautyProject>(all).Select(p => p.Name)));
 
             // (price > 25 OR name = 洗车) AND number = 1, by price descending, the first one.
             DbConditionCollection either = new DbConditionCollection { JointType = EDbConditionJointType.OR };

@@ -329,7 +329,7 @@ namespace DbPersistence.ImpPersistence.SQL
             }
             if(string.IsNullOrEmpty(sql))
                 return addStr;
-            if (string.IsNullOrEmpty(addStr))
+            if (string.IsNullOrEmpty(addStr) && OlnyCount)
                 return sql;
             //是否有排序
             string ordStr = string.Empty;
@@ -344,7 +344,7 @@ namespace DbPersistence.ImpPersistence.SQL
             if (!string.IsNullOrEmpty(ordStr))
                 ordStr = string.Format("ORDER BY {0}", ordStr);
            
-            return string.Format("{0} WHERE {1} {2}",sql, addStr,ordStr);
+            return string.Format("{0} {1} {2}", sql, string.IsNullOrEmpty(addStr) ? string.Empty : "WHERE " + addStr, ordStr);
         }
 
 
