@@ -191,7 +191,7 @@ namespace Tests
             }
         }
 
-        static PrintSet TicketSet() => new PrintSet { PaperWidth = 18, PaperHeight = 30, RightMargin = 5, Remark = "谢谢&再见" };
+        static PrintSet TicketSet() => new PrintSet { PaperWidth = 18, PaperHeight = 30, LeftMargin = 0, RightMargin = 5, Remark = "谢谢&再见" }; // 0: the default margin
 
         [Fact]
         public void SmallTicketPrintsHeaderItemsAndPayableSum()

@@ -380,8 +380,7 @@ namespace PrintModel
         }
         /// <summary>
         /// Setters take centimetres and store hundredths of an inch, for example 1 cm becomes 1 /
-        /// 2.54 × 100 ≈ 39.4. An unset getter returns 35 unconverted, but setting 0 stores 35 cm,
-        /// about 1378.
+        /// 2.54 × 100 ≈ 39.4. Unset or set to 0, a margin is 35 hundredths of an inch.
         /// </summary>
         public float TopMargin
         {
@@ -398,7 +397,7 @@ namespace PrintModel
             {
                 if (value == 0)
                 {
-                    value = 35;
+                    value = 35 / 100f * 2.54f; // the getter's 35 hundredths of an inch, in centimetres
                 }
 
                 _topmargin = value / 2.54f * 100f;
@@ -419,7 +418,7 @@ namespace PrintModel
             {
                 if (value == 0)
                 {
-                    value = 35;
+                    value = 35 / 100f * 2.54f;
                 }
 
                 _bottonmargin = value / 2.54f * 100f;
@@ -440,7 +439,7 @@ namespace PrintModel
             {
                 if (value == 0)
                 {
-                    value = 35;
+                    value = 35 / 100f * 2.54f;
                 }
 
                 _leftmargin = value / 2.54f * 100f;
@@ -461,7 +460,7 @@ namespace PrintModel
             {
                 if (value == 0)
                 {
-                    value = 35;
+                    value = 35 / 100f * 2.54f;
                 }
 
                 _rightmargin = value / 2.54f * 100f;
