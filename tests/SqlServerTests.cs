@@ -187,7 +187,9 @@ namespace Tests
         {
             BeautyProject wash = Project("洗车", 10);
             db.Save(wash);
-            WorkOrder order = new WorkOrder { WorkId = "W001", CreatTime = new DateTime(2020, 5, 6, 7, 8, 9), TotaleProj = 10 };
+            DbPersistence.DbObject.会员管理.MemberCard card = new DbPersistence.DbObject.会员管理.MemberCard { MemberNubmer = "M001" };
+            db.Save(card);
+            WorkOrder order = new WorkOrder { WorkId = "W001", CreatTime = new DateTime(2020, 5, 6, 7, 8, 9), TotaleProj = 10, TheMemberCard = card };
             order.ProjectList.Add(new WorkOrderProjectEntry { OwnBeautyProject = wash, Price = 10, Number = 1 });
             order.GoodsList.Add(new GoodsSaleEntry { Price = 5, Number = 2 });
             db.Save(order);
@@ -197,6 +199,10 @@ namespace Tests
             Assert.Equal(10m, back.TotaleProj);
             Assert.Equal("洗车", back.ProjectList.Single().OwnBeautyProject.Name);
             Assert.Equal(2f, back.GoodsList.Single().Number);
+            Assert.Equal("M001", back.TheMemberCard.MemberNubmer);
+            db.Save(new GoodsStockReturn { WorkId = "TH001", CustomerName = "油品公司" });
+            db.Commit();
+            Assert.Equal("油品公司", db.Query<GoodsStockReturn>("_WorkId", "TH001").CustomerName);
         }
 
         [Fact]

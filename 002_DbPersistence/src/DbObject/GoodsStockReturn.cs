@@ -297,6 +297,7 @@ namespace DbPersistence.DbObject
             _WorkId = Util.GetString(row["_WorkId"]); ;
             _CreatTime = Util.GetDateTime(row["_CreatTime"]);
             _OptPerson = Util.GetString(row["_OptPerson"]);
+            _CustomerName = Util.GetString(row["_CustomerName"]);
             // The customer is loaded as a Company, so a customer of another ICustomer type will
             // not be found.
             _Customer = DatabaseManager.dbManager.GetDbcontainer.Query<Company>(

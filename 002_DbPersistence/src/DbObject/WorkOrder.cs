@@ -525,6 +525,7 @@ namespace DbPersistence.DbObject
             this._CreatTime = Util.GetDateTime(row["_CreatTime"]);
             this._SettleTime = Util.GetDateTime(row["_SettleTime"]);
             this._MemberCardNo = Util.GetString(row["_MemberCardNo"]);
+            this._theMemberCard = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.会员管理.MemberCard>("id", Util.GetInt(row["_theMemberCard"]));
             _CustomerClassType = Util.GetString(row["_CustomerClassType"]);
             if ( ! string.IsNullOrEmpty(_CustomerClassType) )
             {
