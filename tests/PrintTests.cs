@@ -69,7 +69,7 @@ namespace Tests
 
         static PreferenceProjectEntry Wash(float times) => new PreferenceProjectEntry { OwnBeautyProject = WashProject, Name = "洗车", Price = 30, Number = times, Rate = 0.8f, Preference = 24 };
 
-        /// <summary>The shop, two work orders (GD-002 the later), the payment of GD-002 and one document of each other kind.</summary>
+        /// <summary>The shop, two work orders (GD-002 the later), the payment of GD-002, a later stocktake of the side warehouse and one document of each other kind.</summary>
         static void Seed(IObjectDatabase db)
         {
             var car = new Car { CarNumbers = "京A12345", CarName = "桑塔纳", OwnCustomer = Zhang };
@@ -103,6 +103,7 @@ namespace Tests
                     WorkId = "QC-001", TheWarehouse = Main, CreatTime = Now.AddDays(-3), TotaleMoney = 800,
                     GoodsList = { new GoodsStocktakeEntry { OwnGoods = Oil, Name = "机油", Number = 20, BuyMoney = 40 } },
                 },
+                new GoodsStocktake { WorkId = "QC-002", TheWarehouse = Side, CreatTime = Now.AddDays(-2), TotaleMoney = 450 },
                 new DbRedeploy.GoodsRedeploy
                 {
                     WorkId = "DB-001", CreatTime = Now.AddDays(-1), OriginalityWarehouse = Main, TargetWarehouse = Side,

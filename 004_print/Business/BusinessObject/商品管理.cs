@@ -208,7 +208,9 @@ namespace Business.BusinessObject.商品管理.商品期初盘点
         /// </summary>
         public static GoodsStocktake GetGoodsStocktake(Warehouse theWarehouse)
         {
-            Db.GoodsStocktake data = DataPortal.GetPrev<Db.GoodsStocktake>(null, d => theWarehouse.Data.Equals(d.TheWarehouse));
+            DbPersistence.IObjectDatabase db = DbPersistence.DatabaseManager.dbManager.GetDbcontainer;
+            long warehouseId = db.GetID(theWarehouse.Data);
+            Db.GoodsStocktake data = DataPortal.GetPrev<Db.GoodsStocktake>(null, d => db.GetID(d.TheWarehouse) == warehouseId);
             if (data == null)
             {
                 data = new Db.GoodsStocktake();
