@@ -22,6 +22,7 @@ using DbPay = DbPersistence.DbObject.财务管理.付款单;
 using DbReceive = DbPersistence.DbObject.财务管理.收款单;
 using DbRedeploy = DbPersistence.DbObject.商品管理.商品单据.商品调拨单;
 using DbRemote = DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单;
+using SaleReturn = Business.BusinessObject.商品管理.销售退货单.GoodsSaleReturn;
 
 namespace Tests
 {
@@ -238,6 +239,9 @@ namespace Tests
             new object[] { "远程商品调拨", null, (Func<object>)(() => new GoodsRemoteRedeploy(new DbRemote.GoodsRemoteRedeploy
                 { WorkId = "YC-001", OriginalityEnterpriseName = "总店", TargetEnterpriseName = "分店", OptPerson = "周九", TheGoodsEntryList = { new DbRemote.GoodsRemoteRedeployEntry { OwnGoods = Oil, Name = "机油", Number = 4 } } })),
                 new[] { "车美店商品远程调拨单", "单据编号:YC-001", "调出店名:总店", "调入店名:分店", "G001", "机油", "4", "操作员:周九" } },
+            new object[] { "销售退货单", null, (Func<object>)(() => new SaleReturn(new GoodsSaleReturn
+                { WorkId = "XT-001", Customer = Zhang, TotaleMoney = 90, GoodsList = { new GoodsSaleReturnEntry { SaleLog = new GoodsSaleLog { StockWare = Main, OwnGoods = Oil, Money = 45 }, Name = "机油", Number = 2 } } })),
+                new[] { "车美店销售退货单", "单据编号:XT-001", "商品总金额:90", "退货客户:张三", "主仓库", "G001", "690001", "机油", "瓶", "45", "2", "90" } },
             new object[] { "销售退货单", null, null, new[] { "车美店销售退货单", "单据编号:GB-2009-04-13", "结算方式:现金", "成品仓库", "座垫", "300.5" } },
         };
 

@@ -245,9 +245,9 @@ namespace print
             }
             if (type.Equals("销售退货单"))
             {
-                // The sales-return document is always given null here. Preview therefore shows
-                // sample data, and printing always ends at the "nothing to print" message.
-                GoodsSaleReturnReceipt(null, b);
+                // With no document, preview shows sample data and printing ends at the "nothing to
+                // print" message.
+                GoodsSaleReturnReceipt((GoodsSaleReturn)objects, b);
             }
             if (type.Equals("远程商品调拨"))
             {

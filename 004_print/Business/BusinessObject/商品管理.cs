@@ -106,7 +106,7 @@ namespace Business.BusinessObject.商品管理.销售退货单
     {
         internal readonly Db.GoodsSaleReturn Data;
 
-        internal GoodsSaleReturn(Db.GoodsSaleReturn data)
+        public GoodsSaleReturn(Db.GoodsSaleReturn data)
         {
             Data = data;
         }
