@@ -140,6 +140,9 @@ namespace Tests
             DbConditionCollection inList = new DbConditionCollection(typeof(BeautyProject));
             inList.ConditionList.Add(new DbCondition("_Price", "10,30", EDbExpressions.在其中));
             Assert.Equal(2, db.GetQueryCount(inList));
+            inList.ConditionList[0].Value = new[] { 10m, 30m };
+            Assert.Equal(2, db.GetQueryCount(inList));
+            Assert.Equal("洗车", names(EDbExpressions.在其中, "洗车,Joe's"));
             DbConditionCollection all = new DbConditionCollection(typeof(BeautyProject));
             all.SortConditionList.Add(new SortCondition("_Price", false));
             Assert.Equal("精洗车,打蜡,洗车", string.Join(",", db.GetQueryResult<BeautyProject>(all).Select(p => p.Name)));

@@ -1,6 +1,7 @@
 // Stands in for Microsoft SQL Server's storage engine: a SQLite database file per catalog. It
 // translates the T-SQL that differs in SQLite: SCOPE_IDENTITY(), "int IDENTITY(1,1) PRIMARY KEY", "(max)"
 // and "BACKUP DATABASE <db> to disk = <file>" (the file is replaced by a copy of the database).
+// Like SQL Server (error 8127), it refuses a SELECT COUNT(*) without GROUP BY sorted by a column.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,6 +62,9 @@ namespace SqlServerStandIn
         {
             foreach (string statement in Split(Translate(sql)))
             {
+                Match sorted = Regex.Match(statement, @"^\s*SELECT\s+COUNT\s*\(\s*\*\s*\)(?:(?!\bGROUP\s+BY\b).)*\bORDER\s+BY\s+([\w.]+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                if (sorted.Success)
+                    throw new Exception(string.Format("Column \"{0}\" is invalid in the ORDER BY clause because it is not contained in either an aggregate function or the GROUP BY clause.", sorted.Groups[1].Value));
                 using (SqliteCommand cmd = new SqliteCommand(statement, db))
                 {
                     foreach (SqliteParameter p in pars)

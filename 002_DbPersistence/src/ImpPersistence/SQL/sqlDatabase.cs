@@ -299,7 +299,7 @@ namespace DbPersistence.ImpPersistence.SQL
                 else if (item.Value is DbConditionCollection)
                 {
                     subSql = GetQuerySql(item.Value as DbConditionCollection, sqlpar,false);
-                    subSql = GetConditionSql(item.Field, subSql, item.Express, sqlpar);
+                    subSql = item.Express == EDbExpressions.在其中 ? string.Format("{0} IN ({1})", GetFieldsName(item.Field), subSql) : GetConditionSql(item.Field, subSql, item.Express, sqlpar);
                 }
                 else if (item.Value is DbCondition)
                 {
@@ -344,7 +344,7 @@ namespace DbPersistence.ImpPersistence.SQL
             if (!string.IsNullOrEmpty(ordStr))
                 ordStr = string.Format("ORDER BY {0}", ordStr);
            
-            return string.Format("{0} {1} {2}", sql, string.IsNullOrEmpty(addStr) ? string.Empty : "WHERE " + addStr, ordStr);
+            return string.Format("{0} {1} {2}", sql, string.IsNullOrEmpty(addStr) ? string.Empty : "WHERE " + addStr, OlnyCount ? string.Empty : ordStr);
         }
 
 
@@ -390,7 +390,14 @@ namespace DbPersistence.ImpPersistence.SQL
                     Value = string.Format("{0}%", GetFieldsVales(Value));
                     break;
                 case EDbExpressions.在其中:
-                    matchStr = string.Format("{0} IN ({1})", GetFieldsName(Field), GetFieldsVales(Value));
+                    //值为数组、逗号分隔的字串或单个值 每个值一个参数
+                    string inPars = string.Empty;
+                    foreach (object one in Value is string ? (Value as string).Split(',') : Value as System.Collections.IEnumerable ?? new object[] { Value })
+                    {
+                        inPars = string.Format("{0}{1}@{2}{3}", inPars, string.IsNullOrEmpty(inPars) ? string.Empty : ",", GetFieldsName(Field), sqlpar.Count);
+                        sqlpar.Add(string.Format("@{0}{1}", GetFieldsName(Field), sqlpar.Count), GetFieldsVales(one));
+                    }
+                    matchStr = string.Format("{0} IN ({1})", GetFieldsName(Field), inPars);
                     IsAdd = false;
                     break;
             }
