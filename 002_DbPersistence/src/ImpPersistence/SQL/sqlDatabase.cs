@@ -961,17 +961,17 @@ namespace DbPersistence.ImpPersistence.SQL
         /// </summary>
         public void Close()
         {
-            while (IsAlive)
+            //等正在执行的语句结束 再提交未提交的事务
+            lock (_SynObj)
             {
-                System.Threading.Thread.Sleep(100);
+                if (_sqlTrans != null && _sqlTrans.Connection != null)
+                {
+                    _sqlTrans.Commit();
+                }
+                _sqlTrans = null;
+                if (_sqlConn != null && _sqlConn.State != ConnectionState.Closed)
+                    _sqlConn.Close();
             }
-            if (_sqlTrans != null && _sqlTrans.Connection != null)
-            {
-                _sqlTrans.Commit();
-            }
-            _sqlTrans = null;
-            if (_sqlConn != null && _sqlConn.State != ConnectionState.Closed)
-                _sqlConn.Close();
 
         }
 

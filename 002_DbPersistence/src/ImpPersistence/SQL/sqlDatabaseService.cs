@@ -57,11 +57,14 @@ namespace DbPersistence.ImpPersistence.SQL
         {
             // Closes every pooled connection but leaves them in the dictionary, so later calls on
             // the same threads get the closed objects back.
-            if (dbContainers!=null &&dbContainers.Count >0)
-                foreach (sqlDatabase container in dbContainers.Values)
-                {
-                    if (container !=null) container.Close();
-                }
+            lock (_synClientObj)
+            {
+                if (dbContainers!=null &&dbContainers.Count >0)
+                    foreach (sqlDatabase container in dbContainers.Values)
+                    {
+                        if (container !=null) container.Close();
+                    }
+            }
         }
 
         public void BackupDatabase(string backFileName)
