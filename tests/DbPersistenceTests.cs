@@ -227,6 +227,15 @@ namespace Tests
         }
 
         [Fact]
+        public void BackupOntoAFolderThrows()
+        {
+            Open();
+            string dir = NewDir();
+            Directory.CreateDirectory(dir);
+            Assert.ThrowsAny<Exception>(() => DatabaseManager.dbManager.BackupDatabase(dir));
+        }
+
+        [Fact]
         public void NumberedBackupNamesWrapAfter199AndOldDatedFoldersGo()
         {
             Type settingsType = typeof(Util).Assembly.GetType("DbPersistence.Properties.Settings");

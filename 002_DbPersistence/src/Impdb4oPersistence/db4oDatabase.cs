@@ -627,7 +627,7 @@ namespace DbPersistence.Impdb4oPersistence
 
         /// <summary>
         /// Backups go through the server container for the main file when the target folder exists,
-        /// otherwise to a new numbered file in the backup folder; any backup error is swallowed.
+        /// otherwise to a new numbered file in the backup folder; a backup error is thrown to the caller.
         /// </summary>
         public void BackUpDateBase(string backFileName)
         {
@@ -649,6 +649,7 @@ namespace DbPersistence.Impdb4oPersistence
             }
             catch 
             {
+                throw;
             }
         }
 
