@@ -32,11 +32,6 @@ namespace DbPersistence.ImpPersistence
         private static int MaxContainers = 5;
 
         /// <summary>
-        /// 服务端缓存同步对象
-        /// </summary>
-        private static object _synServerObj = new object();
-
-        /// <summary>
         /// 连接缓存同步对象
         /// </summary>
         private static object _synClientObj = new object();
@@ -105,7 +100,7 @@ namespace DbPersistence.ImpPersistence
         {
             if (dbServer == null) throw new Exception("没有有效的数据库对象!");
             if (string.IsNullOrEmpty(DataBaseName)) throw new Exception("指定要打开的数据库文件名不能为空！");
-            lock (_synServerObj)
+            lock (_synserverObj)
             {
                 // Re-registering a name replaces the server entry without closing the previous
                 // one.
@@ -135,11 +130,11 @@ namespace DbPersistence.ImpPersistence
             {
                 throw new Exception("指定要打开的数据库文件名为空!");
             }
-            // Null means no container was ever registered for this name, and the caller must open
-            // one and call SetObjectContainer.
-            if (!dbContainers.ContainsKey(DataBaseName)) return null;
             lock (_synClientObj)
             {
+                // Null means no container was ever registered for this name, and the caller must open
+                // one and call SetObjectContainer.
+                if (!dbContainers.ContainsKey(DataBaseName)) return null;
                 // A thread with no container of its own may take over another thread's container,
                 // but only when the pool is full.
                 if (!dbContainers[DataBaseName].ContainsKey(Thread.CurrentThread.ManagedThreadId))
@@ -235,9 +230,8 @@ namespace DbPersistence.ImpPersistence
         {
             foreach (string dbName in dbServer.Keys)
             {
-                // Indexes dbContainers by every server name, so a server with no registered
-                // containers throws KeyNotFoundException.
-                if (dbContainers[dbName].ContainsKey(Thread.CurrentThread.ManagedThreadId))
+                // A server with no registered containers is skipped.
+                if (dbContainers.ContainsKey(dbName) && dbContainers[dbName].ContainsKey(Thread.CurrentThread.ManagedThreadId))
                 {
                     if (object.Equals(dbContainers[dbName][Thread.CurrentThread.ManagedThreadId].TheDbContainer, dbContainer))
                     {
@@ -340,21 +334,25 @@ namespace DbPersistence.ImpPersistence
             // Polls every 100 ms until every registered user has called RemoveDbUser and no backup
             // pass is running.
             while (HasDbUser() || IsBusy) { Thread.Sleep(100); }
-            // Kept true until all is closed so that no backup pass touches the servers being closed.
-            IsBusy = true;
-            foreach (string dbName in dbContainers.Keys)
+            // Kept true until all is closed so that no backup pass touches the servers being closed;
+            // a pass that passed its IsBusy check already waits on the lock.
+            lock (_synserverObj)
             {
-                CloseDatabase(dbName);
-            }
-            dbContainers.Clear();
-            foreach (dbServerStat serverStat in dbServer.Values)
-            {
-                if (serverStat != null)
+                IsBusy = true;
+                foreach (string dbName in dbContainers.Keys)
                 {
-                    ServerClose(serverStat);
+                    CloseDatabase(dbName);
                 }
+                dbContainers.Clear();
+                foreach (dbServerStat serverStat in dbServer.Values)
+                {
+                    if (serverStat != null)
+                    {
+                        ServerClose(serverStat);
+                    }
+                }
+                dbServer.Clear();
             }
-            dbServer.Clear();
             SysLogFactory.Close();
             _isWillCloseDb = IsBusy = false;
         }
@@ -383,7 +381,7 @@ namespace DbPersistence.ImpPersistence
         {
             foreach (string dbName in dbServer.Keys)
             {
-                if (dbContainers[dbName].ContainsKey(Thread.CurrentThread.ManagedThreadId))
+                if (dbContainers.ContainsKey(dbName) && dbContainers[dbName].ContainsKey(Thread.CurrentThread.ManagedThreadId))
                 {
                     if (object.Equals(dbContainers[dbName][Thread.CurrentThread.ManagedThreadId].TheDbContainer, dbContainer))
                     {
@@ -431,7 +429,7 @@ namespace DbPersistence.ImpPersistence
         private static void SetDbServerCommit(dbServerStat dbServerStat)
         {
             if (dbServerStat == null) return;
-            dbServerStat.CommitCount += 1;
+            lock (_synserverObj) dbServerStat.CommitCount += 1;
             // With MaxCommitCount 50, the 51st commit and each later one until a save succeeds
             // starts a backup thread; IsBusy makes the extra ones return at once.
             if (dbServerStat.CommitCount > MaxCommitCount)
@@ -449,22 +447,28 @@ namespace DbPersistence.ImpPersistence
             lock (_synserverObj)
             {
                 IsBusy = true;
-                foreach (dbServerStat curDbServerSTat in dbServer.Values)
+                try
                 {
-                    if (curDbServerSTat != null)
+                    foreach (dbServerStat curDbServerSTat in dbServer.Values)
                     {
-                        if (curDbServerSTat.CommitCount <= 0) continue;
-                        // Saves when commits exceed 50 or at least 2 minutes passed since the last
-                        // save; e.g. 3 commits at 2.5 minutes are saved, 3 at 1 minute are not.
-                        if (curDbServerSTat.CommitCount > MaxCommitCount
-                            ||
-                            (DateTime.Now - curDbServerSTat.LastSaveTime).TotalMinutes >= 2)
+                        if (curDbServerSTat != null)
                         {
-                            SaveDbFile(curDbServerSTat);
+                            if (curDbServerSTat.CommitCount <= 0) continue;
+                            // Saves when commits exceed 50 or at least 2 minutes passed since the last
+                            // save; e.g. 3 commits at 2.5 minutes are saved, 3 at 1 minute are not.
+                            if (curDbServerSTat.CommitCount > MaxCommitCount
+                                ||
+                                (DateTime.Now - curDbServerSTat.LastSaveTime).TotalMinutes >= 2)
+                            {
+                                SaveDbFile(curDbServerSTat);
+                            }
                         }
                     }
                 }
-                IsBusy = false;
+                finally
+                {
+                    IsBusy = false;
+                }
             }
         }
 
