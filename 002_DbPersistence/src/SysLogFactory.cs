@@ -48,6 +48,10 @@ namespace DbPersistence
         /// 操作序号
         /// </summary>
         private static long optNumber = 1;
+        /// <summary>
+        /// Guards the shared writer: opening, writing and closing it.
+        /// </summary>
+        private static object _synWriterObj = new object();
 
         /// <summary>
         /// 获取log文件路径
@@ -125,13 +129,16 @@ namespace DbPersistence
         /// </summary>
         private static void CloseWriter()
         {
-            if (_Writer != null)
+            lock (_synWriterObj)
             {
-                _Writer.Flush();
-                _Writer.Close();
+                if (_Writer != null)
+                {
+                    _Writer.Flush();
+                    _Writer.Close();
+                }
+                // Cleared even when already null so the next GetWriter opens a new file.
+                _Writer = null;
             }
-            // Cleared even when already null so the next GetWriter opens a new file.
-            _Writer = null;
         }
 
 		/// <summary>
@@ -158,9 +165,8 @@ namespace DbPersistence
             StringBuilder sb = new StringBuilder();
 
             sb.AppendLine("--------------------------------------------------------------------------------------");
-            // The counter starts at 1 per process and is not synchronized, so concurrent calls can
-            // repeat or skip numbers.
-            sb.AppendLine(string.Format("操作序号:【{0}】",optNumber++));
+            // The counter starts at 1 per process; each call takes its own number.
+            sb.AppendLine(string.Format("操作序号:【{0}】",Interlocked.Increment(ref optNumber) - 1));
             sb.AppendLine(string.Format("日志标题:【{0}】",logTitile));
             sb.AppendLine(string.Format("日志时间:【{0}】", DateTime.Now.ToString()));
             sb.AppendLine(string.Format("日志类型:【{0}】", logtype));
@@ -180,9 +186,12 @@ namespace DbPersistence
 				GetFieldValue(logObject,sb);
 			}
 
-            GetWriter.WriteLine(sb.ToString());
-            // Flushed on every entry so the file is current if the process exits without Close.
-            GetWriter.Flush();
+            lock (_synWriterObj)
+            {
+                GetWriter.WriteLine(sb.ToString());
+                // Flushed on every entry so the file is current if the process exits without Close.
+                GetWriter.Flush();
+            }
         }
 
         internal static void Close(){
