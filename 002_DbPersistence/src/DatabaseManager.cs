@@ -207,7 +207,7 @@ namespace DbPersistence
             if (lsScript.Count <= 0)
                 return;
 
-            if (string.Compare(lsScript[0], curDbVersion) <= 0)
+            if (new Version(lsScript[0]).CompareTo(new Version(curDbVersion)) <= 0)
                 return;
 
             container.BeginTransaction();
