@@ -140,6 +140,9 @@ namespace Tests
             DbConditionCollection inList = new DbConditionCollection(typeof(BeautyProject));
             inList.ConditionList.Add(new DbCondition("_Price", "10,30", EDbExpressions.在其中));
             Assert.Equal(2, db.GetQueryCount(inList));
+            inList.ConditionList[0].Value = new[] { 10m, 30m };
+            Assert.Equal(2, db.GetQueryCount(inList));
+            Assert.Equal("洗车", names(EDbExpressions.在其中, "洗车,Joe's"));
             DbConditionCollection all = new DbConditionCollection(typeof(BeautyProject));
             all.SortConditionList.Add(new SortCondition("_Price", false));
             Assert.Equal("精洗车,打蜡,洗车", string.Join(",", db.GetQueryResult<BeautyProject>(all).Select(p => p.Name)));
@@ -206,6 +209,14 @@ namespace Tests
             db.Save(new GoodsStockReturn { WorkId = "TH001", CustomerName = "油品公司" });
             db.Commit();
             Assert.Equal("油品公司", db.Query<GoodsStockReturn>("_WorkId", "TH001").CustomerName);
+        }
+
+        [Fact]
+        public void CloseCommitsWhatWasSavedWithoutCommit()
+        {
+            db.Save(new CarPlate { Name = "粤" });
+            Assert.True(System.Threading.Tasks.Task.Run(() => new DbPersistence.ImpPersistence.SQL.sqlDatabaseService().CloseDatabase()).Wait(10000));
+            Assert.Equal("粤", db.Query<CarPlate>("_Name", "粤").Name);
         }
 
         [Fact]
