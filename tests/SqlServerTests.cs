@@ -215,7 +215,7 @@ namespace Tests
         public void CloseCommitsWhatWasSavedWithoutCommit()
         {
             db.Save(new CarPlate { Name = "粤" });
-            Assert.True(System.Threading.Tasks.Task.Run(() => new DbPersistence.ImpPersistence.SQL.sqlDatabaseService().CloseDatabase()).Wait(10000));
+            Assert.True(System.Threading.Tasks.Task.Run(() => DatabaseManager.dbManager.CloseDatabase()).Wait(10000));
             Assert.Equal("粤", db.Query<CarPlate>("_Name", "粤").Name);
         }
 

@@ -338,6 +338,8 @@ namespace DbPersistence
             {
                 if(dbFactory != null)
                     dbFactory.CloseDatabase();
+                if(OtherdbFactory != null && OtherdbFactory != dbFactory)
+                    OtherdbFactory.CloseDatabase();
 
                 _iObjectContainer = null;
                 _iOtherObjectContainer = null;

@@ -36,9 +36,8 @@ namespace DbPersistence.数据库工厂
 
         public void CloseDatabase()
         {
-            // Close, backup and restore always throw, so callers of this factory must not rely on
-            // them.
-            throw new NotSupportedException();
+            // Backup and restore always throw, so callers of this factory must not rely on them.
+            dbServer.CloseDatabase();
         }
 
         public void BackUpdatabase(string backFileName)
