@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
@@ -55,6 +56,33 @@ namespace Tests
                 Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(0, 10).ToArgb());
                 Assert.Equal(Color.Red.ToArgb(), shown.GetPixel(box.Width - 1, 10).ToArgb());
             }
+        }
+
+        // Each paint takes the window's DC; one never released stays allocated (under Mono's
+        // user32 stand-in some 3 KB, so about 3 MB over 1000 repaints).
+        [Fact]
+        public void BoxesReleaseTheirWindowDCOnEveryRepaint()
+        {
+            Control[] boxes = { new CustomTextBox(), new CustomMaskedTextBox(), new CustomNumericUpDown(), new CustomComboBox() };
+            foreach (var box in boxes)
+                using (var form = new Form())
+                {
+                    form.Controls.Add(box);
+                    form.Show();
+                    for (int i = 0; i < 100; i++)
+                        box.Refresh();
+                    long before = Memory();
+                    for (int i = 0; i < 1000; i++)
+                        box.Refresh();
+                    Assert.True(Memory() - before < 1 << 20, box.GetType().Name);
+                }
+        }
+
+        static long Memory()
+        {
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            return Process.GetCurrentProcess().WorkingSet64;
         }
 
         [Fact]

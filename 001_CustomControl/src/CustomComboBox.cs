@@ -16,6 +16,9 @@ namespace CustomControl
         [DllImport("user32.dll")]
         private static extern IntPtr GetWindowDC(IntPtr hWnd);
 
+        [DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
         /// <summary>
         /// To get and set the border color
         /// </summary>
@@ -58,10 +61,11 @@ namespace CustomControl
                 {
                     // The 2 pixel pen is centered on the rectangle edges, so at 0,0,Width,Height
                     // part of the right and bottom lines falls outside the window.
-                    g.DrawRectangle(new Pen(BorderColor, 2),
-                                    0, 0, Width, Height);
+                    using (Pen pen = new Pen(BorderColor, 2))
+                        g.DrawRectangle(pen, 0, 0, Width, Height);
                     m.Result = IntPtr.Zero;
                 }
+                ReleaseDC(m.HWnd, hDC);
             }
         }
     }

@@ -14,6 +14,9 @@ namespace CustomControl
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         private static extern IntPtr GetWindowDC(IntPtr hWnd);
 
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
         public Color BorderColor
         {
             get { return _borderColor; }
@@ -46,8 +49,8 @@ namespace CustomControl
                 {
                     using (Graphics g = Graphics.FromHdc(hDC))
                     {
-                        g.DrawRectangle(new Pen(BorderColor, 2),
-                        0, 0, Width, Height);
+                        using (Pen pen = new Pen(BorderColor, 2))
+                            g.DrawRectangle(pen, 0, 0, Width, Height);
 
                         // This is true when the box is ReadOnly or disabled.
                         if (!((!ReadOnly) && (Enabled)))
@@ -60,6 +63,7 @@ namespace CustomControl
                         m.Result = IntPtr.Zero;
                     }
                 }
+                ReleaseDC(m.HWnd, hDC);
             }
         }
     }

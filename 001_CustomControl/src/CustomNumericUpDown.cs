@@ -15,6 +15,9 @@ namespace CustomControl
         [DllImport("user32.dll")]
         private static extern IntPtr GetWindowDC(IntPtr hw);
 
+        [DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hw, IntPtr hDC);
+
         /// <summary>
         /// To get and set the border color
         /// </summary>
@@ -48,10 +51,11 @@ namespace CustomControl
                     {
                         //This draws a rectangle around the control box 
                         //to set the custom border in this control
-                        g.DrawRectangle(new Pen(BorderColor, 2),
-                        0, 0, Width, Height);
+                        using (Pen pen = new Pen(BorderColor, 2))
+                            g.DrawRectangle(pen, 0, 0, Width, Height);
                     }
                 }
+                ReleaseDC(m.HWnd, hDC);
                 //Return the ouput
                 m.Result = IntPtr.Zero;
             }

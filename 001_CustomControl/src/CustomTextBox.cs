@@ -15,6 +15,9 @@ namespace CustomControl
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         private static extern IntPtr GetWindowDC(IntPtr hWnd);
 
+        [System.Runtime.InteropServices.DllImport("user32.dll")]
+        private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
         /// <summary>
         /// To get and set the border color
         /// </summary>
@@ -63,8 +66,8 @@ namespace CustomControl
 
                         //Rectangle has to be drawed to specify the text box is updated
 
-                        g.DrawRectangle(new Pen(BorderColor, 2),
-                        0, 0, Width, Height);
+                        using (Pen pen = new Pen(BorderColor, 2))
+                            g.DrawRectangle(pen, 0, 0, Width, Height);
 
                         // This is true when the box is ReadOnly or disabled; the inside is then
                         // overwritten with BackColor.
@@ -78,6 +81,7 @@ namespace CustomControl
                         m.Result = IntPtr.Zero;
                     }
                 }
+                ReleaseDC(m.HWnd, hDC);
             }
         }
 

@@ -1,5 +1,6 @@
 /* Stand-in for user32.dll (the Windows host), for Mono on X11: only GetWindowDC, which
- * 001_CustomControl calls in WndProc on WM_PAINT and hands to Graphics.FromHdc.
+ * 001_CustomControl calls in WndProc on WM_PAINT and hands to Graphics.FromHdc, and
+ * ReleaseDC, which it calls after that Graphics is disposed.
  * Mono maps "user32.dll" here through CustomControl.dll.config.
  *
  * Under Mono a control's handle is its X client window; the window (with the frame Mono
@@ -11,6 +12,7 @@
 #include <X11/Xlib.h>
 
 int GdipCreateFromXDrawable_linux(Drawable drawable, Display *display, void **graphics);
+int GdipDeleteGraphics(void *graphics);
 
 /* Mono's embedding API, from the mono process this library is loaded into. */
 void *mono_image_loaded(const char *name);
@@ -52,4 +54,11 @@ void *GetWindowDC(void *hWnd)
     if (GdipCreateFromXDrawable_linux(window, display, &graphics) != 0)
         return NULL;
     return graphics;
+}
+
+/* Frees the graphics that GetWindowDC made (Graphics.FromHdc draws through a graphics of its
+ * own); 1 when released, 0 when not, as user32's. */
+int ReleaseDC(void *hWnd, void *hDC)
+{
+    return hDC && GdipDeleteGraphics(hDC) == 0;
 }
