@@ -64,8 +64,10 @@ namespace CustomControl
                 // This draws into the client area, and the frame is inset 4 pixels, so with the
                 // default size it is 146 by 17.
                 Graphics g = this.CreateGraphics();
-                g.DrawRectangle(new Pen(BorderColor, 2),
+                Pen p = new Pen(BorderColor, 2);
+                g.DrawRectangle(p,
                 0, 0, Width - 4, Height - 4);
+                p.Dispose();
                 g.Dispose();
                 // Setting the message to 0 (WM_NULL) makes the block below run right after every
                 // paint message.
@@ -82,17 +84,18 @@ namespace CustomControl
                 // default size and no check box the white area is 125 by 11 at 4,2.
                 if (ShowCheckBox == false)
                 {
-                    g.DrawRectangle(new Pen(System.Drawing.Color.White), 4, 2, Width - 25, Height - 10);
+                    g.DrawRectangle(System.Drawing.Pens.White, 4, 2, Width - 25, Height - 10);
                     g.FillRectangle(System.Drawing.Brushes.White, 4, 2, Width - 25, Height - 10);
                     g.DrawString(Text, this.Font, w, 0, 2);
                 }
                 else if (ShowCheckBox == true)
                 {
-                    g.DrawRectangle(new Pen(System.Drawing.Color.White), 25, 2, Width - 45, Height - 10);
+                    g.DrawRectangle(System.Drawing.Pens.White, 15, 2, Width - 45, Height - 10);
                     g.FillRectangle(System.Drawing.Brushes.White, 15, 2, Width - 45, Height - 10);
                     g.DrawString(Text, this.Font, w, 15, 2);
                 }
 
+                w.Dispose();
                 g.Dispose();
             }
         }

@@ -34,7 +34,8 @@ namespace CustomControl
             // Any other BorderStyle keeps only the built-in border.
             if (BorderStyle == BorderStyle.None)
             {
-                e.Graphics.DrawRectangle(new Pen(BorderColor, 2), 0, 0,Width , Height);
+                using (Pen pen = new Pen(BorderColor, 2))
+                    e.Graphics.DrawRectangle(pen, 0, 0,Width , Height);
             }
         }
     }

@@ -43,8 +43,9 @@ namespace CustomControl
                 {
                     // This draws a rectangle around the control box
                     // to set the custom border in this control box
-                    Graphics g = this.CreateGraphics();
-                    g.DrawRectangle(new Pen(BorderColor, 2), 0, 0, Width, Height);
+                    using (Graphics g = this.CreateGraphics())
+                    using (Pen pen = new Pen(BorderColor, 2))
+                        g.DrawRectangle(pen, 0, 0, Width, Height);
                 }
             }
         }
