@@ -8,6 +8,7 @@ using Db4objects.Db4o.Query;
 using DbPersistence;
 using DbPersistence.DbObject;
 using DbPersistence.DbObject.会员管理;
+using DbPersistence.DbObject.商品管理.库存管理;
 using DbPersistence.DbObject.财务管理;
 using DbPersistence.Impdb4oPersistence;
 using Xunit;
@@ -336,6 +337,20 @@ namespace Tests
             Assert.Equal("散客", order.CustomerName);
             order.Customer = new Customer { Name = "张三" };
             Assert.Equal("张三", order.CustomerName);
+        }
+
+        [Fact]
+        public void GoodsStockIsCountedPerWarehouse()
+        {
+            Open();
+            Warehouse main = new Warehouse { Name = "主库" }, side = new Warehouse { Name = "副库" };
+            GoodsStorageEntry entry = new GoodsStorageEntry { TheWarehouse = main };
+            entry.TableOfPriceList.Add(new GoodsStorageTableOfPrice { Money = 40, Number = 20 });
+            Goods oil = new Goods { Name = "机油", TheStorage = new GoodsStorage { StorageEntryList = { entry } } };
+            Assert.Equal(20f, oil.StockNumber(main));
+            Assert.Equal(0f, oil.StockNumber(side));
+            Assert.True(oil.Compare(null, null, null, true, main));
+            Assert.False(oil.Compare(null, null, null, true, side));
         }
 
         [Fact]

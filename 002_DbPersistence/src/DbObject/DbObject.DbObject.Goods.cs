@@ -420,9 +420,7 @@ namespace DbPersistence.DbObject
 
             if (isOlnyStockNumber)
             {
-                // Stock is always counted with no warehouse given, so theWarehouse does not narrow
-                // this check.
-                flag = StockNumber(null) > 0;
+                flag = StockNumber(theWarehouse) > 0;
 
                 if (!flag) return false;
             }

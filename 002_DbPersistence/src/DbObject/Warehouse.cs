@@ -113,7 +113,7 @@ namespace DbPersistence.DbObject
                 return false;
            
 
-            return ID == al.ID;
+            return ID == al.ID && GUID == al.GUID;
         }
 
         public IReplication Replication(IObjectDatabase destination)
