@@ -209,6 +209,25 @@ namespace Tests
         }
 
         [Fact]
+        public void DocumentsDropTheEntriesRemovedFromThem()
+        {
+            GoodsSaleReturn back = new GoodsSaleReturn { WorkId = "XT001", GoodsList = { new GoodsSaleReturnEntry { Name = "机油" }, new GoodsSaleReturnEntry { Name = "蜡" } } };
+            WorkOrder order = new WorkOrder { WorkId = "W002", GoodsList = { new GoodsSaleEntry { Name = "机油" }, new GoodsSaleEntry { Name = "蜡" } } };
+            db.Save(back);
+            db.Save(order);
+            db.Commit();
+            back = db.Query<GoodsSaleReturn>("_WorkId", "XT001");
+            order = db.Query<WorkOrder>("_WorkId", "W002");
+            back.GoodsList.RemoveAt(0);
+            order.GoodsList.RemoveAt(0);
+            db.Save(back);
+            db.Save(order);
+            db.Commit();
+            Assert.Equal(new[] { "蜡" }, db.Query<GoodsSaleReturn>("_WorkId", "XT001").GoodsList.Select(e => e.Name));
+            Assert.Equal(new[] { "蜡" }, db.Query<WorkOrder>("_WorkId", "W002").GoodsList.Select(e => e.Name));
+        }
+
+        [Fact]
         public void GetDbVersionStoresTheFirstVersion()
         {
             db.Delete<DBVersion>();

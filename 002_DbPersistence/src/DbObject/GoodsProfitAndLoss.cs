@@ -203,6 +203,8 @@ namespace DbPersistence.DbObject
                  , new string[] { "id" },
                 new object[] { this.ID });
 
+            foreach (GoodsProfitAndLossEntry old in DataContion.GetObjectDatabase().QueryList<GoodsProfitAndLossEntry>("ParentID", this.ID))
+                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             // The ParentID is assigned again in case the children were added after the first
             // insert.
             foreach (GoodsProfitAndLossEntry v in this.GoodsList)

@@ -310,8 +310,10 @@ namespace DbPersistence.DbObject
                 , _AdvanceMoney }, 
                 new string[] { "id" }, new object[] { ID });
 
-            // Every line is saved again with this document's ID; lines removed from the list are
-            // not deleted here.
+            // Rows of lines removed from the list are deleted; every other line is saved again with
+            // this document's ID.
+            foreach (GoodsEntry old in DataContion.GetObjectDatabase().QueryList<GoodsEntry>("OwnStockID", ID))
+                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (GoodsEntry ge in GoodsList)
             {
                 ge.OwnStockID = ID;

@@ -268,8 +268,9 @@ namespace DbPersistence.DbObject
                },
                    new string[] { "id" },
                    new object[] { this.ID });
-            // Lines that were removed from the list are not deleted here; their rows stay in the
-            // table.
+            // Rows of lines that were removed from the list are deleted.
+            foreach (GoodsStockReturnEntry old in DataContion.GetObjectDatabase().QueryList<GoodsStockReturnEntry>("OwnStockReturnID", ID))
+                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (var dev in this.GoodsList)
             {
                 dev.OwnStockReturnID = this.ID;

@@ -481,6 +481,10 @@ namespace DbPersistence.DbObject
                 , new string[] { "id" },
                 new object[] { this.ID });
 
+            foreach (WorkOrderProjectEntry old in DataContion.GetObjectDatabase().QueryList<WorkOrderProjectEntry>("OwnWorkId", this.WorkId))
+                if (!this.ProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            foreach (GoodsSaleEntry old in DataContion.GetObjectDatabase().QueryList<GoodsSaleEntry>("OwnWorkId", this.WorkId))
+                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (WorkOrderProjectEntry v in this.ProjectList)
             {
                 v.OwnWorkId = this.WorkId;
