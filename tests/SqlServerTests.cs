@@ -228,6 +228,16 @@ namespace Tests
         }
 
         [Fact]
+        public void GoodsFindsItsCategoryAfterALoad()
+        {
+            GoodsCategory oils = new GoodsCategory { Name = "油品" };
+            db.Save(oils);
+            db.Save(new Goods { Name = "机油", ParentCategory = oils });
+            db.Commit();
+            Assert.Equal("油品", ((GoodsCategory)db.Query<Goods>("_Name", "机油").GetIParent()).Name);
+        }
+
+        [Fact]
         public void GetDbVersionStoresTheFirstVersion()
         {
             db.Delete<DBVersion>();

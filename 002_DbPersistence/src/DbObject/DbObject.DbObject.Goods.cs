@@ -511,7 +511,7 @@ namespace DbPersistence.DbObject
 
         public IParentChild GetIParent()
         {
-            return this._ParentCategory;
+            return this.ParentCategory;
         }
 
         #endregion

@@ -103,17 +103,14 @@ namespace DbPersistence.DbObject
             // True when the argument is this category or any ancestor along the parent chain.
             if (Equals(theParentOrChild))
                 return true;
-            // The walk uses the _ParentCategory field. A parent known only by ID ends the walk
-            // early and returns false.
-            if (_ParentCategory == null || !(theParentOrChild is GoodsCategory))
+            if (ParentCategory == null || !(theParentOrChild is GoodsCategory))
                 return false;
-            return _ParentCategory.IsOwner(theParentOrChild);
+            return ParentCategory.IsOwner(theParentOrChild);
         }
 
         public IParentChild GetIParent()
         {
-            // Returns the field, so this is null while the parent is known only by ID.
-            return _ParentCategory;
+            return ParentCategory;
         }
 
         #endregion
