@@ -648,6 +648,7 @@ CREATE TABLE GoodsStock (
     _WorkId nvarchar(max),
     _CreatTime datetime,
     _OptPerson nvarchar(max),
+    _AgentPerson nvarchar(max),
     _Customer int,
     _CustomerName nvarchar(max),
     _TotaleMoney decimal(18,4),

@@ -206,6 +206,16 @@ namespace Tests
             db.Save(new GoodsStockReturn { WorkId = "TH001", CustomerName = "油品公司" });
             db.Commit();
             Assert.Equal("油品公司", db.Query<GoodsStockReturn>("_WorkId", "TH001").CustomerName);
+            db.Save(new GoodsStock { WorkId = "CG001", AgentPerson = "赵六" });
+            db.Save(new DbPersistence.DbObject.报表.ReportItem { WorkId = "BB001", TheMemberCard = card });
+            DbPersistence.DbObject.工单.TalkWorkOrder talk = new DbPersistence.DbObject.工单.TalkWorkOrder { TheTalkWorkOrder = order };
+            talk.Save((IRelationHelper)db);
+            db.Commit();
+            Assert.Equal("赵六", db.Query<GoodsStock>("_WorkId", "CG001").AgentPerson);
+            db.Save(db.Query<DbPersistence.DbObject.报表.ReportItem>("_WorkId", "BB001"));
+            db.Commit();
+            Assert.Equal("M001", db.Query<DbPersistence.DbObject.报表.ReportItem>("_WorkId", "BB001").TheMemberCard.MemberNubmer);
+            Assert.Equal(1, db.Count<DbPersistence.DbObject.工单.TalkWorkOrder>("TheTalkWorkOrder", order.ID));
         }
 
         [Fact]

@@ -251,6 +251,7 @@ namespace DbPersistence.DbObject
             _id = DataContion.ExecuteInsertSQL(GetType().Name, new string[] { "_WorkId"
                     , "_CreatTime"
                     , "_OptPerson"
+                    , "_AgentPerson"
                     , "_Customer"
                     , "_CustomerName"
                     , "_TotaleMoney"
@@ -262,6 +263,7 @@ namespace DbPersistence.DbObject
                 {Util.GetString(_WorkId)
                 , DataContion.GetSQLDateTime(_CreatTime)
                 , Util.GetString(_OptPerson)
+                , Util.GetString(_AgentPerson)
                 , _Customer == null ? 0 : _Customer.ID
                 , Util.GetString(_CustomerName)
                 , _TotaleMoney
@@ -289,6 +291,7 @@ namespace DbPersistence.DbObject
             DataContion.ExecuteUpdateSQL(GetType().Name, new string[] { "_WorkId"
                     , "_CreatTime"
                     , "_OptPerson"
+                    , "_AgentPerson"
                     , "_Customer"
                     , "_CustomerName"
                     , "_TotaleMoney"
@@ -300,6 +303,7 @@ namespace DbPersistence.DbObject
                 {Util.GetString(_WorkId)
                 , DataContion.GetSQLDateTime(_CreatTime)
                 , Util.GetString(_OptPerson)
+                , Util.GetString(_AgentPerson)
                 , _Customer == null ? 0 : _Customer.ID
                 , Util.GetString(_CustomerName)
                 , _TotaleMoney
@@ -348,6 +352,7 @@ namespace DbPersistence.DbObject
             _WorkId = Util.GetString(row["_WorkId"]);
             _CreatTime = Util.GetDateTime(row["_CreatTime"]);
             _OptPerson = Util.GetString(row["_OptPerson"]);
+            _AgentPerson = Util.GetString(row["_AgentPerson"]);
             // The customer is always loaded as a Company by id, whatever ICustomer type was
             // stored.
             _Customer = DatabaseManager.dbManager.GetDbcontainer.Query<Company>("id", Util.GetInt(row["_Customer"]));

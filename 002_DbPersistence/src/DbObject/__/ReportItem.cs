@@ -549,7 +549,7 @@ namespace DbPersistence.DbObject.报表
                                                  Util.GetString(_Name), Util.GetString(_OptPerson),
                                                  Util.GetString(_AgentPerson),
                                                  Util.GetString(_MemberCardNo), Util.GetString(_VerifyName),
-                                                 _TheMemberCard == null ? 0 : _TheMemberCard.ID,
+                                                 TheMemberCard == null ? 0 : TheMemberCard.ID,
                                                  Util.GetString(_CustomerClassType), _consumpCustomerID,
                                                  _consumpEmployeeID, _isSelect,
                                                  Util.GetString(_consumpProjectClassType), _consumpProjectID,

@@ -67,8 +67,7 @@ namespace DbPersistence.DbObject.工单
 
         public void Insert(IRelationHelper DataContion)
         {
-            // Writes the stored order id, not TheTalkWorkOrder.ID, so assigning the property alone
-            // does not change the saved link.
+            // Writes TheTalkWorkOrder.ID, or the stored order id while the order is not loaded.
             _id = DataContion.ExecuteInsertSQL(this.GetType().Name,
                                                new string[]{
                                     "CustomerName",
@@ -76,7 +75,7 @@ namespace DbPersistence.DbObject.工单
                                 },
                                                 new object[] {
                                    Util.GetString(CustomerName),
-                                   _TheTalkWorkOrderID
+                                   _TheTalkWorkOrder == null ? _TheTalkWorkOrderID : _TheTalkWorkOrder.ID
                                 }
                                         );
         }
@@ -89,7 +88,7 @@ namespace DbPersistence.DbObject.工单
                                  },
              new object[]{
                                    Util.GetString(CustomerName),
-                                   _TheTalkWorkOrderID
+                                   _TheTalkWorkOrder == null ? _TheTalkWorkOrderID : _TheTalkWorkOrder.ID
              },
              new string[]{"id"},
              new object[]{ID });
@@ -111,7 +110,8 @@ namespace DbPersistence.DbObject.工单
         #endregion
 
         /// <summary>
-        /// Order id as read by Load and written by Insert and Update; defaults to 0 for a new link.
+        /// Order id as read by Load, and written by Insert and Update while TheTalkWorkOrder is null;
+        /// defaults to 0 for a new link.
         /// </summary>
         private int _TheTalkWorkOrderID = 0;
 
