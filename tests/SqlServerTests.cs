@@ -209,6 +209,45 @@ namespace Tests
             db.Save(new GoodsStockReturn { WorkId = "TH001", CustomerName = "油品公司" });
             db.Commit();
             Assert.Equal("油品公司", db.Query<GoodsStockReturn>("_WorkId", "TH001").CustomerName);
+            db.Save(new GoodsStock { WorkId = "CG001", AgentPerson = "赵六" });
+            db.Save(new DbPersistence.DbObject.报表.ReportItem { WorkId = "BB001", TheMemberCard = card });
+            DbPersistence.DbObject.工单.TalkWorkOrder talk = new DbPersistence.DbObject.工单.TalkWorkOrder { TheTalkWorkOrder = order };
+            talk.Save((IRelationHelper)db);
+            db.Commit();
+            Assert.Equal("赵六", db.Query<GoodsStock>("_WorkId", "CG001").AgentPerson);
+            db.Save(db.Query<DbPersistence.DbObject.报表.ReportItem>("_WorkId", "BB001"));
+            db.Commit();
+            Assert.Equal("M001", db.Query<DbPersistence.DbObject.报表.ReportItem>("_WorkId", "BB001").TheMemberCard.MemberNubmer);
+            Assert.Equal(1, db.Count<DbPersistence.DbObject.工单.TalkWorkOrder>("TheTalkWorkOrder", order.ID));
+        }
+
+        [Fact]
+        public void DocumentsDropTheEntriesRemovedFromThem()
+        {
+            GoodsSaleReturn back = new GoodsSaleReturn { WorkId = "XT001", GoodsList = { new GoodsSaleReturnEntry { Name = "机油" }, new GoodsSaleReturnEntry { Name = "蜡" } } };
+            WorkOrder order = new WorkOrder { WorkId = "W002", GoodsList = { new GoodsSaleEntry { Name = "机油" }, new GoodsSaleEntry { Name = "蜡" } } };
+            db.Save(back);
+            db.Save(order);
+            db.Commit();
+            back = db.Query<GoodsSaleReturn>("_WorkId", "XT001");
+            order = db.Query<WorkOrder>("_WorkId", "W002");
+            back.GoodsList.RemoveAt(0);
+            order.GoodsList.RemoveAt(0);
+            db.Save(back);
+            db.Save(order);
+            db.Commit();
+            Assert.Equal(new[] { "蜡" }, db.Query<GoodsSaleReturn>("_WorkId", "XT001").GoodsList.Select(e => e.Name));
+            Assert.Equal(new[] { "蜡" }, db.Query<WorkOrder>("_WorkId", "W002").GoodsList.Select(e => e.Name));
+        }
+
+        [Fact]
+        public void GoodsFindsItsCategoryAfterALoad()
+        {
+            GoodsCategory oils = new GoodsCategory { Name = "油品" };
+            db.Save(oils);
+            db.Save(new Goods { Name = "机油", ParentCategory = oils });
+            db.Commit();
+            Assert.Equal("油品", ((GoodsCategory)db.Query<Goods>("_Name", "机油").GetIParent()).Name);
         }
 
         [Fact]
