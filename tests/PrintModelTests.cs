@@ -90,6 +90,15 @@ namespace Tests
 
         static PrintedPdf Print(PrintSet set) => PrintedPdf.Of(() => new PrintModel.PrintModel(set, true));
 
+        /// <summary>Print rows whose count fails past 200 reads: a job that asks for pages without end
+        /// (each page reads the count) fails instead of hanging the run.</summary>
+        class Rows : List<string>, IList<string>, ICollection<string>
+        {
+            int reads;
+            public Rows(IEnumerable<string> rows) : base(rows) { }
+            public new int Count => ++reads > 200 ? throw new InvalidOperationException("the print job does not end") : base.Count;
+        }
+
         [Fact]
         public void PreviewPrintsOnOkAndNotOnCancel()
         {
@@ -102,6 +111,7 @@ namespace Tests
         public void LayoutOnePrintsAtOnceWithLogoPageSubtotalsAndBand()
         {
             var set = Set(ModelType.model0ne);
+            set.PrintContext.Insert(3, ""); set.PrintContext.Insert(8, "另|1"); // a blank and a short line print and add nothing
             set.LogoImage = new Bitmap(40, 10);
             using (var g = Graphics.FromImage(set.LogoImage)) g.Clear(Color.Red);
             var pdf = Print(set);
@@ -145,7 +155,9 @@ namespace Tests
         [Fact]
         public void LayoutFourSumsColumnsThreeToFiveOnEachPage()
         {
-            var pdf = Print(Set(ModelType.modelFour));
+            var set = Set(ModelType.modelFour);
+            set.PrintContext.Insert(3, ""); set.PrintContext.Insert(8, "另|1"); // a blank and a short line print and add nothing
+            var pdf = Print(set);
             var (rows, left, width) = AssertLayout(pdf);
             for (int page = 1; page <= rows.Length; page++)
             {
@@ -155,10 +167,29 @@ namespace Tests
             }
         }
 
+        [Theory]
+        [InlineData(ModelType.model0ne)]
+        [InlineData(ModelType.modelTwo)]
+        [InlineData(ModelType.modelTre)]
+        [InlineData(ModelType.modelFour)]
+        [InlineData(ModelType.modelFive)]
+        [InlineData(ModelType.modelSix)]
+        public void EachPageTakesARowWhenTheHeaderAndSignaturesLeaveNoRoom(ModelType model)
+        {
+            var set = Set(model);
+            set.PaperHeight = 12;
+            set.PrintContext = new Rows(set.PrintContext.Take(3));
+            var pdf = Print(set);
+            Assert.Equal(3, pdf.Pages.Length);
+            for (int n = 1; n <= 3; n++) pdf.Find("R" + n, n);
+        }
+
         [Fact]
         public void LayoutFivePrintsAddressTelFaxAndPageSubtotals()
         {
-            var pdf = Print(Set(ModelType.modelFive));
+            var set = Set(ModelType.modelFive);
+            set.PrintContext.Insert(3, ""); set.PrintContext.Insert(8, "另|1"); // a blank and a short line print and add nothing
+            var pdf = Print(set);
             AssertPageSubtotals(pdf, AssertLayout(pdf).rows);
             foreach (var s in new[] { "地址:北路", "电话:110", "传真:120" }) pdf.Find(s, 1);
         }
@@ -197,7 +228,7 @@ namespace Tests
         public void SmallTicketPrintsHeaderItemsAndPayableSum()
         {
             var head = new SmallTicketModelHeader { CompanyName = "车美店", OderNumber = "T1", Operates = "张", CarCardsNumber = "京A1", Members = "金卡", Money = 500 };
-            var pdf = PrintedPdf.Of(() => new SmallTicketPrintModel(new List<string> { "精洗|1|80|80", "打蜡|2|75|150" }, head, TicketSet(), true, 260));
+            var pdf = PrintedPdf.Of(() => new SmallTicketPrintModel(new List<string> { "精洗|1|80|80", "", "打蜡|2|75|150", "" }, head, TicketSet(), true, 260)); // blank lines print nothing
             AssertTicket(pdf, new[] { new[] { "单号:T1", DateTime.Now.ToShortDateString() }, new[] { "客户姓名:张" }, new[] { "车牌号:京A1" }, new[] { "会员:金卡", "卡金额:500" } },
                 new[] { "项目/商品", "数量", "单价", "小计" }, new[] { 42, 15, 15, 20 }, new[] { new[] { "精洗", "1", "80", "80" }, new[] { "打蜡", "2", "75", "150" } });
             var paid = pdf.Find("应付金额：￥230");
@@ -212,6 +243,26 @@ namespace Tests
             AssertTicket(pdf, new[] { new[] { "单号:P1", DateTime.Now.ToShortDateString() }, new[] { "车号:京A1", "车名:朗逸" }, new[] { "会员:金卡", "卡金额:500" }, new[] { "客户姓名:张" }, new[] { "联系电话:138" } },
                 new[] { "编号", "项目/商品", "单位", "数量" }, new[] { 15, 42, 15, 20 }, new[] { new[] { "01", "精洗", "次", "3" }, new[] { "02", "打蜡", "次", "4" } });
             Assert.True(pdf.Find("车辆检查：外观良好").Y < pdf.Find("客户签字：").Y);
+        }
+
+        [Fact]
+        public void DispatchTicketPassesOverBlankLines()
+        {
+            var pdf = PrintedPdf.Of(() => new SmallTicketPrintModel(new Rows(new[] { "01|精洗|次|3", "", "02|打蜡|次|4", "" }), new DisSmallTicketModelHeader { CompanyName = "车美店" }, TicketSet(), true, "外观良好"));
+            Assert.True(pdf.Find("精洗").Y < pdf.Find("打蜡").Y && pdf.Find("打蜡").Y < pdf.Find("车辆检查：外观良好").Y);
+        }
+
+        [Fact]
+        public void TicketsTakeARowAPageWhenTheHeaderLeavesNoRoom()
+        {
+            var set = TicketSet();
+            set.PaperHeight = 10; set.BottonMargin = 3;
+            var pdf = PrintedPdf.Of(() => new SmallTicketPrintModel(new Rows(new[] { "精洗|1|80|80", "打蜡|2|75|150" }), new SmallTicketModelHeader { CompanyName = "车美店" }, set, true, 260));
+            Assert.Equal(2, pdf.Pages.Length);
+            pdf.Find("精洗", 1); pdf.Find("打蜡", 2);
+            pdf = PrintedPdf.Of(() => new SmallTicketPrintModel(new Rows(new[] { "01|精洗|次|3", "02|打蜡|次|4" }), new DisSmallTicketModelHeader { CompanyName = "车美店" }, set, true, "外观良好"));
+            Assert.Equal(2, pdf.Pages.Length);
+            pdf.Find("精洗", 1); pdf.Find("打蜡", 2);
         }
     }
 }

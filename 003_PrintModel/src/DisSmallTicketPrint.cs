@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Drawing;
@@ -248,12 +249,10 @@ namespace PrintModel
             }
             // Paging works through shared state: count persists across PrintPage calls and marks
             // the next content row; index restarts at 0 each page. A page ends when index reaches
-            // _countRows or the content runs out.
-            while (index < _countRows && count < _printset.PrintContext.Count)
+            // _countRows (after at least one row) or the content runs out.
+            while ((index < _countRows || index == 0) && count < _printset.PrintContext.Count)
             {
-                // An empty content string ends the loop for this page without advancing count.
-                // Since count stays below the total, HasMorePages is set and the next page stops
-                // at the same row.
+                // An empty content string is skipped: count advances, index does not.
                 if (_printset.PrintContext[count] != "")
                 {
                     string[] sContext = _printset.PrintContext[count].Split('|');//取出一行表格的内容集 ；                  
@@ -281,23 +280,23 @@ namespace PrintModel
                                + index * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                         }
                     }
-                    // Everything below the items is drawn only after the last content row, so it
-                    // lands on whichever page that row reaches. It is not counted in _countRows
-                    // and can overflow the bottom of the page.
-                    if (count == _printset.PrintContext.Count - 1)
+                    // Everything below the items is drawn only after the last content row that is not
+                    // empty, so it lands on whichever page that row reaches. It is not counted in
+                    // _countRows and can overflow the bottom of the page.
+                    if (_printset.PrintContext.Skip(count + 1).All(l => l == ""))
                     {
                         
                             //添加statement行 
                             float _statement = 0;
-                            // Every row's IsCol field must parse as a float, or float.Parse throws
+                            // A row's IsCol field must parse as a float, or float.Parse throws
                             // and the print job stops. _statement and pagecol are only accumulated
                             // here and never drawn.
                             for (int j = 0; j < _printset.PrintContext.Count; j++)
                             {
                                 string[] _sstatement = _printset.PrintContext[j].Split('|');
-                                 // IsCol is a zero-based index into the '|'-split fields, so every
-                                 // row needs at least IsCol+1 fields.
-                                 _statement = _statement + float.Parse(_sstatement[_printset.IsCol]);
+                                 // IsCol is a zero-based index into the '|'-split fields; an empty
+                                 // or shorter row adds nothing.
+                                 _statement = _statement + (_sstatement.Length > _printset.IsCol ? float.Parse(_sstatement[_printset.IsCol]) : 0);
                                  pagecol++;
                             }
                             
@@ -352,7 +351,7 @@ namespace PrintModel
                     count++;
                     index++;
                 }
-                else break;
+                else count++;
             }
 
             #endregion

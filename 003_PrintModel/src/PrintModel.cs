@@ -304,8 +304,8 @@ namespace PrintModel
 
 
             // Stops at the page limit or at the end of the data, whichever comes first. If
-            // rownumber is zero or negative, no row is printed and count does not move.
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            // rownumber is zero or negative, the page still takes one row, so the job ends.
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 // An empty line still takes a row slot and advances count, so it prints as a blank
                 // row with no separator above it.
@@ -383,11 +383,11 @@ namespace PrintModel
 
                 // Re-reads the i lines just consumed and sums the IsCol cell of each. This depends
                 // on pagecol trailing count by exactly i. float.Parse uses the current culture and
-                // throws on a non-numeric cell or an empty line.
+                // throws on a non-numeric cell; an empty or short line adds nothing.
                 for (int q = 0; q < i; q++)
                 {
                     string[] str = _printset.PrintContext[pagecol].Split('|');
-                    sumPrice += float.Parse(str[_printset.IsCol]);
+                    sumPrice += str.Length > _printset.IsCol ? float.Parse(str[_printset.IsCol]) : 0;
                     pagecol++;
                 }
                 // The subtotal is right-aligned 10 points from the table edge in the upper
@@ -609,7 +609,7 @@ namespace PrintModel
             }
 
 
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 if (_printset.PrintContext[this.count] != "")
                 {
@@ -885,7 +885,7 @@ namespace PrintModel
             }
 
 
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 if (_printset.PrintContext[this.count] != "")
                 {
@@ -1170,7 +1170,7 @@ namespace PrintModel
             }
 
 
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 if (_printset.PrintContext[this.count] != "")
                 {
@@ -1238,13 +1238,13 @@ namespace PrintModel
                 float m3 = 0;
                 float m4 = 0;
                 // Sums the three amount columns over the i lines this page consumed, using the
-                // pageNonPayment cursor. An empty or short line makes the Split/Parse step throw.
+                // pageNonPayment cursor. An empty or short line adds nothing for its missing cells.
                 for (int q = 0; q < i; q++)
                 {
                     string[] str = _printset.PrintContext[pageNonPayment].Split('|');  
-                    m1 += float.Parse(str[3]);
-                    m3 += float.Parse(str[4]);
-                    m4 += float.Parse(str[5]);
+                    m1 += str.Length > 3 ? float.Parse(str[3]) : 0;
+                    m3 += str.Length > 4 ? float.Parse(str[4]) : 0;
+                    m4 += str.Length > 5 ? float.Parse(str[5]) : 0;
                     pageNonPayment++;
                 }
 
@@ -1459,7 +1459,7 @@ namespace PrintModel
             }
 
 
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 if (_printset.PrintContext[this.count] != "")
                 {
@@ -1525,7 +1525,7 @@ namespace PrintModel
                 for (int q = 0; q < i; q++)
                 {
                     string[] str = _printset.PrintContext[pagecol].Split('|');
-                    sumPrice += float.Parse(str[_printset.IsCol]);
+                    sumPrice += str.Length > _printset.IsCol ? float.Parse(str[_printset.IsCol]) : 0;
                     pagecol++;
                 }
                 e.Graphics.DrawString("本页小计：￥" + sumPrice, f2, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, f2).Width - 10), cur_y + (30 - f2.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
@@ -1925,7 +1925,7 @@ namespace PrintModel
             }
 
 
-            while (i < rownumber && this.count < _printset.PrintContext.Count)
+            while ((i < rownumber || i == 0) && this.count < _printset.PrintContext.Count)
             {
                 if (_printset.PrintContext[this.count] != "")
                 {

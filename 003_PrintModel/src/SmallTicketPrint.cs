@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Drawing;
@@ -245,7 +246,7 @@ namespace PrintModel
 
             //******************************
             
-            while (i < num && count < _printset.PrintContext.Count)
+            while ((i < num || i == 0) && count < _printset.PrintContext.Count)
             {
                 // Empty lines are skipped and count advances, but i does not, so they take no
                 // vertical space.
@@ -280,16 +281,17 @@ namespace PrintModel
 
                     //*************************
                     //画线条
-                    if (count == _printset.PrintContext.Count - 1)
+                    // After the last line that is not blank.
+                    if (_printset.PrintContext.Skip(count + 1).All(l => l == ""))
                     {
                         float percol = 0f;
                         for (int index = 0; index < _printset.PrintContext.Count; index++)
                         {
                             string[] pro = _printset.PrintContext[index].Split('|');
                             // The payable amount is the sum of column IsCol across all lines.
-                            // float.Parse throws on an empty or non-numeric field, including lines
-                            // skipped above as blank.
-                            percol += (float.Parse(pro[_printset.IsCol]));
+                            // float.Parse throws on an empty or non-numeric field; a blank or short
+                            // line adds nothing.
+                            percol += pro.Length > _printset.IsCol ? float.Parse(pro[_printset.IsCol]) : 0;
 
                             pagecol += 1;
                         }
