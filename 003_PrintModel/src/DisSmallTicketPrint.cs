@@ -60,6 +60,7 @@ namespace PrintModel
                 InitialIzeComponent();
                 if (ppd.ShowDialog() == DialogResult.OK)
                     { pd.PrintController = new StandardPrintController(); pd.Print(); } // Mono's preview leaves its own controller on the document
+                ppd.Dispose(); psd.Dispose(); pd.Dispose();
             }
         }
         /// <summary>
@@ -148,12 +149,14 @@ namespace PrintModel
                  System.Drawing.Brushes.Black,
                  (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + 5f, _printset.TopMargin, StringFormat.GenericTypographic);
             //绘线
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f,
+            Pen rule = new Pen(Brushes.Black, 1.5f);
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f,
                 (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + _stringWidth, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f);
 
             // This second rule, 2 points below the first, gives the title a double underline.
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f,
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f,
             (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + _stringWidth, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f);
+            rule.Dispose();
             #endregion
 
             #region 打印表头
@@ -302,7 +305,7 @@ namespace PrintModel
                             
                             
                             
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                 ltop + (index + 1) * _printset.RowSpacing + _printset.RowSpacing + 10f, _printset.LeftMargin + e.MarginBounds.Width,
                                 ltop + (index + 1) * _printset.RowSpacing + _printset.RowSpacing + 10f);
                             e.Graphics.DrawString("车辆检查：" + _carInfo, contentFont,
@@ -315,7 +318,7 @@ namespace PrintModel
                             int paintCordCount = 0;
                             if (_printset.PrintCord)
                             {
-                                e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                                e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                  ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 24f + (2) * _printset.RowSpacing, _printset.LeftMargin + e.MarginBounds.Width,
                                  ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 24f + (2) * _printset.RowSpacing);
 
@@ -335,7 +338,7 @@ namespace PrintModel
                                 index = index + 2 + paintCordCount;
 
                                 //补线
-                                e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                                e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                 ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 4f + 2 * _printset.RowSpacing, _printset.LeftMargin + e.MarginBounds.Width,
                                 ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 4f + 2 * _printset.RowSpacing);
                                 //添加尾注

@@ -51,6 +51,7 @@ namespace PrintModel
                     pd.PrintController = new StandardPrintController(); // Mono's preview leaves its own controller on the document
                     pd.Print();
                 }
+                ppd.Dispose(); psd.Dispose(); pd.Dispose();
             }
         }
 
@@ -138,8 +139,10 @@ namespace PrintModel
             // Centres the name within the margin width, then offsets it by LeftMargin plus 5. Both
             // underlines below start without the +5 and span exactly textWidth.
             e.Graphics.DrawString(_printset.CompanyName, font, Brushes.Black, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + 5, _printset.TopMargin, StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 2, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 2);//下划线
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 4, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 4);//下划线
+            Pen rule = new Pen(Brushes.Black, 1.5f);
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 2, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 2);//下划线
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 4, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 4);//下划线
+            rule.Dispose();
             //*********************************
 
             //********************************
@@ -296,7 +299,7 @@ namespace PrintModel
                             pagecol += 1;
                         }
 
-                        e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (i + 1) * _printset.RowSpacing +
+                        e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (i + 1) * _printset.RowSpacing +
                             _printset.RowSpacing + 10, _printset.LeftMargin + e.MarginBounds.Width, top + (i + 1) * _printset.RowSpacing + _printset.RowSpacing + 10);
                         // The original price comes from the constructor's sumTotal, not from the
                         // items.
@@ -311,7 +314,7 @@ namespace PrintModel
                         // item, one per row.
                         if (_printset.PrintCord)
                         {
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < _printset.CordCount.Length; index++)
                             {
                                 e.Graphics.DrawString(_printset.CordCount[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i +2 ) * _printset.RowSpacing + _printset.RowSpacing + 27 +index * _printset.RowSpacing,
@@ -326,7 +329,7 @@ namespace PrintModel
                             // remark block after them. The i++ below then adds one more.
                             i = i + 2 + cfcord;
 
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < remarks.Length; index++)
                             {
                                 e.Graphics.DrawString(remarks[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i) * _printset.RowSpacing + _printset.RowSpacing + 20 + (index + 1) * _printset.RowSpacing,
