@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Drawing;
@@ -59,6 +60,7 @@ namespace PrintModel
                 InitialIzeComponent();
                 if (ppd.ShowDialog() == DialogResult.OK)
                     { pd.PrintController = new StandardPrintController(); pd.Print(); } // Mono's preview leaves its own controller on the document
+                ppd.Dispose(); psd.Dispose(); pd.Dispose();
             }
         }
         /// <summary>
@@ -147,12 +149,14 @@ namespace PrintModel
                  System.Drawing.Brushes.Black,
                  (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + 5f, _printset.TopMargin, StringFormat.GenericTypographic);
             //绘线
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f,
+            Pen rule = new Pen(Brushes.Black, 1.5f);
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f,
                 (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + _stringWidth, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 2f);
 
             // This second rule, 2 points below the first, gives the title a double underline.
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f,
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f,
             (e.MarginBounds.Width - _stringWidth) / 2 + _printset.LeftMargin + _stringWidth, _printset.TopMargin + cfont.GetHeight(e.Graphics) + 4f);
+            rule.Dispose();
             #endregion
 
             #region 打印表头
@@ -248,12 +252,10 @@ namespace PrintModel
             }
             // Paging works through shared state: count persists across PrintPage calls and marks
             // the next content row; index restarts at 0 each page. A page ends when index reaches
-            // _countRows or the content runs out.
-            while (index < _countRows && count < _printset.PrintContext.Count)
+            // _countRows (after at least one row) or the content runs out.
+            while ((index < _countRows || index == 0) && count < _printset.PrintContext.Count)
             {
-                // An empty content string ends the loop for this page without advancing count.
-                // Since count stays below the total, HasMorePages is set and the next page stops
-                // at the same row.
+                // An empty content string is skipped: count advances, index does not.
                 if (_printset.PrintContext[count] != "")
                 {
                     string[] sContext = _printset.PrintContext[count].Split('|');//取出一行表格的内容集 ；                  
@@ -281,29 +283,29 @@ namespace PrintModel
                                + index * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                         }
                     }
-                    // Everything below the items is drawn only after the last content row, so it
-                    // lands on whichever page that row reaches. It is not counted in _countRows
-                    // and can overflow the bottom of the page.
-                    if (count == _printset.PrintContext.Count - 1)
+                    // Everything below the items is drawn only after the last content row that is not
+                    // empty, so it lands on whichever page that row reaches. It is not counted in
+                    // _countRows and can overflow the bottom of the page.
+                    if (_printset.PrintContext.Skip(count + 1).All(l => l == ""))
                     {
                         
                             //添加statement行 
                             float _statement = 0;
-                            // Every row's IsCol field must parse as a float, or float.Parse throws
+                            // A row's IsCol field must parse as a float, or float.Parse throws
                             // and the print job stops. _statement and pagecol are only accumulated
                             // here and never drawn.
                             for (int j = 0; j < _printset.PrintContext.Count; j++)
                             {
                                 string[] _sstatement = _printset.PrintContext[j].Split('|');
-                                 // IsCol is a zero-based index into the '|'-split fields, so every
-                                 // row needs at least IsCol+1 fields.
-                                 _statement = _statement + float.Parse(_sstatement[_printset.IsCol]);
+                                 // IsCol is a zero-based index into the '|'-split fields; an empty
+                                 // or shorter row adds nothing.
+                                 _statement = _statement + (_sstatement.Length > _printset.IsCol ? float.Parse(_sstatement[_printset.IsCol]) : 0);
                                  pagecol++;
                             }
                             
                             
                             
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                 ltop + (index + 1) * _printset.RowSpacing + _printset.RowSpacing + 10f, _printset.LeftMargin + e.MarginBounds.Width,
                                 ltop + (index + 1) * _printset.RowSpacing + _printset.RowSpacing + 10f);
                             e.Graphics.DrawString("车辆检查：" + _carInfo, contentFont,
@@ -316,7 +318,7 @@ namespace PrintModel
                             int paintCordCount = 0;
                             if (_printset.PrintCord)
                             {
-                                e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                                e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                  ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 24f + (2) * _printset.RowSpacing, _printset.LeftMargin + e.MarginBounds.Width,
                                  ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 24f + (2) * _printset.RowSpacing);
 
@@ -336,7 +338,7 @@ namespace PrintModel
                                 index = index + 2 + paintCordCount;
 
                                 //补线
-                                e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin,
+                                e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin,
                                 ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 4f + 2 * _printset.RowSpacing, _printset.LeftMargin + e.MarginBounds.Width,
                                 ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + index * _printset.RowSpacing + _printset.RowSpacing + 4f + 2 * _printset.RowSpacing);
                                 //添加尾注
@@ -352,7 +354,7 @@ namespace PrintModel
                     count++;
                     index++;
                 }
-                else break;
+                else count++;
             }
 
             #endregion

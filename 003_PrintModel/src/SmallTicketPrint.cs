@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing.Printing;
 using System.Windows.Forms;
 using System.Drawing;
@@ -50,6 +51,7 @@ namespace PrintModel
                     pd.PrintController = new StandardPrintController(); // Mono's preview leaves its own controller on the document
                     pd.Print();
                 }
+                ppd.Dispose(); psd.Dispose(); pd.Dispose();
             }
         }
 
@@ -137,8 +139,10 @@ namespace PrintModel
             // Centres the name within the margin width, then offsets it by LeftMargin plus 5. Both
             // underlines below start without the +5 and span exactly textWidth.
             e.Graphics.DrawString(_printset.CompanyName, font, Brushes.Black, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + 5, _printset.TopMargin, StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 2, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 2);//下划线
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 1.5f), (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 4, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 4);//下划线
+            Pen rule = new Pen(Brushes.Black, 1.5f);
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 2, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 2);//下划线
+            e.Graphics.DrawLine(rule, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + font.GetHeight(e.Graphics) + 4, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + textWidth, _printset.TopMargin + font.GetHeight(e.Graphics) + 4);//下划线
+            rule.Dispose();
             //*********************************
 
             //********************************
@@ -245,7 +249,7 @@ namespace PrintModel
 
             //******************************
             
-            while (i < num && count < _printset.PrintContext.Count)
+            while ((i < num || i == 0) && count < _printset.PrintContext.Count)
             {
                 // Empty lines are skipped and count advances, but i does not, so they take no
                 // vertical space.
@@ -280,21 +284,22 @@ namespace PrintModel
 
                     //*************************
                     //画线条
-                    if (count == _printset.PrintContext.Count - 1)
+                    // After the last line that is not blank.
+                    if (_printset.PrintContext.Skip(count + 1).All(l => l == ""))
                     {
                         float percol = 0f;
                         for (int index = 0; index < _printset.PrintContext.Count; index++)
                         {
                             string[] pro = _printset.PrintContext[index].Split('|');
                             // The payable amount is the sum of column IsCol across all lines.
-                            // float.Parse throws on an empty or non-numeric field, including lines
-                            // skipped above as blank.
-                            percol += (float.Parse(pro[_printset.IsCol]));
+                            // float.Parse throws on an empty or non-numeric field; a blank or short
+                            // line adds nothing.
+                            percol += pro.Length > _printset.IsCol ? float.Parse(pro[_printset.IsCol]) : 0;
 
                             pagecol += 1;
                         }
 
-                        e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (i + 1) * _printset.RowSpacing +
+                        e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (i + 1) * _printset.RowSpacing +
                             _printset.RowSpacing + 10, _printset.LeftMargin + e.MarginBounds.Width, top + (i + 1) * _printset.RowSpacing + _printset.RowSpacing + 10);
                         // The original price comes from the constructor's sumTotal, not from the
                         // items.
@@ -309,7 +314,7 @@ namespace PrintModel
                         // item, one per row.
                         if (_printset.PrintCord)
                         {
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < _printset.CordCount.Length; index++)
                             {
                                 e.Graphics.DrawString(_printset.CordCount[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i +2 ) * _printset.RowSpacing + _printset.RowSpacing + 27 +index * _printset.RowSpacing,
@@ -324,7 +329,7 @@ namespace PrintModel
                             // remark block after them. The i++ below then adds one more.
                             i = i + 2 + cfcord;
 
-                            e.Graphics.DrawLine(new Pen(Brushes.Black), _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < remarks.Length; index++)
                             {
                                 e.Graphics.DrawString(remarks[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i) * _printset.RowSpacing + _printset.RowSpacing + 20 + (index + 1) * _printset.RowSpacing,
