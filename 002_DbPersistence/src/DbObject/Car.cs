@@ -312,12 +312,12 @@ namespace DbPersistence.DbObject
             }
             if (!string.IsNullOrEmpty(customerName))
             {
-                // With no owner, flag keeps the result of the earlier plate test. So a name filter
-                // on an ownerless car passes only if a plate filter already matched.
+                // With no owner, a name filter does not match.
                 if (this.OwnCustomer != null)
                 {
                     flag = this.OwnCustomer.NamePY.IndexOf(customerName) >= 0;
                 }
+                else flag = false;
                 if (!flag) return false;
             }
             if (!string.IsNullOrEmpty(customerMobile))
@@ -326,6 +326,7 @@ namespace DbPersistence.DbObject
                 {
                     flag = this.OwnCustomer.Mobile.IndexOf(customerMobile) >= 0;
                 }
+                else flag = false;
                 if (!flag) return false;
             }
             return flag;

@@ -54,8 +54,7 @@ namespace DbPersistence.DbObject
         {
             get
             {
-                // The cached object is reused once set; changing the id alone through Load does
-                // not clear an already cached item.
+                // The cached object is reused once set; Load clears it with the id it reads.
                 if (_ReportItem == null && _ReportItemID > 0)
                     _ReportItem = DatabaseManager.dbManager.GetDbcontainer.Query<报表.ReportItem>("id", _ReportItemID);
                 return _ReportItem;
@@ -483,6 +482,7 @@ namespace DbPersistence.DbObject
             _OwnGoods = DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("id", Util.GetInt(row["_OwnGoods"]));
             // Only the id is read here; the report item object is fetched lazily on first access.
             _ReportItemID = Util.GetInt(row["_ReportItem"]);
+            _ReportItem = null;
             _TheWarehouse = DatabaseManager.dbManager.GetDbcontainer.Query<Warehouse>("id", Util.GetInt(row["_TheWarehouse"]));
 
             _Name = Util.GetString(row["_Name"]);

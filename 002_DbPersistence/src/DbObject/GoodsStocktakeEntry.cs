@@ -141,6 +141,7 @@ namespace DbPersistence.DbObject
             this._BuyMoney = Util.GetDecimal(row["_BuyMoney"]);
             // Only the id is loaded. The report item itself is fetched on first access.
             this._ReportItemID = Util.GetInt(row["_ReportItem"]);
+            this._ReportItem = null;
         }
         #endregion
     }

@@ -272,6 +272,7 @@ namespace DbPersistence.DbObject
             // report item is only read later by ID.
             _OwnBeautyProject =DatabaseManager.dbManager.GetDbcontainer.Query<BeautyProject>("id",Util.GetInt(row["_OwnBeautyProject"]));
             _ReportItemID =Util.GetInt(row["_ReportItem"]);
+            _ReportItem = null;
             _Name =Util.GetString(row["_Name"]);
             _Price = Util.GetDecimal(row["_Price"]);
             _Number = Util.GetFloat(row["_Number"]);

@@ -53,23 +53,15 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             get
             {
                 float D = 0;
-                // Any exception while summing returns the partial total gathered so far.
-                try
+                if (StorageEntryList != null)
                 {
-                    if (StorageEntryList != null)
+                    foreach (var T in StorageEntryList)
                     {
-                        foreach (var T in StorageEntryList)
-                        {
-                            if (T != null)
-                                D += T.TotalNumber;
-                        }
+                        if (T != null)
+                            D += T.TotalNumber;
                     }
-                    return D;
                 }
-                catch
-                {
-                    return D;
-                }
+                return D;
             }
         }
 
