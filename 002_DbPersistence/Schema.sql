@@ -272,6 +272,7 @@ CREATE TABLE CustomerIntegralUser (
     _TheMemberCard int,
     _MemberCardNo nvarchar(max),
     _Customer int,
+    _CustomerClassType nvarchar(max),
     _CustomerName nvarchar(max),
     _Stat int,
     _Memo nvarchar(max),
@@ -367,6 +368,7 @@ CREATE TABLE EmployeeWage (
     FPayWage decimal(18,4),
     FIsPay bit,
     FPayDate datetime,
+    FPayStaff nvarchar(max),
     PayAccount int,
     SettleType int
 );
@@ -742,6 +744,12 @@ CREATE TABLE GoodsStorageEntry (
     id int IDENTITY(1,1) PRIMARY KEY,
     _GoodsId bigint,
     _TheWarehouse int
+);
+CREATE TABLE GoodsStorageTableOfPrice (
+    id int IDENTITY(1,1) PRIMARY KEY,
+    StorageEntryId bigint,
+    Money decimal(18,4),
+    Number real
 );
 CREATE TABLE GoodsUnit (
     id int IDENTITY(1,1) PRIMARY KEY,

@@ -8,6 +8,7 @@ using Db4objects.Db4o.Query;
 using DbPersistence;
 using DbPersistence.DbObject;
 using DbPersistence.DbObject.会员管理;
+using DbPersistence.DbObject.商品管理.库存管理;
 using DbPersistence.DbObject.财务管理;
 using DbPersistence.Impdb4oPersistence;
 using Xunit;
@@ -302,6 +303,36 @@ namespace Tests
             Assert.Equal("洗车", destination.Load<WorkOrderProjectEntry>().Single().Name);
             Assert.Equal("机油", destination.Load<GoodsSaleEntry>().Single().Name);
             destination.Dispose();
+        }
+
+        [Fact]
+        public void ReplicationCopiesEachEntryOfAPaymentAndACardWhoseGoodsHasNoWarehouse()
+        {
+            MemberCard card = new MemberCard { MemberNubmer = "M002" };
+            card.PreferenceGoodsList.Add(new PreferenceGoodsEntry { OwnGoods = new Goods { Name = "机油" } });
+            Open();
+            string file = Path.Combine(NewDir(), "copy.yap");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            db4oDatabase destination = new db4oDatabase(file, true);
+            card.Replication(destination);
+            new PaymentOrderEntry { WorkId = "FK1", PayMoney = 1 }.Replication(destination);
+            new PaymentOrderEntry { WorkId = "FK1", PayMoney = 2 }.Replication(destination);
+            destination.Commit();
+            Assert.Equal("机油", destination.Load<Goods>().Single().Name);
+            Assert.Equal(2, destination.QueryList<PaymentOrderEntry>("_WorkId", "FK1").Count);
+            destination.Dispose();
+        }
+
+        [Fact]
+        public void StorageMoneyActivatesItsBatches()
+        {
+            IObjectDatabase db = Open();
+            GoodsStorageEntry entry = new GoodsStorageEntry();
+            entry.TableOfPriceList.Add(new GoodsStorageTableOfPrice { Money = 2.5m, Number = 4 });
+            db.Save(entry);
+            db.Commit();
+            db.Deactivate(entry.TableOfPriceList[0], 1);
+            Assert.Equal(10m, entry.TotalBuyMoney);
         }
 
         [Fact]

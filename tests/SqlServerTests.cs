@@ -9,7 +9,15 @@ using System.Reflection;
 using System.Threading;
 using DbPersistence;
 using DbPersistence.DbObject;
+using DbPersistence.DbObject.会员管理;
+using DbPersistence.DbObject.会员管理.会员管理单据;
+using DbPersistence.DbObject.商品管理.库存管理;
+using DbPersistence.DbObject.客户管理.积分兑换;
+using DbPersistence.DbObject.提成管理;
 using DbPersistence.DbObject.系统安全;
+using DbPersistence.DbObject.财务管理.付款单;
+using DbPersistence.DbObject.财务管理.工资管理;
+using DbPersistence.DbObject.财务管理.收款单;
 using Xunit;
 
 namespace Tests
@@ -206,6 +214,66 @@ namespace Tests
             db.Save(new GoodsStockReturn { WorkId = "TH001", CustomerName = "油品公司" });
             db.Commit();
             Assert.Equal("油品公司", db.Query<GoodsStockReturn>("_WorkId", "TH001").CustomerName);
+        }
+
+        /// <summary>Saves doc, loads it back by field, changes and saves that copy, and loads it again.</summary>
+        T Resave<T>(T doc, string field, object value, Action<T> change) where T : class
+        {
+            db.Save(doc);
+            db.Commit();
+            T back = db.Query<T>(field, value);
+            change(back);
+            db.Save(back);
+            db.Commit();
+            return db.Query<T>(field, value);
+        }
+
+        [Fact]
+        public void UpdatesDeleteTheLinesTakenOffADocument()
+        {
+            PaymentOrderSettle pay = new PaymentOrderSettle { WorkId = "FK001" };
+            pay.GoodsList.AddRange(new[] { new PaymentOrderSettleEntry { PaymentMoney = 1 }, new PaymentOrderSettleEntry { PaymentMoney = 2 } });
+            Assert.Equal(2m, Resave(pay, "_WorkId", "FK001", p => p.GoodsList.RemoveAt(0)).GoodsList.Single().PaymentMoney);
+
+            PaymentReceiving receipt = new PaymentReceiving { WorkId = "SK001" };
+            receipt.GoodsList.AddRange(new[] { new PaymentReceivingEntry { PaymentMoney = 1 }, new PaymentReceivingEntry { PaymentMoney = 2 } });
+            Assert.Equal(2m, Resave(receipt, "_WorkId", "SK001", r => r.GoodsList.RemoveAt(0)).GoodsList.Single().PaymentMoney);
+
+            BeautyProject wash = Project("洗车", 10), wax = Project("打蜡", 20);
+            db.Save(wash);
+            db.Save(wax);
+            MemberCardAdd add = new MemberCardAdd { WorkId = "HY001" };
+            add.PreferenceProjectList.AddRange(new[] { new PreferenceProjectEntry { OwnBeautyProject = wash }, new PreferenceProjectEntry { OwnBeautyProject = wax } });
+            Assert.Equal("打蜡", Resave(add, "_WorkId", "HY001", a => a.PreferenceProjectList.RemoveAt(0)).PreferenceProjectList.Single().OwnBeautyProject.Name);
+
+            GoodsStorageEntry stock = new GoodsStorageEntry { GoodsId = 77 };
+            stock.TableOfPriceList.AddRange(new[] { new GoodsStorageTableOfPrice { Money = 1, Number = 1 }, new GoodsStorageTableOfPrice { Money = 2, Number = 1 } });
+            stock = Resave(stock, "_GoodsId", 77L, e => e.TableOfPriceList.RemoveAt(0));
+            Assert.Equal(2m, stock.TableOfPriceList.Single().Money);
+            stock.ClearStorage();
+            db.Delete(stock);
+            db.Commit();
+            Assert.Empty(db.Load<GoodsStorageTableOfPrice>());
+        }
+
+        [Fact]
+        public void LoadReadsBackWhatSaveWrites()
+        {
+            db.Save(new EmployeeWage { Guid = "GZ001", PayStaff = "出纳" });
+            db.Save(new WageColumn { ColumnName = "底薪", SortNo = 1.5 });
+            BeautyProject wash = Project("洗车", 10);
+            db.Save(wash);
+            db.Save(new ProjectDeductEntry { WorkId = "TC001", deductArticle = wash, DeductSubEntryName = "技师" });
+            Company company = new Company { Name = "油品公司" };
+            db.Save(company);
+            db.Save(new CustomerIntegralUser { WorkId = "JF001", Customer = company });
+            db.Commit();
+            Assert.Equal("出纳", db.Query<EmployeeWage>("FGuid", "GZ001").PayStaff);
+            Assert.Equal(1.5, db.Query<WageColumn>("FColumnName", "底薪").SortNo);
+            ProjectDeductEntry deduct = db.Query<ProjectDeductEntry>("_WorkId", "TC001");
+            Assert.Equal("技师", deduct.DeductSubEntryName);
+            Assert.Equal(wash.GUID, deduct.deductArticle.GUID);
+            Assert.Equal("油品公司", Assert.IsType<Company>(db.Query<CustomerIntegralUser>("_WorkId", "JF001").Customer).Name);
         }
 
         [Fact]

@@ -399,7 +399,8 @@ namespace DbPersistence.DbObject.会员管理
                         if ((item != null) && (item.OwnGoods != null))
                         {
                             item.OwnGoods = item.OwnGoods.Replication(destination) as Goods;
-                            item.TheWarehouse = item.TheWarehouse.Replication(destination) as Warehouse;
+                            if (item.TheWarehouse != null)
+                                item.TheWarehouse = item.TheWarehouse.Replication(destination) as Warehouse;
                         }
                     }
                 }

@@ -360,9 +360,10 @@ namespace DbPersistence.DbObject.会员管理
             _OwnCompanyGUID = Util.GetString(row["_OwnCompanyGUID"]);
             _OwnCompany = Util.GetString(row["_OwnCompany"]);
             // The account is looked up in the object container by the stored ID, which is 0 when
-            // no account was saved.
-            _settAccount = DatabaseManager.dbManager.GetDbcontainer.
-                Query<DbPersistence.DbObject.财务管理.Account>("id", Util.GetInt(row["_settAccount"]));
+            // no account was saved; as for the card, an ID of 0 never queries.
+            if (Util.GetInt(row["_settAccount"]) != 0)
+                _settAccount = DatabaseManager.dbManager.GetDbcontainer.
+                    Query<DbPersistence.DbObject.财务管理.Account>("id", Util.GetInt(row["_settAccount"]));
         }
         #endregion
 

@@ -403,8 +403,10 @@ namespace DbPersistence.DbObject.会员管理
             this._GUID = Util.GetString(row["_GUID"]);
             this._LastTicks = Util.GetLong(row["_LastTicks"]);
             this._IsExchange = Util.GetBoolean(row["_IsExchange"]);
-            // Parent and default level are resolved from the object database by the stored ids.
-            this._ParentCategory = DatabaseManager.dbManager.GetDbcontainer.Query<MemberCategory>("id", Util.GetInt(row["_ParentCategory"]));
+            // Parent and default level are resolved from the object database by the stored ids; a
+            // parent id of 0 is a top-level category and queries nothing.
+            if (Util.GetInt(row["_ParentCategory"]) != 0)
+                this._ParentCategory = DatabaseManager.dbManager.GetDbcontainer.Query<MemberCategory>("id", Util.GetInt(row["_ParentCategory"]));
             this._NewOwnCategory = Util.GetInt(row["_NewOwnCategory"]);
             this._OlnyDefine = Util.GetBoolean(row["_OlnyDefine"]);
             this._Name = Util.GetString(row["_Name"]);

@@ -216,9 +216,9 @@ namespace DbPersistence.DbObject.财务管理
             if (destination == null) return null;
 
 
-            // An existing entry in the destination is matched by work id, not by GUID, so two
-            // entries sharing a work id merge into one and the destination copy wins unchanged.
-            PaymentOrderEntry other = destination.Query<PaymentOrderEntry>("_WorkId", Util.GetString(this.WorkId));
+            // An existing entry in the destination is matched by GUID, not by work id, which the
+            // entries of one order share; the destination copy wins unchanged.
+            PaymentOrderEntry other = destination.Query<PaymentOrderEntry>("_GUID", Util.GetString(this.GUID));
             if (other == null)
             {
                 // The customer is replicated first so the saved entry points at the destination's

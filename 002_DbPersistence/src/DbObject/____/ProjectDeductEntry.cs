@@ -343,7 +343,12 @@ namespace DbPersistence.DbObject.提成管理
                 "id", Util.GetInt(row["DeductSubEntry"]));
             this.DeductEmployee = DatabaseManager.dbManager.GetDbcontainer.Query<Employee>(
                 "id", Util.GetInt(row["DeductEmployee"]));
-            // DeductSubEntryName and deductArticle are not read back here.
+            this.DeductSubEntryName = Util.GetString(row["DeductSubEntryName"]);
+            // The article is stored as its GUID, that of a project or of a goods item.
+            string article = Util.GetString(row["deductArticle"]);
+            if (!string.IsNullOrEmpty(article))
+                this.deductArticle = (IArticleOfConsumption)DatabaseManager.dbManager.GetDbcontainer.Query<BeautyProject>("_GUID", article)
+                    ?? DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("_GUID", article);
             this.DeductEmployeeName = Util.GetString(row["DeductEmployeeName"]);
             this.CreatTime = Util.GetDateTime(row["CreatTime"]);
             this.DeductMoney = Util.GetDecimal(row["DeductMoney"]);

@@ -279,8 +279,10 @@ namespace DbPersistence.DbObject.财务管理.付款单
                new string[] { "id" },
                new object[] { ID }
                );
-            // Every line is saved again after an update. A line dropped from GoodsList is not
-            // deleted from its table.
+            // Every line is saved again after an update. A line dropped from GoodsList is
+            // deleted from its table first.
+            foreach (var old in DataContion.GetObjectDatabase().QueryList<PaymentOrderSettleEntry>("_ownpaymentOrderId", ID))
+                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (var item in GoodsList)
             {
                 item.OwnPaymentOrderId = ID;

@@ -340,6 +340,9 @@ namespace DbPersistence.DbObject.财务管理.收款单
                 new object[] { this.ID }
                 );
 
+            // An entry dropped from GoodsList is deleted from its table before the others are saved.
+            foreach (var old in DataContion.GetObjectDatabase().QueryList<PaymentReceivingEntry>("OwnReceivingID", this.ID))
+                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (var t in this.GoodsList)
             {
                 t.OwnReceivingID = this.ID;

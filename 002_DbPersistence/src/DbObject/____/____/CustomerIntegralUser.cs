@@ -238,6 +238,7 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
                                     "_TheMemberCard",
                                     "_MemberCardNo",
                                     "_Customer",
+                                    "_CustomerClassType",
                                     "_CustomerName",
                                     "_Stat",
                                     "_Memo",
@@ -250,6 +251,7 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
                                    _TheMemberCard == null?0:_TheMemberCard.ID,
                                        Util.GetString(_MemberCardNo),
                                    _Customer == null?0:_Customer.ID,
+                                   _Customer == null?string.Empty:_Customer.GetType().FullName,
                                    Util.GetString(_CustomerName),
                                    _Stat,
                                    Util.GetString(_Memo),
@@ -284,6 +286,7 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
                                     "_TheMemberCard",
                                     "_MemberCardNo",
                                     "_Customer",
+                                    "_CustomerClassType",
                                     "_CustomerName",
                                     "_Stat",
                                     "_Memo",
@@ -296,6 +299,7 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
                                    _TheMemberCard == null?0:_TheMemberCard.ID,
                                        Util.GetString(_MemberCardNo),
                                    _Customer == null?0:_Customer.ID,
+                                   _Customer == null?string.Empty:_Customer.GetType().FullName,
                                    Util.GetString(_CustomerName),
                                    _Stat,
                                    Util.GetString(_Memo),
@@ -305,8 +309,12 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
              new object[]{ID });
 
 
-            // Each line is saved again with the current ID; lines removed from the lists are not
-            // deleted from the table by this update.
+            // Each line is saved again with the current ID; lines removed from the lists are
+            // deleted from the table first.
+            foreach (var old in DataContion.GetObjectDatabase().QueryList<CustomerIntegralUserEntry>("OwnIntegralID", ID))
+                if (!TheUserEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            foreach (var old in DataContion.GetObjectDatabase().QueryList<CustomerIntegralUserGoodsEntry>("OwnIntegralID", ID))
+                if (!TheUserGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (var item in TheUserEntryList)
             {
                 item.OwnIntegralID = ID;
@@ -348,9 +356,10 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
             _OptPerson = Util.GetString(row["_OptPerson"]);
             _TheMemberCard = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.会员管理.MemberCard>("id", Util.GetInt(row["_TheMemberCard"]));
             _MemberCardNo = Util.GetString(row["_MemberCardNo"]);
-            // The customer is queried as the concrete Customer type, so a customer of another
-            // ICustomer type is not found on load.
-            _Customer = DatabaseManager.dbManager.GetDbcontainer.Query<Customer>("id", Util.GetInt(row["_Customer"]));
+            // The customer is queried as the ICustomer type whose name was stored with it.
+            Type customerType = Type.GetType(Util.GetString(row["_CustomerClassType"]), false, true);
+            if (customerType != null)
+                _Customer = DatabaseManager.dbManager.GetDbcontainer.Query(customerType, "id", Util.GetInt(row["_Customer"])) as ICustomer;
             _CustomerName = Util.GetString(row["_CustomerName"]);
             _Stat = Util.GetInt(row["_Stat"]);
             _Memo = Util.GetString(row["_Memo"]);

@@ -229,10 +229,10 @@ namespace DbPersistence.DbObject.财务管理.工资管理
         public void Insert(IRelationHelper DataContion)
         {
             // The id must be set before the entries are saved, because each entry takes it as
-            // OwnWageID. PayStaff is not among the columns, so it is not persisted here.
+            // OwnWageID.
             this._id = DataContion.ExecuteInsertSQL(this.GetType().Name,
-                new string[] { "FGuid", "FYYYYMM", "FOughtWage", "FPayWage", "FIsPay", "FPayDate", "PayAccount", "SettleType" },
-                new object[] { Util.GetString(this.FGuid), DataContion.GetSQLDateTime(this.FYYYYMM), this.FOughtWage, this.FPayWage, this.FIsPay, DataContion.GetSQLDateTime(this.FPayDate), PayAccount == null ? 0 : PayAccount.ID, (int)this.SettleType });
+                new string[] { "FGuid", "FYYYYMM", "FOughtWage", "FPayWage", "FIsPay", "FPayDate", "FPayStaff", "PayAccount", "SettleType" },
+                new object[] { Util.GetString(this.FGuid), DataContion.GetSQLDateTime(this.FYYYYMM), this.FOughtWage, this.FPayWage, this.FIsPay, DataContion.GetSQLDateTime(this.FPayDate), Util.GetString(this.FPayStaff), PayAccount == null ? 0 : PayAccount.ID, (int)this.SettleType });
 
             if (TheWageEntryList != null)
             {
@@ -252,8 +252,8 @@ namespace DbPersistence.DbObject.财务管理.工资管理
             // Entries are saved again on every update. Entries removed from the list are not
             // deleted from the store.
             DataContion.ExecuteUpdateSQL(GetType().Name,
-                new string[] { "FGuid", "FYYYYMM", "FOughtWage", "FPayWage", "FIsPay", "FPayDate", "PayAccount", "SettleType" },
-                new object[] { Util.GetString(this.FGuid), DataContion.GetSQLDateTime(this.FYYYYMM), this.FOughtWage, this.FPayWage, this.FIsPay, DataContion.GetSQLDateTime(this.FPayDate), PayAccount == null ? 0 : PayAccount.ID, (int)this.SettleType },
+                new string[] { "FGuid", "FYYYYMM", "FOughtWage", "FPayWage", "FIsPay", "FPayDate", "FPayStaff", "PayAccount", "SettleType" },
+                new object[] { Util.GetString(this.FGuid), DataContion.GetSQLDateTime(this.FYYYYMM), this.FOughtWage, this.FPayWage, this.FIsPay, DataContion.GetSQLDateTime(this.FPayDate), Util.GetString(this.FPayStaff), PayAccount == null ? 0 : PayAccount.ID, (int)this.SettleType },
                 new string[] { "id" },
                 new object[] { ID });
 
@@ -302,8 +302,6 @@ namespace DbPersistence.DbObject.财务管理.工资管理
             this.FPayWage = Util.GetDecimal(row["FPayWage"]);
             this.FIsPay = Util.GetBoolean(row["FIsPay"]);
             this.FPayDate = Util.GetDateTime(row["FPayDate"]);
-            // Reads FPayStaff, which Insert and Update never write. The column has to exist or the
-            // row lookup throws.
             this.FPayStaff = Util.GetString(row["FPayStaff"]);
             this.PayAccount = DatabaseManager.dbManager.GetDbcontainer.Query<Account>("id", Util.GetInt(row["PayAccount"]));
             this.SettleType = (EPaySettleType)Util.GetInt(row["SettleType"]);

@@ -48,8 +48,8 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         }
 
         /// <summary>
-        /// Sum of the batch money totals, or 0 for a null or empty list. Unlike TotalNumber, this
-        /// does not activate the batches first.
+        /// Sum of the batch money totals, or 0 for a null or empty list. Like TotalNumber, each
+        /// batch is activated to depth 1 first.
         /// </summary>
         public decimal TotalBuyMoney
         {
@@ -59,6 +59,8 @@ namespace DbPersistence.DbObject.商品管理.库存管理
                 if (TableOfPriceList == null) return buyMoney;
                 foreach (GoodsStorageTableOfPrice tableOfPrice in TableOfPriceList)
                 {
+                    if (!DatabaseManager.dbManager.GetDbcontainer.IsActive(tableOfPrice))
+                        DatabaseManager.dbManager.GetDbcontainer.Activate(tableOfPrice, 1);
                     buyMoney += tableOfPrice.TotalMoney;
                 }
                 return buyMoney;
@@ -184,8 +186,10 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         public void Update(IRelationHelper DataContion)
         {
             // Only the batches are written; the parent row's goods and warehouse columns are never
-            // updated. A batch added since loading has ID 0 and is inserted, while the others are
-            // updated.
+            // updated. A batch removed since loading is deleted, one added has ID 0 and is
+            // inserted, while the others are updated.
+            foreach (GoodsStorageTableOfPrice old in DataContion.GetObjectDatabase().QueryList<GoodsStorageTableOfPrice>("StorageEntryId", ID))
+                if (!TableOfPriceList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (GoodsStorageTableOfPrice tableOfPrice in TableOfPriceList)
             {
                 tableOfPrice.StorageEntryId = this.ID;
@@ -201,11 +205,12 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         public void Delete(IRelationHelper DataContion)
         {
             // Child batches are deleted before the parent row, so no batch is left pointing at a
-            // removed StorageEntryId.
+            // removed StorageEntryId; those already removed from the list go by that id.
             foreach (GoodsStorageTableOfPrice tableOfPrice in TableOfPriceList)
             {
                 tableOfPrice.Delete(DataContion);
             }
+            DataContion.ExecuteDeleteSQL(typeof(GoodsStorageTableOfPrice).Name, new string[] { "StorageEntryId" }, new object[] { ID });
             DataContion.ExecuteDeleteSQL(this.GetType().Name
                                     , new string[] { "id" }
                                     , new object[] { ID });

@@ -243,8 +243,8 @@ this.FCanEdit},
             this.FUseState = Util.GetBoolean(row["FUseState"]);
             this.FIsUser = Util.GetBoolean(row["FIsUser"]);
             this.FCalcFormula = Util.GetString(row["FCalcFormula"]);
-            // Read back through GetLong, so a fractional sort number comes back as a whole number.
-            this.FSortNo = Util.GetLong(row["FSortNo"]);
+            // Read back through GetDecimal, so a fractional sort number keeps its fraction.
+            this.FSortNo = (double)Util.GetDecimal(row["FSortNo"]);
             this.FCanEdit = Util.GetBoolean(row["FCanEdit"]);
         }
 
