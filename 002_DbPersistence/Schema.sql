@@ -372,6 +372,12 @@ CREATE TABLE EmployeeWage (
     PayAccount int,
     SettleType int
 );
+CREATE TABLE EmployeeWageColumnEntry (
+    id int IDENTITY(1,1) PRIMARY KEY,
+    OwnWageEntryID int,
+    theWageCloumn int,
+    Money decimal(18,4)
+);
 CREATE TABLE EmployeeWageEntry (
     id int IDENTITY(1,1) PRIMARY KEY,
     OwnWageID int,

@@ -245,6 +245,25 @@ namespace Tests
             MemberCardAdd add = new MemberCardAdd { WorkId = "HY001" };
             add.PreferenceProjectList.AddRange(new[] { new PreferenceProjectEntry { OwnBeautyProject = wash }, new PreferenceProjectEntry { OwnBeautyProject = wax } });
             Assert.Equal("打蜡", Resave(add, "_WorkId", "HY001", a => a.PreferenceProjectList.RemoveAt(0)).PreferenceProjectList.Single().OwnBeautyProject.Name);
+            MemberCardPrestore prestore = new MemberCardPrestore { WorkId = "CZ001" };
+            prestore.PreferenceProjectList.AddRange(new[] { new PreferenceProjectEntry { OwnBeautyProject = wash }, new PreferenceProjectEntry { OwnBeautyProject = wax } });
+            Assert.Single(Resave(prestore, "_WorkId", "CZ001", a => a.PreferenceProjectList.RemoveAt(0)).PreferenceProjectList);
+            MemberCard card = new MemberCard { MemberNubmer = "M009" };
+            card.PreferenceProjectList.AddRange(new[] { new PreferenceProjectEntry { OwnBeautyProject = wash }, new PreferenceProjectEntry { OwnBeautyProject = wax } });
+            Assert.Single(Resave(card, "_MemberNubmer", "M009", c => c.PreferenceProjectList.RemoveAt(0)).PreferenceProjectList);
+            MemberCategory category = new MemberCategory { Name = "金卡" };
+            category.PreferenceProjectList.AddRange(new[] { new PreferenceProjectEntry { OwnBeautyProject = wash }, new PreferenceProjectEntry { OwnBeautyProject = wax } });
+            Assert.Single(Resave(category, "_Name", "金卡", c => c.PreferenceProjectList.RemoveAt(0)).PreferenceProjectList);
+
+            GoodsStocktake take = new GoodsStocktake { WorkId = "PD001" };
+            take.GoodsList.AddRange(new[] { new GoodsStocktakeEntry(), new GoodsStocktakeEntry() });
+            Assert.Single(Resave(take, "_WorkId", "PD001", t => t.GoodsList.RemoveAt(0)).GoodsList);
+            GoodsProfitAndLoss loss = new GoodsProfitAndLoss { WorkId = "SY001" };
+            loss.GoodsList.AddRange(new[] { new GoodsProfitAndLossEntry(), new GoodsProfitAndLossEntry() });
+            Assert.Single(Resave(loss, "_WorkId", "SY001", l => l.GoodsList.RemoveAt(0)).GoodsList);
+            EmployeeWage wage = new EmployeeWage { Guid = "GZ009" };
+            wage.TheWageEntryList.AddRange(new[] { new EmployeeWageEntry(), new EmployeeWageEntry() });
+            Assert.Single(Resave(wage, "FGuid", "GZ009", w => w.TheWageEntryList.RemoveAt(0)).TheWageEntryList);
 
             GoodsStorageEntry stock = new GoodsStorageEntry { GoodsId = 77 };
             stock.TableOfPriceList.AddRange(new[] { new GoodsStorageTableOfPrice { Money = 1, Number = 1 }, new GoodsStorageTableOfPrice { Money = 2, Number = 1 } });
@@ -259,7 +278,9 @@ namespace Tests
         [Fact]
         public void LoadReadsBackWhatSaveWrites()
         {
-            db.Save(new EmployeeWage { Guid = "GZ001", PayStaff = "出纳" });
+            EmployeeWageEntry line = new EmployeeWageEntry();
+            line.WageColumns.Add(new EmployeeWageColumnEntry { Money = 3000 });
+            db.Save(new EmployeeWage { Guid = "GZ001", PayStaff = "出纳", TheWageEntryList = { line } });
             db.Save(new WageColumn { ColumnName = "底薪", SortNo = 1.5 });
             BeautyProject wash = Project("洗车", 10);
             db.Save(wash);
@@ -269,6 +290,7 @@ namespace Tests
             db.Save(new CustomerIntegralUser { WorkId = "JF001", Customer = company });
             db.Commit();
             Assert.Equal("出纳", db.Query<EmployeeWage>("FGuid", "GZ001").PayStaff);
+            Assert.Equal(3000m, db.Query<EmployeeWage>("FGuid", "GZ001").TheWageEntryList.Single().WageColumns.Single().Money);
             Assert.Equal(1.5, db.Query<WageColumn>("FColumnName", "底薪").SortNo);
             ProjectDeductEntry deduct = db.Query<ProjectDeductEntry>("_WorkId", "TC001");
             Assert.Equal("技师", deduct.DeductSubEntryName);

@@ -204,7 +204,9 @@ namespace DbPersistence.DbObject
                 new object[] { this.ID });
 
             // The ParentID is assigned again in case the children were added after the first
-            // insert.
+            // insert; stored children no longer in the list are deleted.
+            foreach (GoodsProfitAndLossEntry old in DataContion.GetObjectDatabase().QueryList<GoodsProfitAndLossEntry>("ParentID", this.ID))
+                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (GoodsProfitAndLossEntry v in this.GoodsList)
             {
                 v.ParentID = this.ID;

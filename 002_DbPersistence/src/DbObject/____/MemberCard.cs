@@ -556,6 +556,8 @@ namespace DbPersistence.DbObject.会员管理
                         new String[] { "id" },
                         new Object[] { this.ID });
 
+            foreach (PreferenceProjectEntry old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", this._GUID))
+                if (!this.PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (PreferenceProjectEntry ppe in this.PreferenceProjectList)
             {
                 ppe.ParentID = this._GUID;

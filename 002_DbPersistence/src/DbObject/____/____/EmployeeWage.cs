@@ -249,8 +249,8 @@ namespace DbPersistence.DbObject.财务管理.工资管理
 
         public void Update(IRelationHelper DataContion)
         {
-            // Entries are saved again on every update. Entries removed from the list are not
-            // deleted from the store.
+            // Entries are saved again on every update. Entries removed from the list are
+            // deleted from the store first.
             DataContion.ExecuteUpdateSQL(GetType().Name,
                 new string[] { "FGuid", "FYYYYMM", "FOughtWage", "FPayWage", "FIsPay", "FPayDate", "FPayStaff", "PayAccount", "SettleType" },
                 new object[] { Util.GetString(this.FGuid), DataContion.GetSQLDateTime(this.FYYYYMM), this.FOughtWage, this.FPayWage, this.FIsPay, DataContion.GetSQLDateTime(this.FPayDate), Util.GetString(this.FPayStaff), PayAccount == null ? 0 : PayAccount.ID, (int)this.SettleType },
@@ -260,6 +260,8 @@ namespace DbPersistence.DbObject.财务管理.工资管理
 
             if (TheWageEntryList != null)
             {
+                foreach (EmployeeWageEntry old in DataContion.GetObjectDatabase().QueryList<EmployeeWageEntry>("OwnWageID", this.ID))
+                    if (!TheWageEntryList.Exists(e => e != null && e.ID == old.ID)) old.Delete(DataContion);
                 foreach (EmployeeWageEntry entry in TheWageEntryList)
                 {
                     if (entry != null)

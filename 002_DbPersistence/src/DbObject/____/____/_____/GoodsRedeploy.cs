@@ -262,7 +262,9 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品调拨单
                 new string[] { "id" }, new object[] { this.ID });
 
             // New entries are inserted and existing ones updated; entries removed from the list
-            // are not deleted from the table here.
+            // are deleted from the table first.
+            foreach (GoodsRedeployEntry old in DataContion.GetObjectDatabase().QueryList<GoodsRedeployEntry>("ParentID", this.ID))
+                if (!this.TheGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (GoodsRedeployEntry entry in this.TheGoodsEntryList)
             {
                 entry.ParentID = this.ID;

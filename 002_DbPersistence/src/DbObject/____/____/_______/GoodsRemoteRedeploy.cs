@@ -403,7 +403,9 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
             }, new string[] { "id" }, new object[] { this.ID });
 
             // Each entry is re-parented and saved on every update; entries removed from the list
-            // are not deleted here.
+            // are deleted first.
+            foreach (GoodsRemoteRedeployEntry old in DataContion.GetObjectDatabase().QueryList<GoodsRemoteRedeployEntry>("ParentID", this.ID))
+                if (!this.TheGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (GoodsRemoteRedeployEntry item in this.TheGoodsEntryList)
             {
                 item.ParentID = this.ID;

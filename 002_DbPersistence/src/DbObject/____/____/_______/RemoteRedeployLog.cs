@@ -239,9 +239,12 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
                 }
             );
             // Lines are saved again on every update. Save inserts lines that are new and updates
-            // the rest, and each one is restamped with the parent GUID.
+            // the rest, and each one is restamped with the parent GUID; stored lines no longer in
+            // the list are deleted.
             if (this.GoodsInfoList != null)
             {
+                foreach (GoodsRemoteRedeployInfo old in DataContion.GetObjectDatabase().QueryList<GoodsRemoteRedeployInfo>("OwnParentLog", this.GUID))
+                    if (!this.GoodsInfoList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
                 foreach (GoodsRemoteRedeployInfo g in this.GoodsInfoList)
                 {
                     g.OwnParentLog = this.GUID;
