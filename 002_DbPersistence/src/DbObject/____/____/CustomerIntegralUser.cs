@@ -356,10 +356,10 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
             _OptPerson = Util.GetString(row["_OptPerson"]);
             _TheMemberCard = DatabaseManager.dbManager.GetDbcontainer.Query<DbPersistence.DbObject.会员管理.MemberCard>("id", Util.GetInt(row["_TheMemberCard"]));
             _MemberCardNo = Util.GetString(row["_MemberCardNo"]);
-            // The customer is queried as the ICustomer type whose name was stored with it.
-            Type customerType = Type.GetType(Util.GetString(row["_CustomerClassType"]), false, true);
-            if (customerType != null)
-                _Customer = DatabaseManager.dbManager.GetDbcontainer.Query(customerType, "id", Util.GetInt(row["_Customer"])) as ICustomer;
+            // The customer is queried as the ICustomer type whose name was stored with it; a row
+            // written before that name was stored reads it as Customer, as it always did.
+            Type customerType = Type.GetType(Util.GetString(row["_CustomerClassType"]), false, true) ?? typeof(Customer);
+            _Customer = DatabaseManager.dbManager.GetDbcontainer.Query(customerType, "id", Util.GetInt(row["_Customer"])) as ICustomer;
             _CustomerName = Util.GetString(row["_CustomerName"]);
             _Stat = Util.GetInt(row["_Stat"]);
             _Memo = Util.GetString(row["_Memo"]);
