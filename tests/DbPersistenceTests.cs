@@ -315,6 +315,36 @@ namespace Tests
         }
 
         [Fact]
+        public void ReplicationCopiesEachEntryOfAPaymentAndACardWhoseGoodsHasNoWarehouse()
+        {
+            MemberCard card = new MemberCard { MemberNubmer = "M002" };
+            card.PreferenceGoodsList.Add(new PreferenceGoodsEntry { OwnGoods = new Goods { Name = "机油" } });
+            Open();
+            string file = Path.Combine(NewDir(), "copy.yap");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            db4oDatabase destination = new db4oDatabase(file, true);
+            card.Replication(destination);
+            new PaymentOrderEntry { WorkId = "FK1", PayMoney = 1 }.Replication(destination);
+            new PaymentOrderEntry { WorkId = "FK1", PayMoney = 2 }.Replication(destination);
+            destination.Commit();
+            Assert.Equal("机油", destination.Load<Goods>().Single().Name);
+            Assert.Equal(2, destination.QueryList<PaymentOrderEntry>("_WorkId", "FK1").Count);
+            destination.Dispose();
+        }
+
+        [Fact]
+        public void StorageMoneyActivatesItsBatches()
+        {
+            IObjectDatabase db = Open();
+            GoodsStorageEntry entry = new GoodsStorageEntry();
+            entry.TableOfPriceList.Add(new GoodsStorageTableOfPrice { Money = 2.5m, Number = 4 });
+            db.Save(entry);
+            db.Commit();
+            db.Deactivate(entry.TableOfPriceList[0], 1);
+            Assert.Equal(10m, entry.TotalBuyMoney);
+        }
+
+        [Fact]
         public void SysLogAppendsToLogsSyslogsLog()
         {
             SysLogFactory.SysLog("单元测试日志", ELogTypes.警告, "日志内容-" + Root);

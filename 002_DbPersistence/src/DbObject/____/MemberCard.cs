@@ -399,7 +399,8 @@ namespace DbPersistence.DbObject.会员管理
                         if ((item != null) && (item.OwnGoods != null))
                         {
                             item.OwnGoods = item.OwnGoods.Replication(destination) as Goods;
-                            item.TheWarehouse = item.TheWarehouse.Replication(destination) as Warehouse;
+                            if (item.TheWarehouse != null)
+                                item.TheWarehouse = item.TheWarehouse.Replication(destination) as Warehouse;
                         }
                     }
                 }
@@ -555,6 +556,8 @@ namespace DbPersistence.DbObject.会员管理
                         new String[] { "id" },
                         new Object[] { this.ID });
 
+            foreach (PreferenceProjectEntry old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", this._GUID))
+                if (!this.PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
             foreach (PreferenceProjectEntry ppe in this.PreferenceProjectList)
             {
                 ppe.ParentID = this._GUID;

@@ -53,7 +53,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             get
             {
                 float D = 0;
-                // Any exception while summing returns the partial total gathered so far.
+                // An exception while summing reaches the caller; no partial total is returned.
                 try
                 {
                     if (StorageEntryList != null)
@@ -68,7 +68,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
                 }
                 catch
                 {
-                    return D;
+                    throw;
                 }
             }
         }
