@@ -201,6 +201,16 @@ namespace DbPersistence
             Console.WriteLine("");
         }
 
+        /// <summary>
+        /// Deletes the stored rows of T under a document's key that are no longer in its list, so
+        /// that an Update drops the lines taken off the document.
+        /// </summary>
+        public static void DeleteRemoved<T>(DbPersistence.DbObject.IRelationHelper DataContion, string parentField, object parentKey, List<T> list) where T : class, DbPersistence.DbObject.IRelationDataBase
+        {
+            foreach (T old in DataContion.GetObjectDatabase().QueryList<T>(parentField, parentKey))
+                if (!list.Exists(e => e != null && e.ID == old.ID)) old.Delete(DataContion);
+        }
+
 
 
         /// <summary>

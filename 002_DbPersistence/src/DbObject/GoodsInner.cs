@@ -171,8 +171,7 @@ namespace DbPersistence.DbObject
                 new string[] { "id" }, new object[] { ID });
             // Every line is saved again on update; new lines are inserted and existing ones
             // updated, and the rows of lines removed from the list are deleted.
-            foreach (GoodsInnerEntry old in DataContion.GetObjectDatabase().QueryList<GoodsInnerEntry>("OwnInnerID", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsInnerEntry>(DataContion, "OwnInnerID", ID, GoodsList);
             foreach (GoodsInnerEntry ge in GoodsList)
             {
                 ge.OwnInnerID = ID;

@@ -203,8 +203,7 @@ namespace DbPersistence.DbObject
                  , new string[] { "id" },
                 new object[] { this.ID });
 
-            foreach (GoodsProfitAndLossEntry old in DataContion.GetObjectDatabase().QueryList<GoodsProfitAndLossEntry>("ParentID", this.ID))
-                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsProfitAndLossEntry>(DataContion, "ParentID", this.ID, this.GoodsList);
             // The ParentID is assigned again in case the children were added after the first
             // insert.
             foreach (GoodsProfitAndLossEntry v in this.GoodsList)

@@ -183,8 +183,7 @@ namespace DbPersistence.DbObject
         {
             DataContion.ExecuteUpdateSQL(this.GetType().Name, new string[] { "_WorkId", "_CreatTime", "_OptPerson", "_CustomerClassType", "_Customer", "_TotaleMoney", "_Stat", "_Memo", "_SettleType", "_SettleAccount", "_AdvanceMoney", }, new object[] { Util.GetString(_WorkId), DataContion.GetSQLDateTime(_CreatTime), Util.GetString(_OptPerson), Util.GetString(_CustomerClassType), _Customer == null ? 0 : _Customer.ID, _TotaleMoney, _Stat, Util.GetString(_Memo), _SettleType, _SettleAccount == null ? 0 : _SettleAccount.ID, _AdvanceMoney, }, new string[] { "id" }, new object[] { ID });
             // Rows of entries removed from the list are deleted; the others are saved individually.
-            foreach (GoodsSaleReturnEntry old in DataContion.GetObjectDatabase().QueryList<GoodsSaleReturnEntry>("ParentID", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsSaleReturnEntry>(DataContion, "ParentID", ID, GoodsList);
             foreach (GoodsSaleReturnEntry entry in GoodsList)
             {
                 entry.ParentID = ID;

@@ -316,8 +316,7 @@ namespace DbPersistence.DbObject
 
             // Rows of lines removed from the list are deleted; every other line is saved again with
             // this document's ID.
-            foreach (GoodsEntry old in DataContion.GetObjectDatabase().QueryList<GoodsEntry>("OwnStockID", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsEntry>(DataContion, "OwnStockID", ID, GoodsList);
             foreach (GoodsEntry ge in GoodsList)
             {
                 ge.OwnStockID = ID;

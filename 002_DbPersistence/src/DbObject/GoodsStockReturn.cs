@@ -269,8 +269,7 @@ namespace DbPersistence.DbObject
                    new string[] { "id" },
                    new object[] { this.ID });
             // Rows of lines that were removed from the list are deleted.
-            foreach (GoodsStockReturnEntry old in DataContion.GetObjectDatabase().QueryList<GoodsStockReturnEntry>("OwnStockReturnID", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsStockReturnEntry>(DataContion, "OwnStockReturnID", ID, GoodsList);
             foreach (var dev in this.GoodsList)
             {
                 dev.OwnStockReturnID = this.ID;

@@ -154,8 +154,7 @@ namespace DbPersistence.DbObject
         {
             DataContion.ExecuteUpdateSQL(this.GetType().Name, new string[] { "_WorkId", "_TheWarehouse", "_CreatTime", "_OptPerson", "_TotaleMoney", "_NewStat", "_Memo", }, new object[] { Util.GetString(_WorkId), _TheWarehouse == null ? 0 : _TheWarehouse.ID, DataContion.GetSQLDateTime(_CreatTime), Util.GetString(_OptPerson), _TotaleMoney, _NewStat, Util.GetString(_Memo), }, new string[] { "id" }, new object[] { ID });
             // Rows of entries that are no longer in the list are deleted.
-            foreach (GoodsStocktakeEntry old in DataContion.GetObjectDatabase().QueryList<GoodsStocktakeEntry>("ParentID", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsStocktakeEntry>(DataContion, "ParentID", ID, GoodsList);
             foreach (GoodsStocktakeEntry entry in GoodsList)
             {
                 entry.ParentID = ID;

@@ -481,10 +481,8 @@ namespace DbPersistence.DbObject
                 , new string[] { "id" },
                 new object[] { this.ID });
 
-            foreach (WorkOrderProjectEntry old in DataContion.GetObjectDatabase().QueryList<WorkOrderProjectEntry>("OwnWorkId", this.WorkId))
-                if (!this.ProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
-            foreach (GoodsSaleEntry old in DataContion.GetObjectDatabase().QueryList<GoodsSaleEntry>("OwnWorkId", this.WorkId))
-                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<WorkOrderProjectEntry>(DataContion, "OwnWorkId", this.WorkId, this.ProjectList);
+            Util.DeleteRemoved<GoodsSaleEntry>(DataContion, "OwnWorkId", this.WorkId, this.GoodsList);
             foreach (WorkOrderProjectEntry v in this.ProjectList)
             {
                 v.OwnWorkId = this.WorkId;

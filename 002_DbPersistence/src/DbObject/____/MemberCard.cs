@@ -556,8 +556,7 @@ namespace DbPersistence.DbObject.会员管理
                         new String[] { "id" },
                         new Object[] { this.ID });
 
-            foreach (PreferenceProjectEntry old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", this._GUID))
-                if (!this.PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PreferenceProjectEntry>(DataContion, "ParentID", this._GUID, this.PreferenceProjectList);
             foreach (PreferenceProjectEntry ppe in this.PreferenceProjectList)
             {
                 ppe.ParentID = this._GUID;

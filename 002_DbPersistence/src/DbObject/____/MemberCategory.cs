@@ -382,8 +382,7 @@ namespace DbPersistence.DbObject.会员管理
                 this._NewOwnCategory, this._OlnyDefine, Util.GetString(this._Name), 
                 this._DefLevel == null ? 0 : this._DefLevel.ID, Util.GetString(this._Memo) }, new string[] { "id" }, new object[] { this.ID });
 
-            foreach (PreferenceProjectEntry old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", this.GUID))
-                if (!this.PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PreferenceProjectEntry>(DataContion, "ParentID", this.GUID, this.PreferenceProjectList);
             foreach (PreferenceProjectEntry item in this.PreferenceProjectList)
             {
                 item.ParentID = this.GUID;

@@ -110,8 +110,7 @@ namespace DbPersistence.DbObject.会员管理
                 new object[] { this.ID }
                 );
 
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<MemberIntegralItem>("IntegralID", this.ID))
-                if (!this.IntergralItemList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<MemberIntegralItem>(DataContion, "IntegralID", this.ID, this.IntergralItemList);
             foreach (var t in this.IntergralItemList)
             {
                 t.IntegralID = this.ID;

@@ -281,8 +281,7 @@ namespace DbPersistence.DbObject.财务管理.付款单
                );
             // Every line is saved again after an update. A line dropped from GoodsList is
             // deleted from its table first.
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<PaymentOrderSettleEntry>("_ownpaymentOrderId", ID))
-                if (!GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PaymentOrderSettleEntry>(DataContion, "_ownpaymentOrderId", ID, GoodsList);
             foreach (var item in GoodsList)
             {
                 item.OwnPaymentOrderId = ID;

@@ -341,8 +341,7 @@ namespace DbPersistence.DbObject.财务管理.收款单
                 );
 
             // An entry dropped from GoodsList is deleted from its table before the others are saved.
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<PaymentReceivingEntry>("OwnReceivingID", this.ID))
-                if (!this.GoodsList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PaymentReceivingEntry>(DataContion, "OwnReceivingID", this.ID, this.GoodsList);
             foreach (var t in this.GoodsList)
             {
                 t.OwnReceivingID = this.ID;

@@ -311,10 +311,8 @@ namespace DbPersistence.DbObject.客户管理.积分兑换
 
             // Each line is saved again with the current ID; lines removed from the lists are
             // deleted from the table first.
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<CustomerIntegralUserEntry>("OwnIntegralID", ID))
-                if (!TheUserEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<CustomerIntegralUserGoodsEntry>("OwnIntegralID", ID))
-                if (!TheUserGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<CustomerIntegralUserEntry>(DataContion, "OwnIntegralID", ID, TheUserEntryList);
+            Util.DeleteRemoved<CustomerIntegralUserGoodsEntry>(DataContion, "OwnIntegralID", ID, TheUserGoodsEntryList);
             foreach (var item in TheUserEntryList)
             {
                 item.OwnIntegralID = ID;

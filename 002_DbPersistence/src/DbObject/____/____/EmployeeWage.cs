@@ -260,8 +260,7 @@ namespace DbPersistence.DbObject.财务管理.工资管理
 
             if (TheWageEntryList != null)
             {
-                foreach (EmployeeWageEntry old in DataContion.GetObjectDatabase().QueryList<EmployeeWageEntry>("OwnWageID", this.ID))
-                    if (!TheWageEntryList.Exists(e => e != null && e.ID == old.ID)) old.Delete(DataContion);
+                Util.DeleteRemoved<EmployeeWageEntry>(DataContion, "OwnWageID", this.ID, TheWageEntryList);
                 foreach (EmployeeWageEntry entry in TheWageEntryList)
                 {
                     if (entry != null)

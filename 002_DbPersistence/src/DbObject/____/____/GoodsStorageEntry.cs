@@ -188,8 +188,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             // Only the batches are written; the parent row's goods and warehouse columns are never
             // updated. A batch removed since loading is deleted, one added has ID 0 and is
             // inserted, while the others are updated.
-            foreach (GoodsStorageTableOfPrice old in DataContion.GetObjectDatabase().QueryList<GoodsStorageTableOfPrice>("StorageEntryId", ID))
-                if (!TableOfPriceList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsStorageTableOfPrice>(DataContion, "StorageEntryId", ID, TableOfPriceList);
             foreach (GoodsStorageTableOfPrice tableOfPrice in TableOfPriceList)
             {
                 tableOfPrice.StorageEntryId = this.ID;

@@ -315,8 +315,7 @@ namespace DbPersistence.DbObject.会员管理.会员管理单据
                                     new string[]{ "id" },
                                     new object[] { ID });
             // An entry dropped from the list is deleted before the others are saved.
-            foreach (PreferenceProjectEntry old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", WorkId))
-                if (!PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PreferenceProjectEntry>(DataContion, "ParentID", WorkId, PreferenceProjectList);
             foreach (PreferenceProjectEntry item in PreferenceProjectList)
             {
                 item.ParentID = WorkId;

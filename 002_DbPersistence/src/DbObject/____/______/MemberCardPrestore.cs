@@ -204,8 +204,7 @@ namespace DbPersistence.DbObject.会员管理.会员管理单据
             // Update rewrites every column, including WorkId, deletes the stored lines no longer in
             // the list, and then saves each child, which inserts new lines and updates existing ones.
             DataContion.ExecuteUpdateSQL(this.GetType().Name, new string[] { "_WorkId", "_CreatTime", "_OptPerson", "_MemberNumber", "_TheMemberCard", "_Money", "_GiveMoney", "_Stat", "_Memo", "_SettleType", "_SettleAccount", "_AdvanceMoney" }, new object[] { Util.GetString(_WorkId), DataContion.GetSQLDateTime(CreatTime), Util.GetString(_OptPerson), Util.GetString(_MemberNumber), _TheMemberCard == null ? 0 : _TheMemberCard.ID, _Money, _GiveMoney, _Stat, Util.GetString(_Memo), (int)_SettleType, _SettleAccount == null ? 0 : _SettleAccount.ID, _AdvanceMoney }, new string[] { "id" }, new object[] { ID });
-            foreach (var old in DataContion.GetObjectDatabase().QueryList<PreferenceProjectEntry>("ParentID", this.WorkId))
-                if (!PreferenceProjectList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<PreferenceProjectEntry>(DataContion, "ParentID", this.WorkId, PreferenceProjectList);
             foreach (var item in PreferenceProjectList)
             {
                 item.ParentID = this.WorkId;

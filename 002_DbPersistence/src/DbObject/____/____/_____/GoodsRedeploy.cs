@@ -263,8 +263,7 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品调拨单
 
             // New entries are inserted and existing ones updated; entries removed from the list
             // are deleted from the table first.
-            foreach (GoodsRedeployEntry old in DataContion.GetObjectDatabase().QueryList<GoodsRedeployEntry>("ParentID", this.ID))
-                if (!this.TheGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsRedeployEntry>(DataContion, "ParentID", this.ID, this.TheGoodsEntryList);
             foreach (GoodsRedeployEntry entry in this.TheGoodsEntryList)
             {
                 entry.ParentID = this.ID;

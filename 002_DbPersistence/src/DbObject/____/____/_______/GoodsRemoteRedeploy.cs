@@ -404,8 +404,7 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
 
             // Each entry is re-parented and saved on every update; entries removed from the list
             // are deleted first.
-            foreach (GoodsRemoteRedeployEntry old in DataContion.GetObjectDatabase().QueryList<GoodsRemoteRedeployEntry>("ParentID", this.ID))
-                if (!this.TheGoodsEntryList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+            Util.DeleteRemoved<GoodsRemoteRedeployEntry>(DataContion, "ParentID", this.ID, this.TheGoodsEntryList);
             foreach (GoodsRemoteRedeployEntry item in this.TheGoodsEntryList)
             {
                 item.ParentID = this.ID;

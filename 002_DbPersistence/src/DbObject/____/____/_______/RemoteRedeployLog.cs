@@ -243,8 +243,7 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
             // the list are deleted.
             if (this.GoodsInfoList != null)
             {
-                foreach (GoodsRemoteRedeployInfo old in DataContion.GetObjectDatabase().QueryList<GoodsRemoteRedeployInfo>("OwnParentLog", this.GUID))
-                    if (!this.GoodsInfoList.Exists(e => e.ID == old.ID)) old.Delete(DataContion);
+                Util.DeleteRemoved<GoodsRemoteRedeployInfo>(DataContion, "OwnParentLog", this.GUID, this.GoodsInfoList);
                 foreach (GoodsRemoteRedeployInfo g in this.GoodsInfoList)
                 {
                     g.OwnParentLog = this.GUID;
