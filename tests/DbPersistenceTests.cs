@@ -11,6 +11,7 @@ using DbPersistence.DbObject.会员管理;
 using DbPersistence.DbObject.商品管理.库存管理;
 using DbPersistence.DbObject.财务管理;
 using DbPersistence.Impdb4oPersistence;
+using DbPersistence.ImpPersistence;
 using Xunit;
 
 namespace Tests
@@ -234,6 +235,20 @@ namespace Tests
             string dir = NewDir();
             Directory.CreateDirectory(dir);
             Assert.ThrowsAny<Exception>(() => DatabaseManager.dbManager.BackupDatabase(dir));
+        }
+
+        [Fact]
+        public void AFailedBackgroundSaveKeepsItsCommitsForTheNextSave()
+        {
+            IObjectDatabase db = Open();
+            string backup = Util.dbFilePath(new dbServerStat(Util.YapFileName).DbBackMidFileName);
+            Directory.CreateDirectory(backup);
+            db.Save(new Customer { Name = "李四" });
+            db.Commit();
+            dbContainerOptFactory.RunBackDbServerThread();
+            Directory.Delete(backup);
+
+            Assert.Equal("李四", Reopen().Query<Customer>("_Name", "李四").Name);
         }
 
         [Fact]

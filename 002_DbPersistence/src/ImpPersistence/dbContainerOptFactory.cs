@@ -460,7 +460,13 @@ namespace DbPersistence.ImpPersistence
                                 ||
                                 (DateTime.Now - curDbServerSTat.LastSaveTime).TotalMinutes >= 2)
                             {
-                                SaveDbFile(curDbServerSTat);
+                                // A failed save keeps its commits counted, so the next pass tries
+                                // again; thrown on this background thread it would end the process.
+                                try { SaveDbFile(curDbServerSTat); }
+                                catch (IOException ex)
+                                {
+                                    SysLogFactory.SysLog("备份数据库文件出错", ELogTypes.异常, curDbServerSTat.DbFileName, ex);
+                                }
                             }
                         }
                     }
