@@ -34,15 +34,15 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         {
             get
             {
-                decimal D = 0;
+                decimal total = 0;
                 // Sums the buy money across all warehouse entries and skips nulls. Unlike Number,
                 // this does not guard against a null list.
-                foreach (var T in StorageEntryList)
+                foreach (var entry in StorageEntryList)
                 {
-                    if (T != null)
-                        D += T.TotalBuyMoney;
+                    if (entry != null)
+                        total += entry.TotalBuyMoney;
                 }
-                return D;
+                return total;
             }
         }
         /// <summary>
@@ -52,19 +52,19 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         {
             get
             {
-                float D = 0;
+                float total = 0;
                 // An exception while summing reaches the caller; no partial total is returned.
                 try
                 {
                     if (StorageEntryList != null)
                     {
-                        foreach (var T in StorageEntryList)
+                        foreach (var entry in StorageEntryList)
                         {
-                            if (T != null)
-                                D += T.TotalNumber;
+                            if (entry != null)
+                                total += entry.TotalNumber;
                         }
                     }
-                    return D;
+                    return total;
                 }
                 catch
                 {
@@ -93,15 +93,13 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             // A null warehouse means the total across all warehouses. An unknown warehouse gives
             // 0.
             if (theWarehouse == null) return this.Number;
-            GoodsStorageEntry gse;
             if (StorageEntryList != null)
             {
-                foreach (var T in StorageEntryList)
+                foreach (var entry in StorageEntryList)
                 {
-                    gse = T as GoodsStorageEntry;
                     // Only the first entry for the warehouse counts.
-                    if (gse != null && gse.TheWarehouse != null && gse.TheWarehouse.Equals(theWarehouse))
-                        return gse.TotalNumber;
+                    if (entry != null && entry.TheWarehouse != null && entry.TheWarehouse.Equals(theWarehouse))
+                        return entry.TotalNumber;
                 }
             }
             return 0;
@@ -110,14 +108,12 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         internal decimal GetGoodsStockMoney(Warehouse theWarehouse)
         {
             if (theWarehouse == null) return this.Money;
-            GoodsStorageEntry gse;
             if (StorageEntryList != null)
             {
-                foreach (var T in StorageEntryList)
+                foreach (var entry in StorageEntryList)
                 {
-                    gse = T as GoodsStorageEntry;
-                    if (gse != null && gse.TheWarehouse != null && gse.TheWarehouse.Equals(theWarehouse))
-                        return gse.TotalBuyMoney;
+                    if (entry != null && entry.TheWarehouse != null && entry.TheWarehouse.Equals(theWarehouse))
+                        return entry.TotalBuyMoney;
                 }
             }
             return 0;
@@ -130,10 +126,10 @@ namespace DbPersistence.DbObject.商品管理.库存管理
             if (ownWarehouse == null) return null;
             if (this.StorageEntryList != null)
             {
-                foreach (var T in StorageEntryList)
+                foreach (var entry in StorageEntryList)
                 {
-                    if (T != null && ownWarehouse.Equals(T.TheWarehouse))
-                        return T;
+                    if (entry != null && ownWarehouse.Equals(entry.TheWarehouse))
+                        return entry;
                 }
             }
             return null;
@@ -162,22 +158,22 @@ namespace DbPersistence.DbObject.商品管理.库存管理
         {
             if (this._GoodsStockcollects != null)
             {
-                bool elayed = false;
+                bool changed = false;
                 decimal money = this.Money;
                 if (this._GoodsStockcollects.Money != money)
                 {
                     this._GoodsStockcollects.Money = money;
-                    elayed = true;
+                    changed = true;
                 }
                 float number = this.Number;
                 if (this._GoodsStockcollects.Number != number)
                 {
                     this._GoodsStockcollects.Number = number;
-                    elayed = true;
+                    changed = true;
                 }
                 // LastTicks is bumped only when money or quantity actually changed, so unchanged
                 // stock keeps its timestamp.
-                if (elayed) this._GoodsStockcollects.LastTicks = DateTime.Now.Ticks;
+                if (changed) this._GoodsStockcollects.LastTicks = DateTime.Now.Ticks;
             }
         }
 
