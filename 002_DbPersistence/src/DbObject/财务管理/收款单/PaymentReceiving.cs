@@ -115,14 +115,14 @@ namespace DbPersistence.DbObject.财务管理.收款单
                 // Adds up the goods money of each entry that has an OwnPayment and skips entries
                 // without one. For example, entries with goods money 30 and 20 and one empty entry
                 // give 50. An empty list gives 0.
-                decimal _TheTotaleGoodsMoney = new decimal(0);
+                decimal total = new decimal(0);
                 foreach (PaymentReceivingEntry t in this.GoodsList)
                 {
                     if (t.OwnPayment != null)
-                        _TheTotaleGoodsMoney += t.OwnPayment.GoodsMoney;
+                        total += t.OwnPayment.GoodsMoney;
                 }
 
-                return _TheTotaleGoodsMoney;
+                return total;
             }
         }
 
@@ -135,14 +135,14 @@ namespace DbPersistence.DbObject.财务管理.收款单
             {
 
                 // This works like TotaleGoodsMoney but sums the labour money (ProjMoney).
-                decimal _TheTotaleProjMoney = new decimal(0);
+                decimal total = new decimal(0);
                 foreach (PaymentReceivingEntry t in this.GoodsList)
                 {
                     if (t.OwnPayment != null)
-                        _TheTotaleProjMoney += t.OwnPayment.ProjMoney;
+                        total += t.OwnPayment.ProjMoney;
                 }
 
-                return _TheTotaleProjMoney;
+                return total;
             }
         }
         EPaySettleType _SetleType;
@@ -225,12 +225,12 @@ namespace DbPersistence.DbObject.财务管理.收款单
 
                 if (this.GoodsList != null)
                 {
-                    foreach (PaymentReceivingEntry t1 in this.GoodsList)
+                    foreach (PaymentReceivingEntry entry in this.GoodsList)
                     {
-                        if (t1 == null)
+                        if (entry == null)
                             continue;
-                        if (t1.OwnPayment != null)
-                            t1.OwnPayment = t1.OwnPayment.Replication(destination) as PaymentEntry;
+                        if (entry.OwnPayment != null)
+                            entry.OwnPayment = entry.OwnPayment.Replication(destination) as PaymentEntry;
                     }
 
                 }
@@ -373,9 +373,9 @@ namespace DbPersistence.DbObject.财务管理.收款单
             // instead of failing. An empty name skips the lookup.
             if(!string.IsNullOrEmpty(this._CustomerClassType))
             {
-                Type tclasstype =Type.GetType(this._CustomerClassType,false,true);
-                if(tclasstype!=null)
-                    this._Customer = DatabaseManager.dbManager.GetDbcontainer.Query(tclasstype,
+                Type customerType =Type.GetType(this._CustomerClassType,false,true);
+                if(customerType!=null)
+                    this._Customer = DatabaseManager.dbManager.GetDbcontainer.Query(customerType,
                         "id", Util.GetInt(row["_Customer"])) as ICustomer;
             }
             this._CustomerName = Util.GetString(row["_CustomerName"]);
