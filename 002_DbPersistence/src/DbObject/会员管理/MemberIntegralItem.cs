@@ -130,7 +130,7 @@ namespace DbPersistence.DbObject.会员管理
         }
         public void Load(DataRow row, IRelationHelper DataContion)
         {
-            System.Type _dtype = null;
+            System.Type itemType = null;
             if (row == null)
                 return;
             this._id = Util.GetInt(row["id"]);
@@ -142,14 +142,14 @@ namespace DbPersistence.DbObject.会员管理
             // case-insensitively without throwing.
             if (!string.IsNullOrEmpty(this._IntergralItemClassType))
             {
-                _dtype = System.Type.GetType(this._IntergralItemClassType, false, true);
+                itemType = System.Type.GetType(this._IntergralItemClassType, false, true);
                 // If the type can no longer be resolved, the item stays null while the other
                 // fields still load.
-                if (_dtype != null)
+                if (itemType != null)
                 {
                     // The item comes from the object database by id; a result that is not an
                     // IArticleOfConsumption gives null.
-                    this._IntergralItem = DatabaseManager.dbManager.GetDbcontainer.Query(_dtype, "id", Util.GetInt(row["_IntergralItem"])) as IArticleOfConsumption;
+                    this._IntergralItem = DatabaseManager.dbManager.GetDbcontainer.Query(itemType, "id", Util.GetInt(row["_IntergralItem"])) as IArticleOfConsumption;
                 }
             }
             this._UserIntergral = Util.GetLong(row["_UserIntergral"]);

@@ -112,8 +112,8 @@ namespace DbPersistence.DbObject.提成管理
             // dropped, so only the GUID is persisted. Other IDeduct kinds are saved as they are.
             if (AssociateEntry != null && AssociateEntry is IArticleOfConsumption)
             {
-                IArticleOfConsumption find = AssociateEntry as IArticleOfConsumption;
-                AssociateEntrGUID = find.GUID;
+                IArticleOfConsumption article = AssociateEntry as IArticleOfConsumption;
+                AssociateEntrGUID = article.GUID;
                 AssociateEntry = null;
             }
             destination.Save(this);

@@ -120,13 +120,13 @@ namespace DbPersistence.DbObject.提成管理
                 work = work.Replication(destination);
                 if (work.OwnBeautyProject != null && work.OwnBeautyProject.DeductList != null)
                 {
-                    foreach (var dev in work.OwnBeautyProject.DeductList)
+                    foreach (var deductEntry in work.OwnBeautyProject.DeductList)
                     {
                         // Matching is by name, and the first match wins; when nothing matches,
                         // DeductSubEntry keeps its previous value.
-                        if (DeductSubEntryName == dev.DeductName)
+                        if (DeductSubEntryName == deductEntry.DeductName)
                         {
-                            DeductSubEntry = dev;
+                            DeductSubEntry = deductEntry;
                             break;
                         }
                     }
@@ -145,11 +145,11 @@ namespace DbPersistence.DbObject.提成管理
                 good = good.Replication(destination);
                 if (good.OwnGoods != null && good.OwnGoods.DeductList != null)
                 {
-                    foreach (var dev in good.OwnGoods.DeductList)
+                    foreach (var deductEntry in good.OwnGoods.DeductList)
                     {
-                        if (DeductSubEntryName == dev.DeductName)
+                        if (DeductSubEntryName == deductEntry.DeductName)
                         {
-                            DeductSubEntry = dev;
+                            DeductSubEntry = deductEntry;
                             break;
                         }
                     }

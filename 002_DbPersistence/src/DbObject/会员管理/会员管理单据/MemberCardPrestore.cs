@@ -149,17 +149,17 @@ namespace DbPersistence.DbObject.会员管理.会员管理单据
             if (PreferenceProjectList != null)
                 for (int i = PreferenceProjectList.Count - 1; i >= 0; i--)
                 {
-                    var TSpreferenceProject = PreferenceProjectList[i];
-                    if (TSpreferenceProject != null)
+                    var item = PreferenceProjectList[i];
+                    if (item != null)
                     {
                         // A line without a linked project is matched in the destination by its
                         // name snapshot against the project's _Name.
-                        if (TSpreferenceProject.OwnBeautyProject != null) TSpreferenceProject.OwnBeautyProject = TSpreferenceProject.OwnBeautyProject.Replication(destination) as BeautyProject;
-                        else TSpreferenceProject.OwnBeautyProject = destination.Query<BeautyProject>("_Name", Util.GetString(TSpreferenceProject.Name));
+                        if (item.OwnBeautyProject != null) item.OwnBeautyProject = item.OwnBeautyProject.Replication(destination) as BeautyProject;
+                        else item.OwnBeautyProject = destination.Query<BeautyProject>("_Name", Util.GetString(item.Name));
                     }
                     // Lines whose project cannot be found or copied are dropped from this document
                     // itself, not just from the copy.
-                    if (TSpreferenceProject == null || TSpreferenceProject.OwnBeautyProject == null)
+                    if (item == null || item.OwnBeautyProject == null)
                     {
                         PreferenceProjectList.RemoveAt(i);
                     }

@@ -309,16 +309,16 @@ namespace DbPersistence.DbObject.财务管理.付款单
             _CreatTime = Util.GetDateTime(row["_CreatTime"]);
             _OptPerson = Util.GetString(row["_OptPerson"]);
             _CustomerClassType = Util.GetString(row["_CustomerClassType"]);
-            int item = Util.GetInt(row["_Customer"]);
+            int customerId = Util.GetInt(row["_Customer"]);
             // The customer is looked up only when both a positive id and a class name were stored.
-            if (item > 0 && !string.IsNullOrEmpty(_CustomerClassType))
+            if (customerId > 0 && !string.IsNullOrEmpty(_CustomerClassType))
             {
                 Type type = Type.GetType(_CustomerClassType, false, true);
                 if (type != null)
                 {
                     // A direct cast is used here, so an object that is not ICustomer throws rather
                     // than yielding null.
-                    Customer =(ICustomer) DatabaseManager.dbManager.GetDbcontainer.Query(type, "id", item);
+                    Customer =(ICustomer) DatabaseManager.dbManager.GetDbcontainer.Query(type, "id", customerId);
                 }
             }
             _CustomerName = Util.GetString(row["_CustomerName"]);

@@ -181,11 +181,11 @@ namespace DbPersistence.DbObject.财务管理.工资管理
 
                         if (objEntry.WageColumns != null)
                         {
-                            foreach (EmployeeWageColumnEntry WagecloumnEntry in objEntry.WageColumns)
+                            foreach (EmployeeWageColumnEntry columnEntry in objEntry.WageColumns)
                             {
-                                if (WagecloumnEntry == null || WagecloumnEntry.theWageCloumn == null)
+                                if (columnEntry == null || columnEntry.theWageCloumn == null)
                                     continue;
-                                WagecloumnEntry.theWageCloumn = WagecloumnEntry.theWageCloumn.Replication(destination) as WageColumn;
+                                columnEntry.theWageCloumn = columnEntry.theWageCloumn.Replication(destination) as WageColumn;
                             }
                         }
                     }
