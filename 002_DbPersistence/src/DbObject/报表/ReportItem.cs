@@ -411,8 +411,8 @@ namespace DbPersistence.DbObject.报表
         {
             if (destination == null)
                 return null;
-            ReportItem newCombo = destination.Query<ReportItem>("_GUID", Util.GetString(GUID));
-            if (newCombo == null)
+            ReportItem theCopy = destination.Query<ReportItem>("_GUID", Util.GetString(GUID));
+            if (theCopy == null)
             {
                 // The getters are used so that references known only by ID are fetched before they
                 // are copied.
@@ -435,10 +435,10 @@ namespace DbPersistence.DbObject.报表
                     SettleAccount = SettleAccount.Replication(destination) as IAccount;
                 // No new object is made; this same instance is reassigned to destination
                 // references and saved there.
-                newCombo = this;
-                destination.Save(newCombo);
+                theCopy = this;
+                destination.Save(theCopy);
             }
-            return newCombo;
+            return theCopy;
         }
 
         #endregion

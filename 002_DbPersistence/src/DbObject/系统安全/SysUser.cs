@@ -58,18 +58,18 @@ namespace DbPersistence.DbObject.系统安全
             if ( destination == null || destination.IsClose )
                 return null;
 
-            SysUser py = destination.Query<SysUser>("_Name",Util.GetString(Name));
-            if ( py == null )
+            SysUser theCopy = destination.Query<SysUser>("_Name",Util.GetString(Name));
+            if ( theCopy == null )
             {
                 //将关联的员工复制过去
                 if(TheEmployee != null)
                     TheEmployee = TheEmployee.Replication(destination) as Employee;
 
-                py = this;
-                destination.Save(py);
+                theCopy = this;
+                destination.Save(theCopy);
             }
 
-            return py;
+            return theCopy;
         }
 
         private int _id = 0;

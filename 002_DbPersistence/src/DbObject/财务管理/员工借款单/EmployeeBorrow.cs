@@ -126,14 +126,14 @@ namespace DbPersistence.DbObject.财务管理.员工借款单
         /// </summary>
         public IReplication Replication(IObjectDatabase destination)
         {
-            EmployeeBorrow theManifestGoodsInfo;
+            EmployeeBorrow theCopy;
             if (destination == null)
                 return null;
 
             // WorkId is the only match key. Slips sharing a WorkId, including a null one read as
             // the same string, collapse into the first saved.
-            theManifestGoodsInfo = destination.Query<EmployeeBorrow>("_WorkId", Util.GetString(this.WorkId));
-            if (theManifestGoodsInfo == null)
+            theCopy = destination.Query<EmployeeBorrow>("_WorkId", Util.GetString(this.WorkId));
+            if (theCopy == null)
             {
                 // The employee and account are replicated first, so the saved slip references the
                 // destination's copies.
@@ -144,11 +144,11 @@ namespace DbPersistence.DbObject.财务管理.员工借款单
                     SettleAccount = SettleAccount.Replication(destination) as IAccount;
 
                 // This instance itself is saved, with the references already repointed.
-                theManifestGoodsInfo = this;
-                destination.Save(theManifestGoodsInfo);
+                theCopy = this;
+                destination.Save(theCopy);
             }
 
-            return theManifestGoodsInfo;
+            return theCopy;
         }
 
         #endregion

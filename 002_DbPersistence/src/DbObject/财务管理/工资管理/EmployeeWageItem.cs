@@ -92,13 +92,13 @@ namespace DbPersistence.DbObject.财务管理.工资管理
             if (destination == null)
                 return null;
 
-            EmployeeWageItem al = destination.Query<EmployeeWageItem>("_GUID", Util.GetString(GUID));
-            if (al == null)
+            EmployeeWageItem theCopy = destination.Query<EmployeeWageItem>("_GUID", Util.GetString(GUID));
+            if (theCopy == null)
             {
-                al = this;
-                destination.Save(al);
+                theCopy = this;
+                destination.Save(theCopy);
             }
-            return al;
+            return theCopy;
         }
 
         private int _id = 0;

@@ -66,13 +66,13 @@ namespace DbPersistence.DbObject.财务管理.费用支付单
             if (destination == null)
                 return null;
 
-            CostName al = destination.Query<CostName>("_GUID", Util.GetString(GUID));
-            if (al == null)
+            CostName theCopy = destination.Query<CostName>("_GUID", Util.GetString(GUID));
+            if (theCopy == null)
             {
-                al = this;
-                destination.Save(al);
+                theCopy = this;
+                destination.Save(theCopy);
             }
-            return al;
+            return theCopy;
         }
 
         private int _id = 0;
