@@ -34,8 +34,7 @@ namespace DbPersistence.DbObject.公司管理
         {
             if (destination == null) return null;
 
-            Enterprise destObject = null;
-            destObject = destination.Query<Enterprise>("_NewEnterId", Util.GetString(_NewEnterId));
+            Enterprise destObject = destination.Query<Enterprise>("_NewEnterId", Util.GetString(_NewEnterId));
 
             if (destObject == null)
             {

@@ -46,7 +46,7 @@ namespace DbPersistence.DbObject.商品管理.库存管理
                 // Lazy load: only the goods id is kept after Load. The object is fetched from the
                 // object database on first access and cached; an id of 0 or less stays null.
                 if (_ownGoods == null && _ownGoodsId > 0)
-                    _ownGoods = DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("id", _ownGoodsId) as Goods;
+                    _ownGoods = DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("id", _ownGoodsId);
                 return _ownGoods;
             }
 

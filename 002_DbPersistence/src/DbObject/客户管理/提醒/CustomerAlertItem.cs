@@ -211,8 +211,7 @@ namespace DbPersistence.DbObject.客户管理.提醒
 			dbCons.ConditionList.Add(new DbCondition("_AlertKey1",alterCustomerGuid,EDbExpressions.等于));
 			dbCons.ConditionList.Add(new DbCondition("_AlertType",(int)alterType,EDbExpressions.等于));
 			dbCons.JointType=EDbConditionJointType.AND;
-			CustomerAlertItem ret=DatabaseManager.dbManager.GetDbcontainer.GetQueryOneResult<CustomerAlertItem>(dbCons);
-			return ret;
+			return DatabaseManager.dbManager.GetDbcontainer.GetQueryOneResult<CustomerAlertItem>(dbCons);
 		}
 
         /// <summary>

@@ -150,7 +150,7 @@ namespace DbPersistence.DbObject.商品管理.商品单据.商品远程调拨单
 
             destination.Save(this);
 
-            return this; ;
+            return this;
         }
 
         #endregion
