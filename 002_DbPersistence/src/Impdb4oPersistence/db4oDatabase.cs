@@ -79,9 +79,7 @@ namespace DbPersistence.Impdb4oPersistence
         {
             try
             {
-                Type type = typeof(T);
-
-                return Query(type, desc, cri) as T;
+                return Query(typeof(T), desc, cri) as T;
             }
             catch
             {
@@ -371,7 +369,6 @@ namespace DbPersistence.Impdb4oPersistence
 
         public List<T> Load<T>() where T : class
         {
-            List<T> resultList = new List<T>();
             IQuery query = dbService.Query();
             query.Constrain(typeof(T));
             return this.GetQueryResult<T>(query);
@@ -393,9 +390,7 @@ namespace DbPersistence.Impdb4oPersistence
 
         public List<T> Load<T>(Predicate<T> match) where T : class
         {
-            List<T> resultList = new List<T>(dbService.Query<T>(match));
-
-            return resultList;
+            return new List<T>(dbService.Query<T>(match));
         }
 
         public void Save(Object item)
@@ -466,44 +461,40 @@ namespace DbPersistence.Impdb4oPersistence
 
         public List<T> Load<T>(Predicate<T> match, IComparer<T> comparer) where T : class
         {
-            List<T> resultList = new List<T>(dbService.Query<T>(match, comparer));
-
-            return resultList;
+            return new List<T>(dbService.Query<T>(match, comparer));
         }
 
         public List<T> SortLoad<T>(IComparer<T> comparer) where T : class
         {
-            List<T> resultList = new List<T>(dbService.Query<T>(comparer));
-
-            return resultList;
+            return new List<T>(dbService.Query<T>(comparer));
         }
 
         public List<T> Load<T>(Predicate<T> match, int count) where T : class
         {
             IList<T> resultList = dbService.Query<T>(match);
-            List<T> resultList2 = new List<T>();
+            List<T> limitedList = new List<T>();
 
             foreach (T item in resultList)
             {
                 if (count-- <= 0) break;
-                resultList2.Add(item);
+                limitedList.Add(item);
             }
 
-            return resultList2;
+            return limitedList;
         }
 
         public List<T> Load<T>(Predicate<T> match, IComparer<T> comparer, int count) where T : class
         {
             IList<T> resultList = dbService.Query<T>(match, comparer);
-            List<T> resultList2 = new List<T>();
+            List<T> limitedList = new List<T>();
 
             foreach (T item in resultList)
             {
                 if (count-- <= 0) break;
-                resultList2.Add(item);
+                limitedList.Add(item);
             }
 
-            return resultList2;
+            return limitedList;
         }
 
         public T LoadOne<T>(Predicate<T> match) where T : class
@@ -524,17 +515,17 @@ namespace DbPersistence.Impdb4oPersistence
         public List<T> Load<T>(Predicate<T> match, IComparer<T> comparer, int starIndex, int count) where T : class
         {
             IList<T> resultList = dbService.Query<T>(match, comparer);
-            List<T> resultList2 = new List<T>();
+            List<T> pageList = new List<T>();
 
             // Skips the first starIndex sorted matches, then takes up to count items.
             while (starIndex < resultList.Count)
             {
                 if (count-- <= 0) break;
-                resultList2.Add(resultList[starIndex]);
+                pageList.Add(resultList[starIndex]);
                 starIndex++;
             }
 
-            return resultList2;
+            return pageList;
         }
 
         /// <summary>

@@ -147,8 +147,7 @@ namespace DbPersistence.ImpPersistence.SQL
         /// <returns></returns>
         public T Query<T>(string desc, object cri) where T : class
         {
-            Type theType = typeof(T);
-            return Query(theType, desc, cri) as T;
+            return Query(typeof(T), desc, cri) as T;
         }
         /// <summary>
         /// 获取转换字段
