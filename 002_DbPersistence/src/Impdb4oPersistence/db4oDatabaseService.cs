@@ -103,14 +103,14 @@ namespace DbPersistence.Impdb4oPersistence
             {
                 try
                 {
-                    dbServerStat _serverStat = dbContainerOptFactory.OpenServer(DataBaseName);//获得数据库的服务器进程
+                    dbServerStat serverStat = dbContainerOptFactory.OpenServer(DataBaseName);//获得数据库的服务器进程
 
-                    container = Db4oFactory.OpenFile(Util.dbFilePath(_serverStat.DbTemFileName));
+                    container = Db4oFactory.OpenFile(Util.dbFilePath(serverStat.DbTemFileName));
 
                     if (container == null)
                         throw (new Exception("创建数据库 \"" + Util.dbFilePath(DataBaseName) + "\"　失败."));
-                    _serverStat.dbContainer = container;
-                    dbContainerOptFactory.SetDbServer(DataBaseName, _serverStat);
+                    serverStat.dbContainer = container;
+                    dbContainerOptFactory.SetDbServer(DataBaseName, serverStat);
                     dbContainerOptFactory.SetObjectContainer(DataBaseName, container);
                 }
                 catch (Exception ex)
@@ -134,7 +134,7 @@ namespace DbPersistence.Impdb4oPersistence
             {
                 try
                 {
-                    container = this.OpenServer(dbName).OpenClient() as IObjectContainer;
+                    container = this.OpenServer(dbName).OpenClient();
                     if (container == null)
                         throw (new Exception("创建数据库客户端失败."));
                     dbContainerOptFactory.SetObjectContainer(dbName, container);
@@ -158,7 +158,7 @@ namespace DbPersistence.Impdb4oPersistence
             {
                 try
                 {
-                    container = this.OpenServer(dbName, port, userName, passWord).OpenClient() as IObjectContainer;
+                    container = this.OpenServer(dbName, port, userName, passWord).OpenClient();
                     if (container == null)
                         throw (new Exception("创建数据库客户端失败."));
                     dbContainerOptFactory.SetObjectContainer(dbName, container);
@@ -180,12 +180,12 @@ namespace DbPersistence.Impdb4oPersistence
             {
                 try
                 {
-                    dbServerStat _serverStat = dbContainerOptFactory.OpenServer(dbName);
-                    IObjectServer server = Db4oFactory.OpenServer(Util.dbFilePath(_serverStat.DbTemFileName), 0);
+                    dbServerStat serverStat = dbContainerOptFactory.OpenServer(dbName);
+                    IObjectServer server = Db4oFactory.OpenServer(Util.dbFilePath(serverStat.DbTemFileName), 0);
                     if (server == null)
                         throw (new Exception("创建数据库 \"" + Util.dbFilePath(dbName) + "\"　失败."));
-                    _serverStat.DbServer = server;
-                    dbContainerOptFactory.SetDbServer(dbName, _serverStat);
+                    serverStat.DbServer = server;
+                    dbContainerOptFactory.SetDbServer(dbName, serverStat);
                 }
                 catch (Exception)
                 {
@@ -205,15 +205,15 @@ namespace DbPersistence.Impdb4oPersistence
             {
                 try
                 {
-                    dbServerStat _serverStat = dbContainerOptFactory.OpenServer(dbName);
-                    IObjectServer server = Db4oFactory.OpenServer(Util.dbFilePath(_serverStat.DbTemFileName), serverPort);
+                    dbServerStat serverStat = dbContainerOptFactory.OpenServer(dbName);
+                    IObjectServer server = Db4oFactory.OpenServer(Util.dbFilePath(serverStat.DbTemFileName), serverPort);
                     if (server == null)
                         throw (new Exception("创建数据库 \"" + Util.dbFilePath(dbName) + "\"　失败."));
                     // Access is granted on the server before it is registered, so clients can log
                     // in with these credentials.
                     server.GrantAccess(userName, passWord);
-                    _serverStat.DbServer = server;
-                    dbContainerOptFactory.SetDbServer(dbName, _serverStat);
+                    serverStat.DbServer = server;
+                    dbContainerOptFactory.SetDbServer(dbName, serverStat);
                 }
                 catch (Exception ex)
                 {
