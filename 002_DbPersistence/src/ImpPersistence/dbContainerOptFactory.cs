@@ -449,23 +449,23 @@ namespace DbPersistence.ImpPersistence
                 IsBusy = true;
                 try
                 {
-                    foreach (dbServerStat curDbServerSTat in dbServer.Values)
+                    foreach (dbServerStat curDbServerStat in dbServer.Values)
                     {
-                        if (curDbServerSTat != null)
+                        if (curDbServerStat != null)
                         {
-                            if (curDbServerSTat.CommitCount <= 0) continue;
+                            if (curDbServerStat.CommitCount <= 0) continue;
                             // Saves when commits exceed 50 or at least 2 minutes passed since the last
                             // save; e.g. 3 commits at 2.5 minutes are saved, 3 at 1 minute are not.
-                            if (curDbServerSTat.CommitCount > MaxCommitCount
+                            if (curDbServerStat.CommitCount > MaxCommitCount
                                 ||
-                                (DateTime.Now - curDbServerSTat.LastSaveTime).TotalMinutes >= 2)
+                                (DateTime.Now - curDbServerStat.LastSaveTime).TotalMinutes >= 2)
                             {
                                 // A failed save keeps its commits counted, so the next pass tries
                                 // again; thrown on this background thread it would end the process.
-                                try { SaveDbFile(curDbServerSTat); }
+                                try { SaveDbFile(curDbServerStat); }
                                 catch (IOException ex)
                                 {
-                                    SysLogFactory.SysLog("备份数据库文件出错", ELogTypes.异常, curDbServerSTat.DbFileName, ex);
+                                    SysLogFactory.SysLog("备份数据库文件出错", ELogTypes.异常, curDbServerStat.DbFileName, ex);
                                 }
                             }
                         }
