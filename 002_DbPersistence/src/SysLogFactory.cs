@@ -65,12 +65,12 @@ namespace DbPersistence
                 if(string.IsNullOrEmpty(logsFullPathFileName))
                 {
                     //指定保存目录
-                    string logbasepat=Path.Combine(applicPath,logsFilePath);
+                    string logBasePath=Path.Combine(applicPath,logsFilePath);
 
-                    if (!Directory.Exists(logbasepat))
-                        Directory.CreateDirectory(logbasepat);
+                    if (!Directory.Exists(logBasePath))
+                        Directory.CreateDirectory(logBasePath);
 
-                    logsFullPathFileName = Path.Combine(logbasepat,logsFileName);
+                    logsFullPathFileName = Path.Combine(logBasePath,logsFileName);
                 }
                 return logsFullPathFileName;
             }
@@ -83,13 +83,12 @@ namespace DbPersistence
         {
             get
             {
-                string s = Path.Combine(applicPath,logsBackPath);
+                string backDir = Path.Combine(applicPath,logsBackPath);
                 // Unlike the log path, this is rebuilt and the folder checked on every read.
-                if (!Directory.Exists(s))
-                    Directory.CreateDirectory(s);
+                if (!Directory.Exists(backDir))
+                    Directory.CreateDirectory(backDir);
 
-                string fileName = Path.Combine(s,logsFileName);
-                return fileName;
+                return Path.Combine(backDir,logsFileName);
             }
         }
 
