@@ -522,18 +522,18 @@ namespace DbPersistence.ImpPersistence.SQL
         {
             if (string.IsNullOrEmpty(dataBaseName))
             {
-                string target = ConfigurationManager.AppSettings["SqlConn"];
-                if (string.IsNullOrEmpty(target))
+                string connStr = ConfigurationManager.AppSettings["SqlConn"];
+                if (string.IsNullOrEmpty(connStr))
                     return string.Empty;
-                List<string> targetlist = new List<string>(target.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
-                foreach (string str in targetlist)
+                List<string> connParts = new List<string>(connStr.Split(";".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
+                foreach (string part in connParts)
                 {
-                    if (string.IsNullOrEmpty(str))
+                    if (string.IsNullOrEmpty(part))
                         continue;
-                    List<string> strlist = new List<string>(str.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
-                    if (strlist.Contains("Initial Catalog") && strlist.Count > 1)
+                    List<string> keyValue = new List<string>(part.Split("=".ToCharArray(), StringSplitOptions.RemoveEmptyEntries));
+                    if (keyValue.Contains("Initial Catalog") && keyValue.Count > 1)
                     {
-                        dataBaseName = strlist[1];
+                        dataBaseName = keyValue[1];
                         break;
                     }
                 }
@@ -719,7 +719,7 @@ namespace DbPersistence.ImpPersistence.SQL
 
                     if (_sqlTrans != null)
                         myCmd.Transaction = _sqlTrans;
-                    int target = 0;
+                    int result = 0;
                     if (GetId)
                     {
                         SqlDataReader reader = myCmd.ExecuteReader();
@@ -727,11 +727,11 @@ namespace DbPersistence.ImpPersistence.SQL
                         {
                             try
                             {
-                                target = Convert.ToInt32(reader["id"]);
+                                result = Convert.ToInt32(reader["id"]);
                             }
                             catch (Exception ex)
                             {
-                                target = 0;
+                                result = 0;
                                 throw ex;
                             }
                             finally
@@ -741,9 +741,9 @@ namespace DbPersistence.ImpPersistence.SQL
                         }
                     }
                     else
-                        target = myCmd.ExecuteNonQuery();
+                        result = myCmd.ExecuteNonQuery();
                     
-                    return target;
+                    return result;
 
                 }
                 
@@ -1002,10 +1002,10 @@ namespace DbPersistence.ImpPersistence.SQL
 
         public sqlDatabase()
         {
-            string target = ConfigurationManager.AppSettings["SqlConn"];
-            if (string.IsNullOrEmpty(target))
+            string connStr = ConfigurationManager.AppSettings["SqlConn"];
+            if (string.IsNullOrEmpty(connStr))
                 throw new Exception("无效的数据库连接字串!");
-            _sqlConn = new SqlConnection(target);
+            _sqlConn = new SqlConnection(connStr);
         }
     }
 }
