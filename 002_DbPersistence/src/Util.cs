@@ -100,19 +100,19 @@ namespace DbPersistence
         /// </summary>
         public static void DeleteOldBackDbDirectory(int Days)
         {
-            bool DoFlag = false;
+            bool deletedOne = false;
             do
             {
                 try
                 {
-                    DoFlag = false;
+                    deletedOne = false;
                     DateTime oldate = DateTime.Today.AddDays(-Days);
                     //获取当前日期字符串
                     string str = oldate.Date.ToString("yyyy-MM-dd");
                     string dir = Path.Combine(applicPath, Path.Combine(backDbDirectory, str));
                     if (Directory.Exists(dir))
                     {
-                        DoFlag = true;
+                        deletedOne = true;
                         Directory.Delete(dir, true);
                         // Older folders are only reached while there is no gap in the dates; a
                         // missing day ends the loop.
@@ -121,10 +121,10 @@ namespace DbPersistence
                 }
                 catch
                 {
-                    DoFlag = false;
+                    deletedOne = false;
                 }
             }
-            while (DoFlag);
+            while (deletedOne);
         }
 
         /// <summary>
@@ -195,8 +195,8 @@ namespace DbPersistence
         public static void ListResult<T>(T[] Results) where T : class
         {
             Console.WriteLine("Result count: " + Results.Length);
-            foreach (T test in Results)
-                Console.WriteLine(test);
+            foreach (T result in Results)
+                Console.WriteLine(result);
 
             Console.WriteLine("");
         }
