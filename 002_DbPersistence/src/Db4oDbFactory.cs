@@ -27,7 +27,6 @@ namespace DbPersistence
 
         public IObjectDatabase CreatRemoteServerDb(string DataBaseName)
         {
-            string dataName = DataBaseName;
             int port = Util.dbServerPort;
 
             try
@@ -46,7 +45,7 @@ namespace DbPersistence
             string userName = ConfigurationManager.AppSettings["userName"];
             string passWord = ConfigurationManager.AppSettings["passWord"];
 
-            Util.setEvnt(dataName, port, userName, passWord);
+            Util.setEvnt(DataBaseName, port, userName, passWord);
 
             return dbServer.OpenDatabase(Util.YapFileName, Util.dbServerPort, Util.userName, Util.passWord);
         }
