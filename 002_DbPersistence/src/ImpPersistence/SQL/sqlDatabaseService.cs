@@ -131,24 +131,24 @@ namespace DbPersistence.ImpPersistence.SQL
              // reuses an idle one or, if all five are alive, still gets a new sixth entry.
              if (dbContainers == null || dbContainers.Count < MaxContainers) 
                 return null; 
-             sqlDatabase mustFindContainer = null;
-             foreach (sqlDatabase Container in dbContainers.Values)
+             sqlDatabase idleContainer = null;
+             foreach (sqlDatabase container in dbContainers.Values)
              {
-                 if (!Container.IsAlive) 
+                 if (!container.IsAlive) 
                  {
-                     mustFindContainer = Container;
+                     idleContainer = container;
                      break;
                  }
              }
-             if (mustFindContainer != null)
+             if (idleContainer != null)
              {
                  // The entry is re-keyed from the old thread ID to the current one, so the old
                  // thread no longer owns it.
-                 dbContainers.Remove(mustFindContainer.CurThreadId);
-                 mustFindContainer.CurThreadId = Thread.CurrentThread.ManagedThreadId;
-                 dbContainers.Add(mustFindContainer.CurThreadId, mustFindContainer);
+                 dbContainers.Remove(idleContainer.CurThreadId);
+                 idleContainer.CurThreadId = Thread.CurrentThread.ManagedThreadId;
+                 dbContainers.Add(idleContainer.CurThreadId, idleContainer);
              }
-             return mustFindContainer;
+             return idleContainer;
         }
         #region IDisposable 成员
 
