@@ -411,8 +411,8 @@ namespace DbPersistence.DbObject
             // A car already in the destination, found by GUID, is returned as it is and not
             // overwritten. The code below runs only on first copy.
             if (destination == null) return null;
-            Car _dc = destination.Query<Car>("_GUID", Util.GetString(this.GUID));
-            if (_dc == null)
+            Car theCar = destination.Query<Car>("_GUID", Util.GetString(this.GUID));
+            if (theCar == null)
             {
                 // MaxValue dates are reset to MinValue before saving, so that MinValue stays the
                 // single "unset" value.
@@ -454,10 +454,10 @@ namespace DbPersistence.DbObject
                 // Stores the combined plate, which may be computed, so the stored copy holds a
                 // concrete value.
                 _CarNumbers = this.CarNumbers;
-                _dc = this;
-                destination.Save(_dc);
+                theCar = this;
+                destination.Save(theCar);
             }
-            return _dc;
+            return theCar;
         }
 
         #endregion

@@ -156,19 +156,19 @@ namespace DbPersistence.DbObject
             if (destination == null)
                 return null;
             // Categories are matched by GUID, so each one is copied once.
-            CarCategory t = destination.Query<CarCategory>("_GUID", Util.GetString(this.GUID));
-            if (t == null)
+            CarCategory theCategory = destination.Query<CarCategory>("_GUID", Util.GetString(this.GUID));
+            if (theCategory == null)
             {
                 // OnlyID is set only on first replication: "CC" plus the GUID's string hash read
                 // as unsigned, so it is never negative. GetHashCode for strings is not guaranteed
                 // to be the same across runtimes or processes, so the value should not be
                 // recomputed and compared later.
                 this._OnlyID = string.Format("{0}{1}", "CC", (uint)this.GUID.GetHashCode());
-                t = this;
-                destination.Save(t);
+                theCategory = this;
+                destination.Save(theCategory);
             }
 
-            return t;
+            return theCategory;
         }
 
         #endregion

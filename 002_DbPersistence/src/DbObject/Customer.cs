@@ -81,8 +81,8 @@ namespace DbPersistence.DbObject
 
             if (obj is Customer)
             {
-                Customer theDataObjectCacheManager = obj as Customer;
-                return theDataObjectCacheManager.ID == this.ID;
+                Customer theCustomer = obj as Customer;
+                return theCustomer.ID == this.ID;
             }
 
             return false;

@@ -64,8 +64,8 @@ namespace DbPersistence.DbObject
         public override bool Equals(object obj)
         {
             if (!(obj != null && obj is CustomerCategory)) return false;
-            CustomerCategory theBook = obj as CustomerCategory;
-            return theBook.GUID == GUID;
+            CustomerCategory theCategory = obj as CustomerCategory;
+            return theCategory.GUID == GUID;
         }
 
         private string _OnlyID = string.Empty;

@@ -143,20 +143,20 @@ namespace DbPersistence.DbObject
             if (destination == null)
                 return null;
 
-            Employee load = destination.Query<Employee>("_GUID", Util.GetString(this.GUID));
+            Employee theEmployee = destination.Query<Employee>("_GUID", Util.GetString(this.GUID));
 
-            if (load == null)
+            if (theEmployee == null)
             {
                 // The department is copied first so the saved employee points at the destination's
                 // department object rather than the source one.
                 if (this.OwnDepartMent != null)
                     this.OwnDepartMent = this.OwnDepartMent.Replication(destination) as DepartMent;
 
-                load = this;
+                theEmployee = this;
 
-                destination.Save(load);
+                destination.Save(theEmployee);
             }
-            return load;
+            return theEmployee;
         }
         #endregion
 

@@ -121,18 +121,18 @@ namespace DbPersistence.DbObject
         {
             if (destination == null)
                 return null;
-            GoodsCategory newCombo = destination.Query<GoodsCategory>("_GUID", Util.GetString(GUID));
-            if (newCombo == null)
+            GoodsCategory theReplication = destination.Query<GoodsCategory>("_GUID", Util.GetString(GUID));
+            if (theReplication == null)
             {
                 // The parent is replicated before the child, so the destination holds the parent
                 // by the time the child is saved.
                 if (ParentCategory != null)
                     ParentCategory = ParentCategory.Replication(destination) as GoodsCategory;
                 // The instance itself is saved into the destination rather than a copy.
-                newCombo = this;
-                destination.Save(newCombo);
+                theReplication = this;
+                destination.Save(theReplication);
             }
-            return newCombo;
+            return theReplication;
         }
 
         #endregion

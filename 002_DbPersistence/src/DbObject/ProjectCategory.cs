@@ -64,8 +64,8 @@ namespace DbPersistence.DbObject
             if (obj == null || !(obj is ProjectCategory))
                 return false;
 
-            ProjectCategory tempProject = obj as ProjectCategory;
-            return tempProject.GUID == this.GUID;
+            ProjectCategory theCategory = obj as ProjectCategory;
+            return theCategory.GUID == this.GUID;
         }
 
         /// <summary>

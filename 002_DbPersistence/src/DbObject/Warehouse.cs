@@ -108,12 +108,12 @@ namespace DbPersistence.DbObject
             if(obj == null)
                 return false;
 
-            Warehouse al = obj as Warehouse;
-            if(al == null)
+            Warehouse other = obj as Warehouse;
+            if(other == null)
                 return false;
            
 
-            return ID == al.ID && GUID == al.GUID;
+            return ID == other.ID && GUID == other.GUID;
         }
 
         public IReplication Replication(IObjectDatabase destination)
@@ -121,13 +121,13 @@ namespace DbPersistence.DbObject
             if ( destination == null )
                 return null;
 
-            Warehouse al = destination.Query<Warehouse>("_Name",Name);
-            if (al == null)
+            Warehouse theWarehouse = destination.Query<Warehouse>("_Name",Name);
+            if (theWarehouse == null)
             {
-                al = this;
-                destination.Save(al);
+                theWarehouse = this;
+                destination.Save(theWarehouse);
             }
-            return al;
+            return theWarehouse;
         }
 
         /// <summary>
