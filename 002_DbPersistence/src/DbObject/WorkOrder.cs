@@ -211,15 +211,15 @@ namespace DbPersistence.DbObject
         {
             get
             {
-                decimal a = 0;
+                decimal total = 0;
                 if (_GoodsList != null)
                 {
                     foreach (GoodsSaleEntry v in _GoodsList)
                     {
-                        a += v.BuyMoney;
+                        total += v.BuyMoney;
                     }
                 }
-                return a;
+                return total;
             }
         }
 
@@ -288,13 +288,13 @@ namespace DbPersistence.DbObject
                     this.Customer = this.Customer.Replication(destination) as ICustomer;
                     // Walks up to the top-level parent customer. The stored CustomerName is then
                     // that root's Name, not the customer's own name.
-                    ICustomer pp = this.Customer;
-                    while (pp != null && pp.OwnParentCustomer != null)
+                    ICustomer topCustomer = this.Customer;
+                    while (topCustomer != null && topCustomer.OwnParentCustomer != null)
                     {
-                        pp = pp.OwnParentCustomer;
+                        topCustomer = topCustomer.OwnParentCustomer;
                     }
-                    if (pp != null)
-                        this.CustomerName = pp.Name;
+                    if (topCustomer != null)
+                        this.CustomerName = topCustomer.Name;
                 }
                 if (this.SettleAccount != null)
                 {
