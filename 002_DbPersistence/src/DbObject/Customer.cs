@@ -175,9 +175,7 @@ namespace DbPersistence.DbObject
         /// <returns>返回是或否</returns>
         public bool Compare(string namePy, string carNumber, string mobile)
         {
-            bool bo = false;
-
-            return bo;
+            return false;
         }
 
         #endregion
