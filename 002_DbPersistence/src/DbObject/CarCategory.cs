@@ -87,19 +87,19 @@ namespace DbPersistence.DbObject
         /// </summary>
         public decimal ReceivableMoney
         {
-            get { return new decimal(0); }
+            get { return 0M; }
             set { }
         }
 
         public decimal PayableMoney
         {
-            get { return new decimal(0); }
+            get { return 0M; }
             set { }
         }
 
         public decimal Accounts
         {
-            get { return new decimal(0); }
+            get { return 0M; }
         }
         /// <summary>
         /// 车辆类型只能包含自己和父

@@ -26,11 +26,11 @@ namespace DbPersistence.DbObject
             set { _EmpPost = value; }
         }
 
-        private decimal _BorrowMoney = new decimal(0);
+        private decimal _BorrowMoney = 0M;
 
-        private decimal _BaseMoney = new decimal(0);
+        private decimal _BaseMoney = 0M;
 
-        private decimal _DeductMoney = new decimal(0);
+        private decimal _DeductMoney = 0M;
 
         private string _IdCard;       //员工身份证号
 
