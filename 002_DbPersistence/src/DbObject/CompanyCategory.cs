@@ -319,18 +319,18 @@ Util.GetString(_OnlyID),},
         public void Load(DataRow row, IRelationHelper DataContion)
         {
             if (row == null) return;
-            _id = (Util.GetInt(row["id"]));
+            _id = Util.GetInt(row["id"]);
 
-            this._GUID = (Util.GetString(row["_GUID"]));
-            _LastTicks = (Util.GetLong(row["_LastTicks"]));
-            _IsExchange = (Util.GetBoolean(row["_IsExchange"]));
+            this._GUID = Util.GetString(row["_GUID"]);
+            _LastTicks = Util.GetLong(row["_LastTicks"]);
+            _IsExchange = Util.GetBoolean(row["_IsExchange"]);
             // The parent is resolved from the object database by its relational ID, so parents
             // have to be loaded there first, or this field ends up with whatever Query returns for
             // a missing ID.
             _ParentCategory = DatabaseManager.dbManager.GetDbcontainer.Query<CompanyCategory>("id", Util.GetInt(row["_ParentCategory"]));
-            _Encoding = (Util.GetString(row["_Encoding"]));
-            _Name = (Util.GetString(row["_Name"]));
-            _OnlyID = (Util.GetString(row["_OnlyID"]));
+            _Encoding = Util.GetString(row["_Encoding"]);
+            _Name = Util.GetString(row["_Name"]);
+            _OnlyID = Util.GetString(row["_OnlyID"]);
         }
         #endregion
     }

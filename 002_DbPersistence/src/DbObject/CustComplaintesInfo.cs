@@ -134,7 +134,7 @@ namespace DbPersistence.DbObject
             if (destination == null) return null;
             // The customer is swapped for its copy in destination before saving, so the complaint
             // refers to the object already in that database.
-            if (_Cust != null) _Cust = (_Cust.Replication(destination) as Customer);
+            if (_Cust != null) _Cust = _Cust.Replication(destination) as Customer;
             destination.Save(this);
             return this;
         }

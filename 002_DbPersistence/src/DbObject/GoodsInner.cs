@@ -85,9 +85,9 @@ namespace DbPersistence.DbObject
                     if (gie != null)
                     {
                         if (gie.OwnGoods != null)
-                            gie.OwnGoods = (gie.OwnGoods.Replication(destination) as Goods);
+                            gie.OwnGoods = gie.OwnGoods.Replication(destination) as Goods;
                         if (gie.TheWarehouse != null)
-                            gie.TheWarehouse = (gie.TheWarehouse.Replication(destination) as Warehouse);
+                            gie.TheWarehouse = gie.TheWarehouse.Replication(destination) as Warehouse;
                     }
             destination.Save(this);
             return this;

@@ -92,7 +92,7 @@ namespace DbPersistence.DbObject
                                                 , "_Name"
                                                 , "_Number" },
                                     new object[] { OwnStockReturnID
-                                                , (_StockLog==null)?(0):(_StockLog.ID)
+                                                , _StockLog == null ? 0 : _StockLog.ID
                                                 , Util.GetString( _Name)
                                                 , _Number 
                                                 });
@@ -111,7 +111,7 @@ namespace DbPersistence.DbObject
                                                 "_StockLog"
                                                 , "_Name"
                                                 , "_Number" },
-                                    new object[] { (_StockLog==null)?(0):(_StockLog.ID)
+                                    new object[] { _StockLog == null ? 0 : _StockLog.ID
                                                 , Util.GetString( _Name)
                                                 , _Number },
                                         new string[]{ "id" },
