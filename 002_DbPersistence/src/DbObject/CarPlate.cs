@@ -32,7 +32,7 @@ namespace DbPersistence.DbObject
             //将当前对象保存到目标数据库
             destination.Save(this);
             // Returns this same instance, now saved in the destination, rather than a copy.
-            return this; ;
+            return this;
         }
         #endregion
 

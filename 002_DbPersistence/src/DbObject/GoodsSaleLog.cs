@@ -365,7 +365,7 @@ namespace DbPersistence.DbObject
             this._GUID = Util.GetString(row["_GUID"]);
             this._StockWare = DatabaseManager.dbManager.GetDbcontainer.Query<Warehouse>("id", Util.GetInt(row["_StockWare"]));
             _CreatDate = Util.GetDateTime(row["_CreatDate"]);
-            _OwnGoods = DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("id", Util.GetInt(row["_OwnGoods"])); ;
+            _OwnGoods = DatabaseManager.dbManager.GetDbcontainer.Query<Goods>("id", Util.GetInt(row["_OwnGoods"]));
             _Name = Util.GetString(row["_Name"]);
             _TheCompanyClassType = Util.GetString(row["_TheCompanyClassType"]);
 

@@ -294,7 +294,7 @@ namespace DbPersistence.DbObject
         {
             if (row == null) return;
             _id = Util.GetInt(row["id"]);
-            _WorkId = Util.GetString(row["_WorkId"]); ;
+            _WorkId = Util.GetString(row["_WorkId"]);
             _CreatTime = Util.GetDateTime(row["_CreatTime"]);
             _OptPerson = Util.GetString(row["_OptPerson"]);
             _CustomerName = Util.GetString(row["_CustomerName"]);
