@@ -217,9 +217,9 @@ namespace DbPersistence.DbObject
 
             // An existing copy is matched on work id, name, quantity and money rather than GUID,
             // so two entries equal in all four count as one.
-            GoodsStockLog theGoodsStock = destination.Query<GoodsStockLog>(new string[] { "_TheWorkId", "_Name", "_Number", "_Money" }, 
+            GoodsStockLog theGoodsStockLog = destination.Query<GoodsStockLog>(new string[] { "_TheWorkId", "_Name", "_Number", "_Money" }, 
                 new object[] { Util.GetString(TheWorkId), Util.GetString(Name), _Number, Money });
-            if (theGoodsStock == null)
+            if (theGoodsStockLog == null)
             {
                 // An entry loaded with an empty GUID gets a fresh one before it is saved.
                 if (string.IsNullOrEmpty(_GUID)) GUID = Guid.NewGuid().ToString();
@@ -229,10 +229,10 @@ namespace DbPersistence.DbObject
 
                 // This instance is saved with its references replaced, so the caller's object now
                 // points into the destination.
-                theGoodsStock = this;
-                destination.Save(theGoodsStock);
+                theGoodsStockLog = this;
+                destination.Save(theGoodsStockLog);
             }
-            return theGoodsStock;
+            return theGoodsStockLog;
         }
 
         #endregion
