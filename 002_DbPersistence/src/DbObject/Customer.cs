@@ -81,8 +81,8 @@ namespace DbPersistence.DbObject
 
             if (obj is Customer)
             {
-                Customer theDataObjectCacheManager = obj as Customer;
-                return theDataObjectCacheManager.ID == this.ID;
+                Customer theCustomer = obj as Customer;
+                return theCustomer.ID == this.ID;
             }
 
             return false;
@@ -175,9 +175,7 @@ namespace DbPersistence.DbObject
         /// <returns>返回是或否</returns>
         public bool Compare(string namePy, string carNumber, string mobile)
         {
-            bool bo = false;
-
-            return bo;
+            return false;
         }
 
         #endregion
