@@ -139,10 +139,8 @@ namespace PrintModel
 
             #region 打印单位名称
             SizeF _size = e.Graphics.MeasureString(_printset.CompanyName, cfont);
-            string s = string.Empty;
             float _stringWidth = _size.Width;
             int index = 0;
-            float _uspace = cfont.GetHeight(e.Graphics);
             // The centred title is offset by LeftMargin. Adding 5 here but not to the underline
             // shifts the text slightly right relative to the two rules below it.
             e.Graphics.DrawString(_printset.CompanyName, cfont,

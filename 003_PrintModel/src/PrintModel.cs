@@ -155,11 +155,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
 
             #region Header
 
@@ -504,11 +502,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 
@@ -782,11 +778,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 
@@ -1055,11 +1049,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
             if (_printset.LogoImage != null)
@@ -1354,11 +1346,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
             e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
@@ -1743,11 +1733,9 @@ namespace PrintModel
             Font f2 = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
             float vc = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 

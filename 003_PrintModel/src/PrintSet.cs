@@ -42,7 +42,6 @@ namespace PrintModel
             set { _printName = value; }
         }
         private string _remark;
-        private bool _printRemark;
         public bool PrintOrientation { get; set; }
 
         private string[] _cordCount;

@@ -129,13 +129,10 @@ namespace PrintModel
             //*********************************
             //初始化公司名称位置
             SizeF size = e.Graphics.MeasureString(_printset.CompanyName, font);
-            // printCompanyName is assigned but never used.
-            string printCompanyName = string.Empty;
             float textWidth = size.Width;     //公司名称宽度
             // i is the row slot on the current page. It is reset on each call because it is a
             // local, while count persists.
             int i = 0;
-            float titleHeight = font.GetHeight(e.Graphics); //公司名称高度
             // Centres the name within the margin width, then offsets it by LeftMargin plus 5. Both
             // underlines below start without the +5 and span exactly textWidth.
             e.Graphics.DrawString(_printset.CompanyName, font, Brushes.Black, (e.MarginBounds.Width - textWidth) / 2 + _printset.LeftMargin + 5, _printset.TopMargin, StringFormat.GenericTypographic);
