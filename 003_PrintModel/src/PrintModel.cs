@@ -150,11 +150,11 @@ namespace PrintModel
         void pd_PrintPage(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
@@ -168,26 +168,26 @@ namespace PrintModel
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
                 // The sf.Width / 24 term nudges the text right by a twenty-fourth of its own
                 // measured width. The underlines are not nudged, so the text sits slightly right
                 // of them.
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
                 // Double underline drawn with a 3-point pen. The first line is two company-font
                 // heights below the top margin; the second is 5 points lower.
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             // Rows needed for the header fields, rounded up. For example, 7 fields at 3 per row
@@ -219,7 +219,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + (float)2 * f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + (float)2 * companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -231,7 +231,7 @@ namespace PrintModel
             // The table starts one content-font line below the last header row. This uses the same
             // formula as the header rows with n + 1 replaced by count + 1, so changing one without
             // the other makes them overlap.
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + (float)2 * f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + (float)2 * companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
@@ -253,17 +253,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -328,17 +328,17 @@ namespace PrintModel
                         {
                             // In this layout the first cell is left-aligned 3 points inside the
                             // column. Every other cell is centred like the titles.
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -390,14 +390,14 @@ namespace PrintModel
                 }
                 // The subtotal is right-aligned 10 points from the table edge in the upper
                 // 30-point strip. The float is concatenated with its default ToString formatting.
-                e.Graphics.DrawString("本页小计：￥" + sumPrice, f2, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, f2).Width - 10), cur_y + (30 - f2.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("本页小计：￥" + sumPrice, headerFont, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, headerFont).Width - 10), cur_y + (30 - headerFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                 for (int w = 0; w < _printset.TableButtomHeader.Length; w++)
                 {
                     // TableButtomHeader entries share the lower strip equally. MarginBounds.Width
                     // and Length are both ints, so the step is integer division: for example, 700
                     // / 3 = 233.
                     e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
-                    e.Graphics.DrawString(_printset.TableButtomHeader[w], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - f1.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
                 //备注
@@ -405,7 +405,7 @@ namespace PrintModel
                 {
                     // The remark box starts directly under the 60-point subtotal band.
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
 
             }
@@ -414,7 +414,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -437,11 +437,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -460,11 +460,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -497,20 +497,20 @@ namespace PrintModel
         void pd_PrintPageTre(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -537,7 +537,7 @@ namespace PrintModel
 
                     // The header rows here sit 35 points plus one company-font height below the
                     // margin top. The table top uses the same offset.
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -546,7 +546,7 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
@@ -562,17 +562,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -622,17 +622,17 @@ namespace PrintModel
                         if (j1 == 0)
                         {
                             // In this layout the first cell is centred like the other cells.
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -670,24 +670,24 @@ namespace PrintModel
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
                 float w3 = (tableHeads[3].Percent) / 100 + w2;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
+                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The capital-numeral amount is left-aligned 10 points into the merged cell of
                 // columns 1-2 rather than centred, since its length varies.
                 float m1 = e.MarginBounds.Width * (tableHeads[0].Percent / 100) + 10;
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
+                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 // Conversion throws on anything but digits and one optional '.', such as a sign, a
                 // thousands separator or spaces.
-                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
@@ -695,7 +695,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -715,11 +715,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -738,11 +738,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -773,20 +773,20 @@ namespace PrintModel
         void pd_PrintPageTwo(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -811,7 +811,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -820,7 +820,7 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
@@ -836,17 +836,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -895,17 +895,17 @@ namespace PrintModel
                         float jl = 0;
                         if (j1 == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -942,22 +942,22 @@ namespace PrintModel
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
                 float w3 = (tableHeads[3].Percent) / 100 + w2;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
+                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The second cell is centred over columns 1 and 2 together, offset by column 0's
                 // width.
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
+                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
@@ -965,7 +965,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -985,11 +985,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1008,11 +1008,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1044,11 +1044,11 @@ namespace PrintModel
         void pd_PrintPageFour(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
@@ -1057,21 +1057,21 @@ namespace PrintModel
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1095,7 +1095,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1104,7 +1104,7 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
@@ -1120,17 +1120,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1178,17 +1178,17 @@ namespace PrintModel
                         float jl = 0;
                         if (j1 == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -1243,20 +1243,20 @@ namespace PrintModel
 
                 // The label "小计：" is centred over merged columns 1-2. Each sum is centred in its
                 // own column using its own measured width.
-                float m21 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m31 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(m1.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m41 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(m3.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w3;
-                float m51 = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(m4.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w4;
+                float m21 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float m31 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(m1.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w2;
+                float m41 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(m3.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w3;
+                float m51 = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(m4.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w4;
 
-                e.Graphics.DrawString("小计：", f1, Brushes.Black, cur_x + m21, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m1.ToString(), f1, Brushes.Black, cur_x + m31, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m3.ToString(), f1, Brushes.Black, cur_x + m41, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m4.ToString(), f1, Brushes.Black, cur_x + m51, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("小计：", contentFont, Brushes.Black, cur_x + m21, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(m1.ToString(), contentFont, Brushes.Black, cur_x + m31, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(m3.ToString(), contentFont, Brushes.Black, cur_x + m41, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(m4.ToString(), contentFont, Brushes.Black, cur_x + m51, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
@@ -1264,7 +1264,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1283,11 +1283,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1307,11 +1307,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1341,25 +1341,25 @@ namespace PrintModel
         /// </summary>
         void pd_PrintPageFive(object sender, PrintPageEventArgs e)
         {
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
             #region Header
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawString(_printset.CompanyAddress, f1, Brushes.Black, _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyAddress, contentFont, Brushes.Black, _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
             // Telephone and fax start at 0.9 of the margin width measured from x = 0, not from the
             // left margin. Long values run past the right edge.
-            e.Graphics.DrawString(_printset.CompanyTel, f1, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) - 3, StringFormat.GenericTypographic);
-            e.Graphics.DrawString(_printset.CompanyFax, f1, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyTel, contentFont, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) - 3, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyFax, contentFont, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
             // The rule sits one content-font line below the address, spanning the full margin
             // width.
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15 + f1.GetHeight(e.Graphics), e.MarginBounds.Width + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15 + f1.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15 + contentFont.GetHeight(e.Graphics), e.MarginBounds.Width + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15 + contentFont.GetHeight(e.Graphics));
 
             int count = 0;
             if (_printset.PrintHeader.Length % _printset.PrintHeaderRowCount == 0)
@@ -1381,7 +1381,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 55 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 55 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1392,7 +1392,7 @@ namespace PrintModel
             float cur_x = _printset.LeftMargin;
             // The table top uses 60 points here while the header rows use 55. The extra 5 points
             // keep the last header row off the table line.
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 60 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 60 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
@@ -1408,17 +1408,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1466,17 +1466,17 @@ namespace PrintModel
                         if (j1 == 0)
                         {
                             // The first cell is left-aligned 2 points inside its column.
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -1518,18 +1518,18 @@ namespace PrintModel
                     sumPrice += str.Length > _printset.IsCol ? float.Parse(str[_printset.IsCol]) : 0;
                     pagecol++;
                 }
-                e.Graphics.DrawString("本页小计：￥" + sumPrice, f2, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, f2).Width - 10), cur_y + (30 - f2.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("本页小计：￥" + sumPrice, headerFont, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, headerFont).Width - 10), cur_y + (30 - headerFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                 for (int w = 0; w < _printset.TableButtomHeader.Length; w++)
                 {
                     e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
-                    e.Graphics.DrawString(_printset.TableButtomHeader[w], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - f1.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
                 //备注
                 if (_printset.PrintRemark)
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (float)60), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + (float)60) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + (float)60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
@@ -1537,7 +1537,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1557,11 +1557,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1580,11 +1580,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1728,11 +1728,11 @@ namespace PrintModel
         void pd_PrintPageSix(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
             float vc = sf.Width;
 
             int i = 0;
@@ -1742,18 +1742,18 @@ namespace PrintModel
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1777,7 +1777,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1786,7 +1786,7 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
             float tableHead = 0;    //表头宽度变量
@@ -1815,9 +1815,9 @@ namespace PrintModel
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + 30);
                         // The first group is split at 0.7 of its width. Title[0] is left in the
                         // first part and the fixed label "燃油:" in the remaining 0.3.
-                        e.Graphics.DrawString("燃油:", f2, Brushes.Black, cur_x + e.MarginBounds.Width * jl * (float)0.7 + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString("燃油:", headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl * (float)0.7 + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y, cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r - 1], f2, Brushes.Black, cur_x + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(_printset.Title[r - 1], headerFont, Brushes.Black, cur_x + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         tableHead += jl; 
                         break;
                     case 2:
@@ -1828,7 +1828,7 @@ namespace PrintModel
                         }
                         tableHead +=jl;
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead - jl) + (e.MarginBounds.Width * jl - e.Graphics.MeasureString(_printset.Title[r-1], f2).Width) / 2, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead - jl) + (e.MarginBounds.Width * jl - e.Graphics.MeasureString(_printset.Title[r-1], headerFont).Width) / 2, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         break;
                     case 3:
                         for (int s = 1; s < 3; s++)
@@ -1838,19 +1838,19 @@ namespace PrintModel
                         }
                         tableHead += jl;
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x+e.MarginBounds.Width*(tableHead-jl)+(e.MarginBounds.Width*jl-e.Graphics.MeasureString(_printset.Title[r-1],f2).Width)/2 ,cur_y+((30-f2.GetHeight(e.Graphics))/2),StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x+e.MarginBounds.Width*(tableHead-jl)+(e.MarginBounds.Width*jl-e.Graphics.MeasureString(_printset.Title[r-1],headerFont).Width)/2 ,cur_y+((30-headerFont.GetHeight(e.Graphics))/2),StringFormat.GenericTypographic);
                         break;
                     case 4:
                          jl += tableHeads[tableMax + 1].Percent / 100;
                         tableHead += jl;
                          e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                         e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead-jl) + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                         e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead-jl) + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         break;
                 }
             }
             // The normal title row and the data rows start 30 points lower, below the group band.
             // rownumber below uses this lowered cur_y.
-            cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics) + 30;
+            cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics) + 30;
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
@@ -1864,12 +1864,12 @@ namespace PrintModel
                 float jl = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
@@ -1877,11 +1877,11 @@ namespace PrintModel
                     // The last column's title is left-aligned 10 points in, not centred.
                     if(r==tableHeads.Count-1)
                     {
-                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + e.MarginBounds.Width * jl +10, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl +10, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                     }
                     else
                     {
-                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                     }
                 }
             }
@@ -1929,12 +1929,12 @@ namespace PrintModel
                         float jl = 0;
                         if (j1 == 0)
                         {
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
                             for (int s = 0; s < j1; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
@@ -1943,11 +1943,11 @@ namespace PrintModel
                             // matching its title.
                             if (j1==con.Length-1)
                             {
-                                e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                             else
                             {
-                                e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                         }
                     }
@@ -1984,22 +1984,22 @@ namespace PrintModel
                 float w3 = (tableHeads[3].Percent) / 100 + w2;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
 
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
+                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
+                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
                 
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
 
                 //备注
                 if (_printset.PrintRemark)
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
@@ -2007,7 +2007,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
                     e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -2024,31 +2024,31 @@ namespace PrintModel
                         {
                             jl += _printset.ButtonsColWidth[s] / 100f;
                         }
-                        // f1 carries over between cells. Signature line 1 always uses bold
-                        // 12-point 宋体. On other lines, column 1 is made bold from whatever f1 was
+                        // contentFont carries over between cells. Signature line 1 always uses bold
+                        // 12-point 宋体. On other lines, column 1 is made bold from whatever contentFont was
                         // left by the previous cell, and every other column goes back to
                         // ContentFont. The order of these branches therefore decides each cell's
                         // font.
                         if (x == 1)
                         {
-                            f1 = new Font("宋体", 12, FontStyle.Bold);
+                            contentFont = new Font("宋体", 12, FontStyle.Bold);
                         }
                         else if (y == 1)
                         {
-                            f1 = new Font(f1.FontFamily, f1.SizeInPoints, FontStyle.Bold);
+                            contentFont = new Font(contentFont.FontFamily, contentFont.SizeInPoints, FontStyle.Bold);
                         }
                         else
                         {
-                            f1 = _printset.ContentFont;
+                            contentFont = _printset.ContentFont;
                         }
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -2067,23 +2067,23 @@ namespace PrintModel
                         }
                         if (x == 1)
                         {
-                            f1 = new Font("宋体", 12, FontStyle.Bold);
+                            contentFont = new Font("宋体", 12, FontStyle.Bold);
                         }
                         else if (y == 1)
                         {
-                            f1 = new Font(f1.FontFamily, f1.SizeInPoints, FontStyle.Bold);
+                            contentFont = new Font(contentFont.FontFamily, contentFont.SizeInPoints, FontStyle.Bold);
                         }
                         else
                         {
-                            f1 = _printset.ContentFont;
+                            contentFont = _printset.ContentFont;
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
