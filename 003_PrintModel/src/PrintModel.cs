@@ -155,7 +155,7 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
 
@@ -173,21 +173,21 @@ namespace PrintModel
                 // The sf.Width / 24 term nudges the text right by a twenty-fourth of its own
                 // measured width. The underlines are not nudged, so the text sits slightly right
                 // of them.
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
                 // Double underline drawn with a 3-point pen. The first line is two company-font
                 // heights below the top margin; the second is 5 points lower.
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             // Rows needed for the header fields, rounded up. For example, 7 fields at 3 per row
@@ -207,14 +207,14 @@ namespace PrintModel
             {
                 // The j bound stops the last row early when the fields do not fill it.
                 // PrintHeaderColWidth needs at least PrintHeaderRowCount - 1 entries.
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
                     // Column offset is the sum of the previous column widths, which are given as
                     // percentages of the margin width. For example, widths 30 and 40 put the third
                     // field at 0.70 × width.
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -321,24 +321,24 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // In this layout the first cell is left-aligned 3 points inside the
                             // column. Every other cell is centred like the titles.
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -502,15 +502,15 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -526,11 +526,11 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -616,23 +616,23 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // In this layout the first cell is centred like the other cells.
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -778,15 +778,15 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -802,11 +802,11 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -890,22 +890,22 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -1049,7 +1049,7 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
             #region Header
@@ -1059,19 +1059,19 @@ namespace PrintModel
 
                 e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1086,11 +1086,11 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -1173,22 +1173,22 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -1346,12 +1346,12 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
             #region Header
 
-            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
             e.Graphics.DrawString(_printset.CompanyAddress, contentFont, Brushes.Black, _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
             // Telephone and fax start at 0.9 of the margin width measured from x = 0, not from the
             // left margin. Long values run past the right edge.
@@ -1373,10 +1373,10 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -1460,23 +1460,23 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // The first cell is left-aligned 2 points inside its column.
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -1733,7 +1733,7 @@ namespace PrintModel
             Font headerFont = _printset.TableHearderFont;
 
             SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
-            float vc = sf.Width;
+            float nameWidth = sf.Width;
 
             int i = 0;
             #region Header
@@ -1744,16 +1744,16 @@ namespace PrintModel
 
                 e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1768,11 +1768,11 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
@@ -1924,30 +1924,30 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], contentFont).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
                             // The last cell of a line is left-aligned 10 points into its column,
                             // matching its title.
-                            if (j1==con.Length-1)
+                            if (cell==con.Length-1)
                             {
-                                e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                             else
                             {
-                                e.Graphics.DrawString(con[j1], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                         }
                     }
