@@ -662,27 +662,27 @@ namespace PrintModel
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
                 // The band is a single 40-point strip, split at the end of column 0, after columns
-                // 0-2 (w2) and after column 3 (w3). Signature offsets of 65 and 105 were sized for
-                // a 60-point band, so here they leave a 20-point gap.
+                // 0-2 (col2End) and after column 3 (col3End). Signature offsets of 65 and 105 were
+                // sized for a 60-point band, so here they leave a 20-point gap.
                 e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40); 
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The capital-numeral amount is left-aligned 10 points into the merged cell of
                 // columns 1-2 rather than centred, since its length varies.
-                float m1 = e.MarginBounds.Width * (tableHeads[0].Percent / 100) + 10;
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
+                float band1X = e.MarginBounds.Width * (tableHeads[0].Percent / 100) + 10;
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 // Conversion throws on anything but digits and one optional '.', such as a sign, a
                 // thousands separator or spaces.
-                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
@@ -936,23 +936,23 @@ namespace PrintModel
             {
                 e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black),cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y + _printset.RowSpacing + i * _printset.RowSpacing,cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y+_printset.RowSpacing+i*_printset.RowSpacing+40);
-                // w2 and w3 are the fractional x positions of the band's inner rules. For example,
-                // Percent values 10, 20, 20 and 15 give w2 = 0.50 and w3 = 0.65.
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
+                // col2End and col3End are the fractional x positions of the band's inner rules. For
+                // example, Percent values 10, 20, 20 and 15 give col2End = 0.50 and col3End = 0.65.
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The second cell is centred over columns 1 and 2 together, offset by column 0's
                 // width.
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
+                float band1X = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
@@ -1219,39 +1219,39 @@ namespace PrintModel
             {
                 e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                // w4 adds a fourth inner rule after column 4, so the band has five cells.
-                float w4 = (tableHeads[4].Percent) / 100 + w3;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w4, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w4, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m1=0;
-                float m3 = 0;
-                float m4 = 0;
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                // col4End adds a fourth inner rule after column 4, so the band has five cells.
+                float col4End = (tableHeads[4].Percent) / 100 + col3End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col4End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col4End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float sum3=0;
+                float sum4 = 0;
+                float sum5 = 0;
                 // Sums the three amount columns over the i lines this page consumed, using the
                 // pageNonPayment cursor. An empty or short line adds nothing for its missing cells.
                 for (int q = 0; q < i; q++)
                 {
                     string[] str = _printset.PrintContext[pageNonPayment].Split('|');  
-                    m1 += str.Length > 3 ? float.Parse(str[3]) : 0;
-                    m3 += str.Length > 4 ? float.Parse(str[4]) : 0;
-                    m4 += str.Length > 5 ? float.Parse(str[5]) : 0;
+                    sum3 += str.Length > 3 ? float.Parse(str[3]) : 0;
+                    sum4 += str.Length > 4 ? float.Parse(str[4]) : 0;
+                    sum5 += str.Length > 5 ? float.Parse(str[5]) : 0;
                     pageNonPayment++;
                 }
 
 
                 // The label "小计：" is centred over merged columns 1-2. Each sum is centred in its
                 // own column using its own measured width.
-                float m21 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m31 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(m1.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w2;
-                float m41 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(m3.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w3;
-                float m51 = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(m4.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * w4;
+                float labelX = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float sum3X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(sum3.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float sum4X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(sum4.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
+                float sum5X = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(sum5.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col4End;
 
-                e.Graphics.DrawString("小计：", contentFont, Brushes.Black, cur_x + m21, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m1.ToString(), contentFont, Brushes.Black, cur_x + m31, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m3.ToString(), contentFont, Brushes.Black, cur_x + m41, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m4.ToString(), contentFont, Brushes.Black, cur_x + m51, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("小计：", contentFont, Brushes.Black, cur_x + labelX, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum3.ToString(), contentFont, Brushes.Black, cur_x + sum3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum4.ToString(), contentFont, Brushes.Black, cur_x + sum4X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum5.ToString(), contentFont, Brushes.Black, cur_x + sum5X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
@@ -1979,21 +1979,21 @@ namespace PrintModel
             {
                 e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
 
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * w3;
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
+                float band1X = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
                 
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
 
                 //备注
                 if (_printset.PrintRemark)
@@ -2025,8 +2025,8 @@ namespace PrintModel
                             jl += _printset.ButtonsColWidth[s] / 100f;
                         }
                         // contentFont carries over between cells. Signature line 1 always uses bold
-                        // 12-point 宋体. On other lines, column 1 is made bold from whatever contentFont was
-                        // left by the previous cell, and every other column goes back to
+                        // 12-point 宋体. On other lines, column 1 is made bold from whatever
+                        // contentFont was left by the previous cell, and every other column goes back to
                         // ContentFont. The order of these branches therefore decides each cell's
                         // font.
                         if (x == 1)
