@@ -219,7 +219,7 @@ namespace PrintModel
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + (float)2 * companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 2 * companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -231,15 +231,15 @@ namespace PrintModel
             // The table starts one content-font line below the last header row. This uses the same
             // formula as the header rows with n + 1 replaced by count + 1, so changing one without
             // the other makes them overlap.
-            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + (float)2 * companyFont.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 2 * companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
             // The header band's right and bottom edges are pulled in by half a point so the
             // 1-point pen stays inside the band.
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -293,11 +293,11 @@ namespace PrintModel
             // × 25)) / 25 = 24. The result is a float, so 3.4 lets i reach 3 and prints 4 rows.
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -354,7 +354,7 @@ namespace PrintModel
             // rectangles supply their own top edge.
             if (!_printset.IsTableButtom && !_printset.PrintRemark)
             {
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (float)i * _printset.RowSpacing, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + (float)i * _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing);
             }
 
 
@@ -368,13 +368,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)60);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 60);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30);
 
                 float sumPrice = 0;
@@ -396,7 +396,7 @@ namespace PrintModel
                     // TableButtomHeader entries share the lower strip equally. MarginBounds.Width
                     // and Length are both ints, so the step is integer division: for example, 700
                     // / 3 = 233.
-                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
+                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 60 + _printset.RowSpacing);
                     e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
@@ -404,7 +404,7 @@ namespace PrintModel
                 if (_printset.PrintRemark)
                 {
                     // The remark box starts directly under the 60-point subtotal band.
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
 
@@ -413,7 +413,7 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -551,8 +551,8 @@ namespace PrintModel
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -597,11 +597,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -655,16 +655,16 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
                 // The band is a single 40-point strip, split at the end of column 0, after columns
                 // 0-2 (col2End) and after column 3 (col3End). Signature offsets of 65 and 105 were
                 // sized for a 60-point band, so here they leave a 20-point gap.
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40); 
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40); 
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
                 float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
@@ -686,7 +686,7 @@ namespace PrintModel
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -694,7 +694,7 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -825,8 +825,8 @@ namespace PrintModel
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -871,11 +871,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -928,13 +928,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black),cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y + _printset.RowSpacing + i * _printset.RowSpacing,cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y+_printset.RowSpacing+i*_printset.RowSpacing+40);
                 // col2End and col3End are the fractional x positions of the band's inner rules. For
                 // example, Percent values 10, 20, 20 and 15 give col2End = 0.50 and col3End = 0.65.
@@ -956,7 +956,7 @@ namespace PrintModel
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -964,7 +964,7 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -1109,8 +1109,8 @@ namespace PrintModel
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -1154,11 +1154,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1211,13 +1211,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
                 float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
@@ -1255,7 +1255,7 @@ namespace PrintModel
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -1263,7 +1263,7 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -1397,8 +1397,8 @@ namespace PrintModel
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -1441,11 +1441,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1500,13 +1500,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)60);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 60);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30);
 
                 float sumPrice = 0;
@@ -1521,22 +1521,22 @@ namespace PrintModel
                 e.Graphics.DrawString("本页小计：￥" + sumPrice, headerFont, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, headerFont).Width - 10), cur_y + (30 - headerFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                 for (int w = 0; w < _printset.TableButtomHeader.Length; w++)
                 {
-                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
+                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 60 + _printset.RowSpacing);
                     e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (float)60), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + (float)60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -1815,8 +1815,8 @@ namespace PrintModel
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + 30);
                         // The first group is split at 0.7 of its width. Title[0] is left in the
                         // first part and the fixed label "燃油:" in the remaining 0.3.
-                        e.Graphics.DrawString("燃油:", headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl * (float)0.7 + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
-                        e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y, cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y + 30);
+                        e.Graphics.DrawString("燃油:", headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl * 0.7f + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl * 0.7f, cur_y, cur_x + e.MarginBounds.Width * jl * 0.7f, cur_y + 30);
                         e.Graphics.DrawString(_printset.Title[r - 1], headerFont, Brushes.Black, cur_x + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         tableHead += jl; 
                         break;
@@ -1854,8 +1854,8 @@ namespace PrintModel
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
 
             for (int r = 0; r < tableHeads.Count; r++)
@@ -1905,11 +1905,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1971,13 +1971,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
                 float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
@@ -1998,7 +1998,7 @@ namespace PrintModel
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
@@ -2006,7 +2006,7 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                     e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }

@@ -228,7 +228,7 @@ namespace PrintModel
                     // num is how many item rows fit, in RowSpacing units, after reserving space
                     // for each remark line plus 10 units per line. The result is fractional, and
                     // the loop condition i < num admits the partial row.
-                    num = (float)(e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - (remarks.Length * _printset.RowSpacing) - (remarks.Length * 10)) / _printset.RowSpacing;
+                    num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - (remarks.Length * _printset.RowSpacing) - (remarks.Length * 10)) / _printset.RowSpacing;
                 }
                 else
                 {
@@ -236,12 +236,12 @@ namespace PrintModel
                     remarks[0] = _printset.Remark;
                     // A single remark reserves one extra RowSpacing plus 10, the same as one line
                     // in the '&' branch.
-                    num = (float)(e.MarginBounds.Height - (top + _printset.BottonMargin + 20 + _printset.RowSpacing + 10) - _printset.RowSpacing) / _printset.RowSpacing;
+                    num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20 + _printset.RowSpacing + 10) - _printset.RowSpacing) / _printset.RowSpacing;
                 }
             }
             else
             {
-                num = (float)(e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - _printset.RowSpacing) / _printset.RowSpacing;
+                num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - _printset.RowSpacing) / _printset.RowSpacing;
             }
 
             //******************************
