@@ -57,7 +57,7 @@ namespace PrintModel
             }
             else
             {
-                InitialIzeComponent();
+                InitializePreview();
                 if (ppd.ShowDialog() == DialogResult.OK)
                     { pd.PrintController = new StandardPrintController(); pd.Print(); } // Mono's preview leaves its own controller on the document
                 ppd.Dispose(); psd.Dispose(); pd.Dispose();
@@ -88,7 +88,7 @@ namespace PrintModel
         /// <summary>
         /// 预览
         /// </summary>
-        public void InitialIzeComponent()
+        public void InitializePreview()
         {
             #region 初始化组件
             pd = new PrintDocument();

@@ -45,7 +45,7 @@ namespace PrintModel
             }
             else
             {
-                InitialIzeComponent();
+                InitializePreview();
                 if (ppd.ShowDialog() == DialogResult.OK)
                 {
                     pd.PrintController = new StandardPrintController(); // Mono's preview leaves its own controller on the document
@@ -82,7 +82,7 @@ namespace PrintModel
         /// and page size, margins and orientation are applied through the PageSetupDialog's
         /// PageSettings.
         /// </summary>
-        public void InitialIzeComponent()
+        public void InitializePreview()
         {
             pd = new PrintDocument();
             pd.BeginPrint += delegate { count = pagecol = 0; }; // the preview runs the pages first: each run starts at the first row
