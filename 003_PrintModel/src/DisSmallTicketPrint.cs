@@ -69,11 +69,11 @@ namespace PrintModel
         public void InitializeComponents()
         {
             pd = new PrintDocument();
-            PaperSize pzi = new PaperSize();
+            PaperSize paperSize = new PaperSize();
             // PaperSize and the margins are in hundredths of an inch. The casts to int truncate
             // any fractions in PrintSet.
-            pzi.Width = (int)_printset.PaperWidth;
-            pzi.Height = (int)_printset.PaperHeight;
+            paperSize.Width = (int)_printset.PaperWidth;
+            paperSize.Height = (int)_printset.PaperHeight;
             pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);//加载PrintPage事件
             
 
@@ -82,7 +82,7 @@ namespace PrintModel
             pd.DefaultPageSettings.Margins.Left = (int)_printset.LeftMargin;
             pd.DefaultPageSettings.Margins.Top = (int)_printset.TopMargin;
             pd.DefaultPageSettings.Margins.Bottom = (int)_printset.BottonMargin;
-            pd.DefaultPageSettings.PaperSize = pzi;
+            pd.DefaultPageSettings.PaperSize = paperSize;
             pd.DefaultPageSettings.Landscape = _printset.PrintOrientation;
         }
         /// <summary>
@@ -106,14 +106,14 @@ namespace PrintModel
 
             psd.Document = pd;
 
-            PaperSize pzi = new PaperSize();
-            pzi.Width = (int)_printset.PaperWidth;
-            pzi.Height = (int)_printset.PaperHeight;
+            PaperSize paperSize = new PaperSize();
+            paperSize.Width = (int)_printset.PaperWidth;
+            paperSize.Height = (int)_printset.PaperHeight;
 
             // The size and margins are set on the PageSetupDialog's settings objects, not on
             // pd.DefaultPageSettings as in the direct-print path.
-            psd.PageSettings.PaperSize = pzi;
-            psd.PrinterSettings.DefaultPageSettings.PaperSize = pzi;
+            psd.PageSettings.PaperSize = paperSize;
+            psd.PrinterSettings.DefaultPageSettings.PaperSize = paperSize;
             psd.PageSettings.Margins.Left = (int)_printset.LeftMargin;
             psd.PrinterSettings.PrinterName = _printset.PrintName;
             psd.PageSettings.Margins.Right = (int)_printset.RightMargin;
@@ -196,25 +196,25 @@ namespace PrintModel
             // header fields.
             float ltop = ((e.MarginBounds.Top) + (_rows + 1) * contentFont.GetHeight(e.Graphics) + 15f + cfont.GetHeight(e.Graphics));
             IList<TableHeader> th = _printset.PrintTableHeader;
-            for (int i1 = 0; i1 < th.Count; i1++)
+            for (int col = 0; col < th.Count; col++)
             {
-                float fIndex = 0;
-                if (i1 == 0)
+                float colOffset = 0;
+                if (col == 0)
                 {
-                    e.Graphics.DrawString(th[i1].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black, lleft, ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(th[col].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black, lleft, ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 }
-                //根据每列的宽度确定单元格的开始打印起始位置fIndex
+                //根据每列的宽度确定单元格的开始打印起始位置colOffset
                 else
                 {
-                    for (int k = 0; k < i1; k++)
+                    for (int k = 0; k < col; k++)
                     {
                         // A column's left offset is the sum of the Percent values of all columns
                         // before it, divided by 100. For percents 30, 50 and 20, column 2 starts
                         // at 0.8 of the margin width. Percent must be a floating type, or /100
                         // truncates to zero.
-                        fIndex = fIndex + th[k].Percent / 100;
+                        colOffset = colOffset + th[k].Percent / 100;
                     }
-                    e.Graphics.DrawString(th[i1].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black,lleft + e.MarginBounds.Width * (fIndex), ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(th[col].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black,lleft + e.MarginBounds.Width * (colOffset), ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 }
             }
             #endregion

@@ -122,7 +122,7 @@ namespace PrintModel
             //*********************************
             //初始化字体格式　
             Font font = _printset.CompanyFont;     //公司名称使用的字体
-            Font fundFont = _printset.ContentFont; //正文使用的字体
+            Font contentFont = _printset.ContentFont; //正文使用的字体
             Font headerFont = _printset.TableHearderFont;  //列表头使用的字体
             //*********************************
 
@@ -170,7 +170,7 @@ namespace PrintModel
 
                     // The second column starts at 55% of the margin width, so a first-column value
                     // longer than that overlaps it.
-                    e.Graphics.DrawString(_printset.PrintHeader[printHeaderIndex], fundFont, Brushes.Black, +e.MarginBounds.Width * 0.55f * printcol + _printset.LeftMargin, _printset.TopMargin + (printrow + 1) * fundFont.GetHeight(e.Graphics)
+                    e.Graphics.DrawString(_printset.PrintHeader[printHeaderIndex], contentFont, Brushes.Black, +e.MarginBounds.Width * 0.55f * printcol + _printset.LeftMargin, _printset.TopMargin + (printrow + 1) * contentFont.GetHeight(e.Graphics)
                        + 10 + font.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     printHeaderIndex++;
                 }
@@ -183,7 +183,7 @@ namespace PrintModel
             float left = _printset.LeftMargin;
             // The table starts below the title and headerRow header rows plus one row of spacing.
             // It uses MarginBounds.Top, whereas the header used _printset.TopMargin.
-            float top = (e.MarginBounds.Top + (headerRow + 1) * fundFont.GetHeight(e.Graphics)
+            float top = (e.MarginBounds.Top + (headerRow + 1) * contentFont.GetHeight(e.Graphics)
                     + 15 + font.GetHeight(e.Graphics));
 
             IList<TableHeader> tableHeaders = _printset.PrintTableHeader;
@@ -214,7 +214,7 @@ namespace PrintModel
 
             //******************************
             //初始化备注行数
-            float num = 0f;
+            float pageRows = 0f;
             string[] remarks = null;
             //如果有备注
             if (!string.IsNullOrEmpty(_printset.Remark))
@@ -225,10 +225,10 @@ namespace PrintModel
                 if (_printset.Remark.IndexOf('&') != -1)
                 {
                     remarks = _printset.Remark.Split('&');
-                    // num is how many item rows fit, in RowSpacing units, after reserving space
+                    // pageRows is how many item rows fit, in RowSpacing units, after reserving space
                     // for each remark line plus 10 units per line. The result is fractional, and
-                    // the loop condition i < num admits the partial row.
-                    num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - (remarks.Length * _printset.RowSpacing) - (remarks.Length * 10)) / _printset.RowSpacing;
+                    // the loop condition i < pageRows admits the partial row.
+                    pageRows = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - (remarks.Length * _printset.RowSpacing) - (remarks.Length * 10)) / _printset.RowSpacing;
                 }
                 else
                 {
@@ -236,17 +236,17 @@ namespace PrintModel
                     remarks[0] = _printset.Remark;
                     // A single remark reserves one extra RowSpacing plus 10, the same as one line
                     // in the '&' branch.
-                    num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20 + _printset.RowSpacing + 10) - _printset.RowSpacing) / _printset.RowSpacing;
+                    pageRows = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20 + _printset.RowSpacing + 10) - _printset.RowSpacing) / _printset.RowSpacing;
                 }
             }
             else
             {
-                num = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - _printset.RowSpacing) / _printset.RowSpacing;
+                pageRows = (e.MarginBounds.Height - (top + _printset.BottonMargin + 20) - _printset.RowSpacing) / _printset.RowSpacing;
             }
 
             //******************************
             
-            while ((i < num || i == 0) && count < _printset.PrintContext.Count)
+            while ((i < pageRows || i == 0) && count < _printset.PrintContext.Count)
             {
                 // Empty lines are skipped and count advances, but i does not, so they take no
                 // vertical space.
@@ -263,7 +263,7 @@ namespace PrintModel
                         {
                             // The +RowSpacing shifts every item row below the column-head row, and
                             // the centring term vertically centres the text within its row.
-                            e.Graphics.DrawString(context[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing,
+                            e.Graphics.DrawString(context[index], contentFont, Brushes.Black, left, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing,
                                 StringFormat.GenericTypographic);
                         }
                         else
@@ -273,8 +273,8 @@ namespace PrintModel
                                 widthp += (tableHeaders[indexs].Percent) / 100f;
                             }
 
-                            e.Graphics.DrawString(context[index], fundFont, Brushes.Black, left + widthpre + e.MarginBounds.Width * widthp,
-                                top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing,
+                            e.Graphics.DrawString(context[index], contentFont, Brushes.Black, left + widthpre + e.MarginBounds.Width * widthp,
+                                top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing,
                                 StringFormat.GenericTypographic);
                         }
                     }
@@ -284,14 +284,14 @@ namespace PrintModel
                     // After the last line that is not blank.
                     if (_printset.PrintContext.Skip(count + 1).All(l => l == ""))
                     {
-                        float percol = 0f;
+                        float payable = 0f;
                         for (int index = 0; index < _printset.PrintContext.Count; index++)
                         {
                             string[] pro = _printset.PrintContext[index].Split('|');
                             // The payable amount is the sum of column IsCol across all lines.
                             // float.Parse throws on an empty or non-numeric field; a blank or short
                             // line adds nothing.
-                            percol += pro.Length > _printset.IsCol ? float.Parse(pro[_printset.IsCol]) : 0;
+                            payable += pro.Length > _printset.IsCol ? float.Parse(pro[_printset.IsCol]) : 0;
 
                             pagecol += 1;
                         }
@@ -300,9 +300,9 @@ namespace PrintModel
                             _printset.RowSpacing + 10, _printset.LeftMargin + e.MarginBounds.Width, top + (i + 1) * _printset.RowSpacing + _printset.RowSpacing + 10);
                         // The original price comes from the constructor's sumTotal, not from the
                         // items.
-                        e.Graphics.DrawString("原价金额：￥" + _sumTotal, fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i + 1) * _printset.RowSpacing + _printset.RowSpacing + 13,
+                        e.Graphics.DrawString("原价金额：￥" + _sumTotal, contentFont, Brushes.Black, left, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + (i + 1) * _printset.RowSpacing + _printset.RowSpacing + 13,
                                 StringFormat.GenericTypographic);
-                        e.Graphics.DrawString("应付金额：￥" + percol, fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i + 2) * _printset.RowSpacing + _printset.RowSpacing + 13,
+                        e.Graphics.DrawString("应付金额：￥" + payable, contentFont, Brushes.Black, left, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + (i + 2) * _printset.RowSpacing + _printset.RowSpacing + 13,
                                 StringFormat.GenericTypographic);
 
                         int cfcord = 0;//绘制服务明细记录数
@@ -311,10 +311,10 @@ namespace PrintModel
                         // item, one per row.
                         if (_printset.PrintCord)
                         {
-                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 24 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < _printset.CordCount.Length; index++)
                             {
-                                e.Graphics.DrawString(_printset.CordCount[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i +2 ) * _printset.RowSpacing + _printset.RowSpacing + 27 +index * _printset.RowSpacing,
+                                e.Graphics.DrawString(_printset.CordCount[index], contentFont, Brushes.Black, left, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + (i +2 ) * _printset.RowSpacing + _printset.RowSpacing + 27 +index * _printset.RowSpacing,
                                     StringFormat.GenericTypographic);
                                 cfcord++;
                             }
@@ -326,10 +326,10 @@ namespace PrintModel
                             // remark block after them. The i++ below then adds one more.
                             i = i + 2 + cfcord;
 
-                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
+                            e.Graphics.DrawLine(Pens.Black, _printset.LeftMargin, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing), _printset.LeftMargin + e.MarginBounds.Width, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing + 4 + 2 * (_printset.RowSpacing));
                             for (int index = 0; index < remarks.Length; index++)
                             {
-                                e.Graphics.DrawString(remarks[index], fundFont, Brushes.Black, left, top + (_printset.RowSpacing - fundFont.GetHeight(e.Graphics)) / 2 + (i) * _printset.RowSpacing + _printset.RowSpacing + 20 + (index + 1) * _printset.RowSpacing,
+                                e.Graphics.DrawString(remarks[index], contentFont, Brushes.Black, left, top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2 + (i) * _printset.RowSpacing + _printset.RowSpacing + 20 + (index + 1) * _printset.RowSpacing,
                                 StringFormat.GenericTypographic);
                             }
                         }
