@@ -1624,7 +1624,7 @@ namespace PrintModel
             // returns empty.
             string[] str = sumtotal.Split('.');
             char[] charnumber = str[0].ToCharArray();
-            int conunt = str[0].Length;
+            int digitsLeft = str[0].Length;
             for (int i = 0; i < charnumber.Length; i++)
             {
                 // int.Parse on a single character throws for anything that is not a digit.
@@ -1639,26 +1639,26 @@ namespace PrintModel
 
 
                             // A zero followed by a non-zero digit writes 零 once. A zero followed
-                            // by another zero writes nothing; a zero in the 万 place (conunt == 5)
+                            // by another zero writes nothing; a zero in the 万 place (digitsLeft == 5)
                             // writes 万 first either way.
                             if (int.Parse(charnumber[i + 1].ToString()) != 0)
                             {
 
-                                big = big + (conunt == 5 ? "万" : "") + number[j];
+                                big = big + (digitsLeft == 5 ? "万" : "") + number[j];
                             }
 
                             else
                             {
 
-                                // conunt is the number of digits still to go, including this one.
-                                if (conunt == 5)
+                                // digitsLeft is the number of digits still to go, including this one.
+                                if (digitsLeft == 5)
                                 {
 
                                     big = big + "万";
 
                                 }
 
-                                conunt--; continue;
+                                digitsLeft--; continue;
                             }
                         }
                     }
@@ -1676,23 +1676,23 @@ namespace PrintModel
                 {
                     big = big + "元";
                 }
-                conunt--;
+                digitsLeft--;
             }
             // Fraction digits take danwei[j], so the first is 角 and the second 分. A zero fraction
             // digit prints nothing unless a non-zero digit follows it.
             if (str.Length > 1)
             {
-                char[] cnumber2 = str[1].ToCharArray(); ;
-                for (int j = 0; j < cnumber2.Length; j++)
+                char[] fractionDigits = str[1].ToCharArray();
+                for (int j = 0; j < fractionDigits.Length; j++)
                 {
-                    int n = int.Parse(cnumber2[j].ToString());
-                    if (!((j == cnumber2.Length)))
+                    int n = int.Parse(fractionDigits[j].ToString());
+                    if (!((j == fractionDigits.Length)))
                     {
                         if (n == 0)
                         {
-                            if (!(j == (cnumber2.Length - 1)))
+                            if (!(j == (fractionDigits.Length - 1)))
                             {
-                                if (int.Parse(cnumber2[j + 1].ToString()) != 0)
+                                if (int.Parse(fractionDigits[j + 1].ToString()) != 0)
                                 {
 
                                     big = big + number[n];
