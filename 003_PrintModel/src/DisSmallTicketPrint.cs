@@ -257,7 +257,6 @@ namespace PrintModel
                 if (_printset.PrintContext[count] != "")
                 {
                     string[] sContext = _printset.PrintContext[count].Split('|');//取出一行表格的内容集 ；                  
-                    float LeftIntervalLength = 0;
                     for (int j = 0; j < sContext.Length; j++)
                     {
                         float nWidth = 0;
@@ -277,7 +276,7 @@ namespace PrintModel
                                 nWidth = nWidth + th[k].Percent / 100;
                             }
                             e.Graphics.DrawString(sContext[j], contentFont,
-                               System.Drawing.Brushes.Black, lleft + LeftIntervalLength + e.MarginBounds.Width * nWidth, ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2
+                               System.Drawing.Brushes.Black, lleft + e.MarginBounds.Width * nWidth, ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2
                                + index * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                         }
                     }

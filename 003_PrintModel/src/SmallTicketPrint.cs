@@ -255,7 +255,6 @@ namespace PrintModel
                     // Each item line is '|'-separated and maps to columns by position. A line with
                     // more fields than there are headers would overrun tableHeaders.
                     string[] context = _printset.PrintContext[count].Split('|');
-                    float widthpre = 0;
                     for (int index = 0; index < context.Length; index++)
                     {
                         float widthp = 0;
@@ -273,7 +272,7 @@ namespace PrintModel
                                 widthp += (tableHeaders[indexs].Percent) / 100f;
                             }
 
-                            e.Graphics.DrawString(context[index], contentFont, Brushes.Black, left + widthpre + e.MarginBounds.Width * widthp,
+                            e.Graphics.DrawString(context[index], contentFont, Brushes.Black, left + e.MarginBounds.Width * widthp,
                                 top + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2f + i * (_printset.RowSpacing) + _printset.RowSpacing,
                                 StringFormat.GenericTypographic);
                         }
