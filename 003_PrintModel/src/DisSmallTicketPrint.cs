@@ -57,7 +57,7 @@ namespace PrintModel
             }
             else
             {
-                InitialIzeComponent();
+                InitializePreview();
                 if (ppd.ShowDialog() == DialogResult.OK)
                     { pd.PrintController = new StandardPrintController(); pd.Print(); } // Mono's preview leaves its own controller on the document
                 ppd.Dispose(); psd.Dispose(); pd.Dispose();
@@ -69,11 +69,11 @@ namespace PrintModel
         public void InitializeComponents()
         {
             pd = new PrintDocument();
-            PaperSize pzi = new PaperSize();
+            PaperSize paperSize = new PaperSize();
             // PaperSize and the margins are in hundredths of an inch. The casts to int truncate
             // any fractions in PrintSet.
-            pzi.Width = (int)_printset.PaperWidth;
-            pzi.Height = (int)_printset.PaperHeight;
+            paperSize.Width = (int)_printset.PaperWidth;
+            paperSize.Height = (int)_printset.PaperHeight;
             pd.PrintPage += new PrintPageEventHandler(pd_PrintPage);//加载PrintPage事件
             
 
@@ -82,13 +82,13 @@ namespace PrintModel
             pd.DefaultPageSettings.Margins.Left = (int)_printset.LeftMargin;
             pd.DefaultPageSettings.Margins.Top = (int)_printset.TopMargin;
             pd.DefaultPageSettings.Margins.Bottom = (int)_printset.BottonMargin;
-            pd.DefaultPageSettings.PaperSize = pzi;
+            pd.DefaultPageSettings.PaperSize = paperSize;
             pd.DefaultPageSettings.Landscape = _printset.PrintOrientation;
         }
         /// <summary>
         /// 预览
         /// </summary>
-        public void InitialIzeComponent()
+        public void InitializePreview()
         {
             #region 初始化组件
             pd = new PrintDocument();
@@ -106,14 +106,14 @@ namespace PrintModel
 
             psd.Document = pd;
 
-            PaperSize pzi = new PaperSize();
-            pzi.Width = (int)_printset.PaperWidth;
-            pzi.Height = (int)_printset.PaperHeight;
+            PaperSize paperSize = new PaperSize();
+            paperSize.Width = (int)_printset.PaperWidth;
+            paperSize.Height = (int)_printset.PaperHeight;
 
             // The size and margins are set on the PageSetupDialog's settings objects, not on
             // pd.DefaultPageSettings as in the direct-print path.
-            psd.PageSettings.PaperSize = pzi;
-            psd.PrinterSettings.DefaultPageSettings.PaperSize = pzi;
+            psd.PageSettings.PaperSize = paperSize;
+            psd.PrinterSettings.DefaultPageSettings.PaperSize = paperSize;
             psd.PageSettings.Margins.Left = (int)_printset.LeftMargin;
             psd.PrinterSettings.PrinterName = _printset.PrintName;
             psd.PageSettings.Margins.Right = (int)_printset.RightMargin;
@@ -139,10 +139,8 @@ namespace PrintModel
 
             #region 打印单位名称
             SizeF _size = e.Graphics.MeasureString(_printset.CompanyName, cfont);
-            string s = string.Empty;
             float _stringWidth = _size.Width;
             int index = 0;
-            float _uspace = cfont.GetHeight(e.Graphics);
             // The centred title is offset by LeftMargin. Adding 5 here but not to the underline
             // shifts the text slightly right relative to the two rules below it.
             e.Graphics.DrawString(_printset.CompanyName, cfont,
@@ -198,25 +196,25 @@ namespace PrintModel
             // header fields.
             float ltop = ((e.MarginBounds.Top) + (_rows + 1) * contentFont.GetHeight(e.Graphics) + 15f + cfont.GetHeight(e.Graphics));
             IList<TableHeader> th = _printset.PrintTableHeader;
-            for (int i1 = 0; i1 < th.Count; i1++)
+            for (int col = 0; col < th.Count; col++)
             {
-                float fIndex = 0;
-                if (i1 == 0)
+                float colOffset = 0;
+                if (col == 0)
                 {
-                    e.Graphics.DrawString(th[i1].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black, lleft, ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(th[col].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black, lleft, ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 }
-                //根据每列的宽度确定单元格的开始打印起始位置fIndex
+                //根据每列的宽度确定单元格的开始打印起始位置colOffset
                 else
                 {
-                    for (int k = 0; k < i1; k++)
+                    for (int k = 0; k < col; k++)
                     {
                         // A column's left offset is the sum of the Percent values of all columns
                         // before it, divided by 100. For percents 30, 50 and 20, column 2 starts
                         // at 0.8 of the margin width. Percent must be a floating type, or /100
                         // truncates to zero.
-                        fIndex = fIndex + th[k].Percent / 100;
+                        colOffset = colOffset + th[k].Percent / 100;
                     }
-                    e.Graphics.DrawString(th[i1].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black,lleft + e.MarginBounds.Width * (fIndex), ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(th[col].TableHeaderContext, tablehearderFont, System.Drawing.Brushes.Black,lleft + e.MarginBounds.Width * (colOffset), ltop + (_printset.RowSpacing - tablehearderFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 }
             }
             #endregion
@@ -259,7 +257,6 @@ namespace PrintModel
                 if (_printset.PrintContext[count] != "")
                 {
                     string[] sContext = _printset.PrintContext[count].Split('|');//取出一行表格的内容集 ；                  
-                    float LeftIntervalLength = 0;
                     for (int j = 0; j < sContext.Length; j++)
                     {
                         float nWidth = 0;
@@ -279,7 +276,7 @@ namespace PrintModel
                                 nWidth = nWidth + th[k].Percent / 100;
                             }
                             e.Graphics.DrawString(sContext[j], contentFont,
-                               System.Drawing.Brushes.Black, lleft + LeftIntervalLength + e.MarginBounds.Width * nWidth, ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2
+                               System.Drawing.Brushes.Black, lleft + e.MarginBounds.Width * nWidth, ltop + (_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2
                                + index * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                         }
                     }

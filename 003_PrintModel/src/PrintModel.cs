@@ -150,16 +150,14 @@ namespace PrintModel
         void pd_PrintPage(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
 
             #region Header
 
@@ -170,26 +168,26 @@ namespace PrintModel
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
                 // The sf.Width / 24 term nudges the text right by a twenty-fourth of its own
                 // measured width. The underlines are not nudged, so the text sits slightly right
                 // of them.
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + sf.Width / 24 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
                 // Double underline drawn with a 3-point pen. The first line is two company-font
                 // heights below the top margin; the second is 5 points lower.
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + sf.Width / 24, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             // Rows needed for the header fields, rounded up. For example, 7 fields at 3 per row
@@ -209,19 +207,19 @@ namespace PrintModel
             {
                 // The j bound stops the last row early when the fields do not fill it.
                 // PrintHeaderColWidth needs at least PrintHeaderRowCount - 1 entries.
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
                     // Column offset is the sum of the previous column widths, which are given as
                     // percentages of the margin width. For example, widths 30 and 40 put the third
                     // field at 0.70 × width.
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + (float)2 * f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 2 * companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -233,15 +231,15 @@ namespace PrintModel
             // The table starts one content-font line below the last header row. This uses the same
             // formula as the header rows with n + 1 replaced by count + 1, so changing one without
             // the other makes them overlap.
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + (float)2 * f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 2 * companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
             // The header band's right and bottom edges are pulled in by half a point so the
             // 1-point pen stays inside the band.
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -255,17 +253,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -295,11 +293,11 @@ namespace PrintModel
             // × 25)) / 25 = 24. The result is a float, so 3.4 lets i reach 3 and prints 4 rows.
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -323,24 +321,24 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // In this layout the first cell is left-aligned 3 points inside the
                             // column. Every other cell is centred like the titles.
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 3, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -356,7 +354,7 @@ namespace PrintModel
             // rectangles supply their own top edge.
             if (!_printset.IsTableButtom && !_printset.PrintRemark)
             {
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (float)i * _printset.RowSpacing, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + (float)i * _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing);
             }
 
 
@@ -370,13 +368,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)60);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 60);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30);
 
                 float sumPrice = 0;
@@ -392,22 +390,22 @@ namespace PrintModel
                 }
                 // The subtotal is right-aligned 10 points from the table edge in the upper
                 // 30-point strip. The float is concatenated with its default ToString formatting.
-                e.Graphics.DrawString("本页小计：￥" + sumPrice, f2, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, f2).Width - 10), cur_y + (30 - f2.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("本页小计：￥" + sumPrice, headerFont, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, headerFont).Width - 10), cur_y + (30 - headerFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                 for (int w = 0; w < _printset.TableButtomHeader.Length; w++)
                 {
                     // TableButtomHeader entries share the lower strip equally. MarginBounds.Width
                     // and Length are both ints, so the step is integer division: for example, 700
                     // / 3 = 233.
-                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
-                    e.Graphics.DrawString(_printset.TableButtomHeader[w], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - f1.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
+                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 60 + _printset.RowSpacing);
+                    e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
                 //备注
                 if (_printset.PrintRemark)
                 {
                     // The remark box starts directly under the 60-point subtotal band.
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
 
             }
@@ -415,8 +413,8 @@ namespace PrintModel
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -439,11 +437,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -462,11 +460,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -499,22 +497,20 @@ namespace PrintModel
         void pd_PrintPageTre(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -530,18 +526,18 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
                     // The header rows here sit 35 points plus one company-font height below the
                     // margin top. The table top uses the same offset.
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -550,13 +546,13 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -566,17 +562,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -601,11 +597,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -620,23 +616,23 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // In this layout the first cell is centred like the other cells.
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -659,47 +655,47 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
                 // The band is a single 40-point strip, split at the end of column 0, after columns
-                // 0-2 (w2) and after column 3 (w3). Signature offsets of 65 and 105 were sized for
-                // a 60-point band, so here they leave a 20-point gap.
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40); 
+                // 0-2 (col2End) and after column 3 (col3End). Signature offsets of 65 and 105 were
+                // sized for a 60-point band, so here they leave a 20-point gap.
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40); 
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The capital-numeral amount is left-aligned 10 points into the merged cell of
                 // columns 1-2 rather than centred, since its length varies.
-                float m1 = e.MarginBounds.Width * (tableHeads[0].Percent / 100) + 10;
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float band1X = e.MarginBounds.Width * (tableHeads[0].Percent / 100) + 10;
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 // Conversion throws on anything but digits and one optional '.', such as a sign, a
                 // thousands separator or spaces.
-                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(Conversion(_printset.TableButtomHeader[1]), contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -719,11 +715,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -742,11 +738,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -777,22 +773,20 @@ namespace PrintModel
         void pd_PrintPageTwo(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
 
 
@@ -808,16 +802,16 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -826,13 +820,13 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -842,17 +836,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -877,11 +871,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -896,22 +890,22 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -934,44 +928,44 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black),cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y + _printset.RowSpacing + i * _printset.RowSpacing,cur_x+e.MarginBounds.Width*(_printset.PrintTableHeader[0].Percent/100),cur_y+_printset.RowSpacing+i*_printset.RowSpacing+40);
-                // w2 and w3 are the fractional x positions of the band's inner rules. For example,
-                // Percent values 10, 20, 20 and 15 give w2 = 0.50 and w3 = 0.65.
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
+                // col2End and col3End are the fractional x positions of the band's inner rules. For
+                // example, Percent values 10, 20, 20 and 15 give col2End = 0.50 and col3End = 0.65.
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
                 // The second cell is centred over columns 1 and 2 together, offset by column 0's
                 // width.
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float band1X = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -991,11 +985,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1014,11 +1008,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1050,36 +1044,34 @@ namespace PrintModel
         void pd_PrintPageFour(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
 
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1094,16 +1086,16 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1112,13 +1104,13 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -1128,17 +1120,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1162,11 +1154,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1181,22 +1173,22 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                         }
                     }
 
@@ -1219,60 +1211,60 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                // w4 adds a fourth inner rule after column 4, so the band has five cells.
-                float w4 = (tableHeads[4].Percent) / 100 + w3;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w4, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w4, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float m1=0;
-                float m3 = 0;
-                float m4 = 0;
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                // col4End adds a fourth inner rule after column 4, so the band has five cells.
+                float col4End = (tableHeads[4].Percent) / 100 + col3End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col4End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col4End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float sum3=0;
+                float sum4 = 0;
+                float sum5 = 0;
                 // Sums the three amount columns over the i lines this page consumed, using the
                 // pageNonPayment cursor. An empty or short line adds nothing for its missing cells.
                 for (int q = 0; q < i; q++)
                 {
                     string[] str = _printset.PrintContext[pageNonPayment].Split('|');  
-                    m1 += str.Length > 3 ? float.Parse(str[3]) : 0;
-                    m3 += str.Length > 4 ? float.Parse(str[4]) : 0;
-                    m4 += str.Length > 5 ? float.Parse(str[5]) : 0;
+                    sum3 += str.Length > 3 ? float.Parse(str[3]) : 0;
+                    sum4 += str.Length > 4 ? float.Parse(str[4]) : 0;
+                    sum5 += str.Length > 5 ? float.Parse(str[5]) : 0;
                     pageNonPayment++;
                 }
 
 
                 // The label "小计：" is centred over merged columns 1-2. Each sum is centred in its
                 // own column using its own measured width.
-                float m21 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m31 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(m1.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m41 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(m3.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w3;
-                float m51 = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(m4.ToString(), f1).Width) / 2 + e.MarginBounds.Width * w4;
+                float labelX = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString("小计：", contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float sum3X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(sum3.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float sum4X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(sum4.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
+                float sum5X = (e.MarginBounds.Width * (tableHeads[5].Percent / 100) - e.Graphics.MeasureString(sum5.ToString(), contentFont).Width) / 2 + e.MarginBounds.Width * col4End;
 
-                e.Graphics.DrawString("小计：", f1, Brushes.Black, cur_x + m21, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m1.ToString(), f1, Brushes.Black, cur_x + m31, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m3.ToString(), f1, Brushes.Black, cur_x + m41, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(m4.ToString(), f1, Brushes.Black, cur_x + m51, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("小计：", contentFont, Brushes.Black, cur_x + labelX, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum3.ToString(), contentFont, Brushes.Black, cur_x + sum3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum4.ToString(), contentFont, Brushes.Black, cur_x + sum4X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(sum5.ToString(), contentFont, Brushes.Black, cur_x + sum5X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1291,11 +1283,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1315,11 +1307,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1349,27 +1341,25 @@ namespace PrintModel
         /// </summary>
         void pd_PrintPageFive(object sender, PrintPageEventArgs e)
         {
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
-            e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-            e.Graphics.DrawString(_printset.CompanyAddress, f1, Brushes.Black, _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyAddress, contentFont, Brushes.Black, _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
             // Telephone and fax start at 0.9 of the margin width measured from x = 0, not from the
             // left margin. Long values run past the right edge.
-            e.Graphics.DrawString(_printset.CompanyTel, f1, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) - 3, StringFormat.GenericTypographic);
-            e.Graphics.DrawString(_printset.CompanyFax, f1, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyTel, contentFont, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) - 3, StringFormat.GenericTypographic);
+            e.Graphics.DrawString(_printset.CompanyFax, contentFont, Brushes.Black, e.MarginBounds.Width * 0.9f, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15, StringFormat.GenericTypographic);
             // The rule sits one content-font line below the address, spanning the full margin
             // width.
-            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15 + f1.GetHeight(e.Graphics), e.MarginBounds.Width + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 15 + f1.GetHeight(e.Graphics));
+            e.Graphics.DrawLine(new Pen(Brushes.Black, 3), _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15 + contentFont.GetHeight(e.Graphics), e.MarginBounds.Width + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 15 + contentFont.GetHeight(e.Graphics));
 
             int count = 0;
             if (_printset.PrintHeader.Length % _printset.PrintHeaderRowCount == 0)
@@ -1383,15 +1373,15 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 55 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 55 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1402,13 +1392,13 @@ namespace PrintModel
             float cur_x = _printset.LeftMargin;
             // The table top uses 60 points here while the header rows use 55. The extra 5 points
             // keep the last header row off the table line.
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 60 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 60 + companyFont.GetHeight(e.Graphics);
 
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
 
@@ -1418,17 +1408,17 @@ namespace PrintModel
                 float tableHeaderStringlen = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
                     }
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1451,11 +1441,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1470,23 +1460,23 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
                             // The first cell is left-aligned 2 points inside its column.
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 2, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x  + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                     }
@@ -1510,13 +1500,13 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)60);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 60);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 30);
 
                 float sumPrice = 0;
@@ -1528,26 +1518,26 @@ namespace PrintModel
                     sumPrice += str.Length > _printset.IsCol ? float.Parse(str[_printset.IsCol]) : 0;
                     pagecol++;
                 }
-                e.Graphics.DrawString("本页小计：￥" + sumPrice, f2, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, f2).Width - 10), cur_y + (30 - f2.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
+                e.Graphics.DrawString("本页小计：￥" + sumPrice, headerFont, Brushes.Black, cur_x + (e.MarginBounds.Width - e.Graphics.MeasureString("本页小计：￥" + sumPrice, headerFont).Width - 10), cur_y + (30 - headerFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + _printset.RowSpacing, StringFormat.GenericTypographic);
                 for (int w = 0; w < _printset.TableButtomHeader.Length; w++)
                 {
-                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + (float)60 + _printset.RowSpacing);
-                    e.Graphics.DrawString(_printset.TableButtomHeader[w], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - f1.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
+                    e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 30 + _printset.RowSpacing, cur_x + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + i * _printset.RowSpacing + 60 + _printset.RowSpacing);
+                    e.Graphics.DrawString(_printset.TableButtomHeader[w], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width / _printset.TableButtomHeader.Length * w, cur_y + (30 - contentFont.GetHeight(e.Graphics)) / 2 + i * _printset.RowSpacing + 30 + _printset.RowSpacing, StringFormat.GenericTypographic);
                 }
 
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (float)60), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + (float)60) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 60), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 60) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -1567,11 +1557,11 @@ namespace PrintModel
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1590,11 +1580,11 @@ namespace PrintModel
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -1634,7 +1624,7 @@ namespace PrintModel
             // returns empty.
             string[] str = sumtotal.Split('.');
             char[] charnumber = str[0].ToCharArray();
-            int conunt = str[0].Length;
+            int digitsLeft = str[0].Length;
             for (int i = 0; i < charnumber.Length; i++)
             {
                 // int.Parse on a single character throws for anything that is not a digit.
@@ -1649,26 +1639,26 @@ namespace PrintModel
 
 
                             // A zero followed by a non-zero digit writes 零 once. A zero followed
-                            // by another zero writes nothing; a zero in the 万 place (conunt == 5)
+                            // by another zero writes nothing; a zero in the 万 place (digitsLeft == 5)
                             // writes 万 first either way.
                             if (int.Parse(charnumber[i + 1].ToString()) != 0)
                             {
 
-                                big = big + (conunt == 5 ? "万" : "") + number[j];
+                                big = big + (digitsLeft == 5 ? "万" : "") + number[j];
                             }
 
                             else
                             {
 
-                                // conunt is the number of digits still to go, including this one.
-                                if (conunt == 5)
+                                // digitsLeft is the number of digits still to go, including this one.
+                                if (digitsLeft == 5)
                                 {
 
                                     big = big + "万";
 
                                 }
 
-                                conunt--; continue;
+                                digitsLeft--; continue;
                             }
                         }
                     }
@@ -1686,23 +1676,23 @@ namespace PrintModel
                 {
                     big = big + "元";
                 }
-                conunt--;
+                digitsLeft--;
             }
             // Fraction digits take danwei[j], so the first is 角 and the second 分. A zero fraction
             // digit prints nothing unless a non-zero digit follows it.
             if (str.Length > 1)
             {
-                char[] cnumber2 = str[1].ToCharArray(); ;
-                for (int j = 0; j < cnumber2.Length; j++)
+                char[] fractionDigits = str[1].ToCharArray();
+                for (int j = 0; j < fractionDigits.Length; j++)
                 {
-                    int n = int.Parse(cnumber2[j].ToString());
-                    if (!((j == cnumber2.Length)))
+                    int n = int.Parse(fractionDigits[j].ToString());
+                    if (!((j == fractionDigits.Length)))
                     {
                         if (n == 0)
                         {
-                            if (!(j == (cnumber2.Length - 1)))
+                            if (!(j == (fractionDigits.Length - 1)))
                             {
-                                if (int.Parse(cnumber2[j + 1].ToString()) != 0)
+                                if (int.Parse(fractionDigits[j + 1].ToString()) != 0)
                                 {
 
                                     big = big + number[n];
@@ -1738,34 +1728,32 @@ namespace PrintModel
         void pd_PrintPageSix(object sender, PrintPageEventArgs e)
         {
 
-            Font f = _printset.CompanyFont;
-            Font f1 = _printset.ContentFont;
-            Font f2 = _printset.TableHearderFont;
+            Font companyFont = _printset.CompanyFont;
+            Font contentFont = _printset.ContentFont;
+            Font headerFont = _printset.TableHearderFont;
 
-            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, f);
-            string fontstr = string.Empty;
-            float vc = sf.Width;
+            SizeF sf = e.Graphics.MeasureString(_printset.CompanyName, companyFont);
+            float nameWidth = sf.Width;
 
             int i = 0;
-            float m = f.GetHeight(e.Graphics);
             #region Header
 
 
             if (_printset.LogoImage != null)
             {
 
-                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + f.GetHeight(e.Graphics), 116, 25);
+                e.Graphics.DrawImage(_printset.LogoImage, _printset.LeftMargin, _printset.TopMargin + companyFont.GetHeight(e.Graphics), 116, 25);
 
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (vc + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + 10 + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - (nameWidth + _printset.LogoImage.PhysicalDimension.Width)) / 2 + _printset.LeftMargin + _printset.LogoImage.PhysicalDimension.Width + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
 
             }
             else
             {
-                e.Graphics.DrawString(_printset.CompanyName, f, Brushes.Black, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics));
-                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - vc) / 2 + _printset.LeftMargin + vc, _printset.TopMargin + 2 * f.GetHeight(e.Graphics) + 5);
+                e.Graphics.DrawString(_printset.CompanyName, companyFont, Brushes.Black, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + 10, _printset.TopMargin + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics));
+                e.Graphics.DrawLine(new Pen(Brushes.Black, 3), (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5, (e.MarginBounds.Width - nameWidth) / 2 + _printset.LeftMargin + nameWidth, _printset.TopMargin + 2 * companyFont.GetHeight(e.Graphics) + 5);
             }
 
             int count = 0;
@@ -1780,16 +1768,16 @@ namespace PrintModel
             int j = 0;
             for (int n = 0; n < count; n++)
             {
-                for (int f1col = 0; f1col < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; f1col++)
+                for (int headerCol = 0; headerCol < _printset.PrintHeaderRowCount && j < _printset.PrintHeader.Length; headerCol++)
                 {
 
                     float jl = 0;
-                    for (int s = 0; s < f1col; s++)
+                    for (int s = 0; s < headerCol; s++)
                     {
                         jl += _printset.PrintHeaderColWidth[s] / 100f;
                     }
 
-                    e.Graphics.DrawString(_printset.PrintHeader[j], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics), StringFormat.GenericTypographic);
+                    e.Graphics.DrawString(_printset.PrintHeader[j], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, e.MarginBounds.Top + (n + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics), StringFormat.GenericTypographic);
                     j++;
                 }
             }
@@ -1798,7 +1786,7 @@ namespace PrintModel
             #region Table
             //头部的左上角
             float cur_x = _printset.LeftMargin;
-            float cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics);
+            float cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics);
 
             IList<TableHeader> tableHeads = _printset.PrintTableHeader;
             float tableHead = 0;    //表头宽度变量
@@ -1827,9 +1815,9 @@ namespace PrintModel
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + 30);
                         // The first group is split at 0.7 of its width. Title[0] is left in the
                         // first part and the fixed label "燃油:" in the remaining 0.3.
-                        e.Graphics.DrawString("燃油:", f2, Brushes.Black, cur_x + e.MarginBounds.Width * jl * (float)0.7 + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
-                        e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y, cur_x + e.MarginBounds.Width * jl * (float)0.7, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r - 1], f2, Brushes.Black, cur_x + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString("燃油:", headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl * 0.7f + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl * 0.7f, cur_y, cur_x + e.MarginBounds.Width * jl * 0.7f, cur_y + 30);
+                        e.Graphics.DrawString(_printset.Title[r - 1], headerFont, Brushes.Black, cur_x + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         tableHead += jl; 
                         break;
                     case 2:
@@ -1840,7 +1828,7 @@ namespace PrintModel
                         }
                         tableHead +=jl;
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead - jl) + (e.MarginBounds.Width * jl - e.Graphics.MeasureString(_printset.Title[r-1], f2).Width) / 2, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead - jl) + (e.MarginBounds.Width * jl - e.Graphics.MeasureString(_printset.Title[r-1], headerFont).Width) / 2, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         break;
                     case 3:
                         for (int s = 1; s < 3; s++)
@@ -1850,24 +1838,24 @@ namespace PrintModel
                         }
                         tableHead += jl;
                         e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                        e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x+e.MarginBounds.Width*(tableHead-jl)+(e.MarginBounds.Width*jl-e.Graphics.MeasureString(_printset.Title[r-1],f2).Width)/2 ,cur_y+((30-f2.GetHeight(e.Graphics))/2),StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x+e.MarginBounds.Width*(tableHead-jl)+(e.MarginBounds.Width*jl-e.Graphics.MeasureString(_printset.Title[r-1],headerFont).Width)/2 ,cur_y+((30-headerFont.GetHeight(e.Graphics))/2),StringFormat.GenericTypographic);
                         break;
                     case 4:
                          jl += tableHeads[tableMax + 1].Percent / 100;
                         tableHead += jl;
                          e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * tableHead, cur_y, cur_x + e.MarginBounds.Width * tableHead, cur_y + 30);
-                         e.Graphics.DrawString(_printset.Title[r-1], f2, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead-jl) + 10, cur_y + ((30 - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                         e.Graphics.DrawString(_printset.Title[r-1], headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * (tableHead-jl) + 10, cur_y + ((30 - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                         break;
                 }
             }
             // The normal title row and the data rows start 30 points lower, below the group band.
             // rownumber below uses this lowered cur_y.
-            cur_y = e.MarginBounds.Top + (count + 1) * f1.GetHeight(e.Graphics) + 35 + f.GetHeight(e.Graphics) + 30;
+            cur_y = e.MarginBounds.Top + (count + 1) * contentFont.GetHeight(e.Graphics) + 35 + companyFont.GetHeight(e.Graphics) + 30;
             //头部
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x + e.MarginBounds.Width, cur_y);
             e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y, cur_x, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - (float)0.5, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - (float)0.5, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width - 0.5f, cur_y, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing - 0.5f, cur_x + e.MarginBounds.Width, cur_y + _printset.RowSpacing);
 
 
             for (int r = 0; r < tableHeads.Count; r++)
@@ -1876,12 +1864,12 @@ namespace PrintModel
                 float jl = 0;
                 if (r == 0)
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
-                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
+                    e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
                 else
                 {
-                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, f2).Width) / 2;
+                    tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[r].Percent / 100) - e.Graphics.MeasureString(tableHeads[r].TableHeaderContext, headerFont).Width) / 2;
                     for (int s = 0; s < r; s++)
                     {
                         jl += tableHeads[s].Percent / 100;
@@ -1889,11 +1877,11 @@ namespace PrintModel
                     // The last column's title is left-aligned 10 points in, not centred.
                     if(r==tableHeads.Count-1)
                     {
-                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + e.MarginBounds.Width * jl +10, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + e.MarginBounds.Width * jl +10, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                     }
                     else
                     {
-                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, f2, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - f2.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                        e.Graphics.DrawString(tableHeads[r].TableHeaderContext, headerFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + ((_printset.RowSpacing - headerFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                     }
                 }
             }
@@ -1917,11 +1905,11 @@ namespace PrintModel
 
             if (_printset.IsTableButtom)
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 100 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
             else
             {
-                rownumber = (e.MarginBounds.Height - (cur_y + (float)40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
+                rownumber = (e.MarginBounds.Height - (cur_y + 40 + _printset.BottonMargin + Buttoncount * _printset.RowSpacing)) / _printset.RowSpacing;
             }
 
 
@@ -1936,30 +1924,30 @@ namespace PrintModel
                     }
 
                     float tableHeaderStringlen = 0;
-                    for (int j1 = 0; j1 < con.Length; j1++)
+                    for (int cell = 0; cell < con.Length; cell++)
                     {
                         float jl = 0;
-                        if (j1 == 0)
+                        if (cell == 0)
                         {
-                            e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 10, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
 
                         }
                         else
                         {
-                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[j1].Percent / 100) - e.Graphics.MeasureString(con[j1], f1).Width) / 2;
-                            for (int s = 0; s < j1; s++)
+                            tableHeaderStringlen = (e.MarginBounds.Width * (tableHeads[cell].Percent / 100) - e.Graphics.MeasureString(con[cell], contentFont).Width) / 2;
+                            for (int s = 0; s < cell; s++)
                             {
                                 jl += tableHeads[s].Percent / 100;
                             }
                             // The last cell of a line is left-aligned 10 points into its column,
                             // matching its title.
-                            if (j1==con.Length-1)
+                            if (cell==con.Length-1)
                             {
-                                e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + 10 + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                             else
                             {
-                                e.Graphics.DrawString(con[j1], f1, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - f1.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
+                                e.Graphics.DrawString(con[cell], contentFont, Brushes.Black, cur_x + tableHeaderStringlen + e.MarginBounds.Width * jl, cur_y + (((_printset.RowSpacing - contentFont.GetHeight(e.Graphics)) / 2) + i * _printset.RowSpacing + _printset.RowSpacing), StringFormat.GenericTypographic);
                             }
                         }
                     }
@@ -1983,43 +1971,43 @@ namespace PrintModel
                     jl += tableHeads[s].Percent / 100;
                 }
 
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * jl, cur_y, cur_x + e.MarginBounds.Width * jl, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
             }
-            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + (float)i * _printset.RowSpacing + _printset.RowSpacing);
+            e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width, cur_y, cur_x + e.MarginBounds.Width, cur_y + i * _printset.RowSpacing + _printset.RowSpacing);
 
             if (_printset.IsTableButtom) //判断底部是否有合计
             {
-                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
+                e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
                 e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * (_printset.PrintTableHeader[0].Percent / 100), cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w2 = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
-                float w3 = (tableHeads[3].Percent) / 100 + w2;
-                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * w3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col2End = (tableHeads[2].Percent + tableHeads[1].Percent + tableHeads[0].Percent) / 100;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col2End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
+                float col3End = (tableHeads[3].Percent) / 100 + col2End;
+                e.Graphics.DrawLine(new Pen(Brushes.Black), cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, cur_x + e.MarginBounds.Width * col3End, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + 40);
 
-                float m0 = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], f1).Width) / 2;
-                float m1 = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], f1).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
-                float m2 = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], f1).Width) / 2 + e.MarginBounds.Width * w2;
-                float m3 = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], f1).Width) / 2 + e.MarginBounds.Width * w3;
+                float band0X = (e.MarginBounds.Width * (tableHeads[0].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[0], contentFont).Width) / 2;
+                float band1X = (e.MarginBounds.Width * ((tableHeads[1].Percent + tableHeads[2].Percent) / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[1], contentFont).Width) / 2 + e.MarginBounds.Width * (tableHeads[0].Percent / 100);
+                float band2X = (e.MarginBounds.Width * (tableHeads[3].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[2], contentFont).Width) / 2 + e.MarginBounds.Width * col2End;
+                float band3X = (e.MarginBounds.Width * (tableHeads[4].Percent / 100) - e.Graphics.MeasureString(_printset.TableButtomHeader[3], contentFont).Width) / 2 + e.MarginBounds.Width * col3End;
                 
 
-                e.Graphics.DrawString(_printset.TableButtomHeader[0], f1, Brushes.Black, cur_x + m0, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[1], f1, Brushes.Black, cur_x + m1, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[2], f1, Brushes.Black, cur_x + m2, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
-                e.Graphics.DrawString(_printset.TableButtomHeader[3], f1, Brushes.Black, cur_x + m3, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[0], contentFont, Brushes.Black, cur_x + band0X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[1], contentFont, Brushes.Black, cur_x + band1X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[2], contentFont, Brushes.Black, cur_x + band2X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
+                e.Graphics.DrawString(_printset.TableButtomHeader[3], contentFont, Brushes.Black, cur_x + band3X, cur_y + _printset.RowSpacing + i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2, StringFormat.GenericTypographic);
 
                 //备注
                 if (_printset.PrintRemark)
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + 40), e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + ((i * _printset.RowSpacing + 40) + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
             else
             {
                 if (_printset.PrintRemark)//底部无合计，有备注
                 {
-                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, (float)40);
-                    e.Graphics.DrawString(_printset.Remark, f1, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - f1.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
+                    e.Graphics.DrawRectangle(new Pen(Brushes.Black), cur_x, cur_y + _printset.RowSpacing + i * _printset.RowSpacing, e.MarginBounds.Width, 40);
+                    e.Graphics.DrawString(_printset.Remark, contentFont, Brushes.Black, cur_x + 10, cur_y + _printset.RowSpacing + (i * _printset.RowSpacing + (40 - contentFont.GetHeight(e.Graphics)) / 2), StringFormat.GenericTypographic);
                 }
             }
 
@@ -2036,31 +2024,31 @@ namespace PrintModel
                         {
                             jl += _printset.ButtonsColWidth[s] / 100f;
                         }
-                        // f1 carries over between cells. Signature line 1 always uses bold
-                        // 12-point 宋体. On other lines, column 1 is made bold from whatever f1 was
-                        // left by the previous cell, and every other column goes back to
+                        // contentFont carries over between cells. Signature line 1 always uses bold
+                        // 12-point 宋体. On other lines, column 1 is made bold from whatever
+                        // contentFont was left by the previous cell, and every other column goes back to
                         // ContentFont. The order of these branches therefore decides each cell's
                         // font.
                         if (x == 1)
                         {
-                            f1 = new Font("宋体", 12, FontStyle.Bold);
+                            contentFont = new Font("宋体", 12, FontStyle.Bold);
                         }
                         else if (y == 1)
                         {
-                            f1 = new Font(f1.FontFamily, f1.SizeInPoints, FontStyle.Bold);
+                            contentFont = new Font(contentFont.FontFamily, contentFont.SizeInPoints, FontStyle.Bold);
                         }
                         else
                         {
-                            f1 = _printset.ContentFont;
+                            contentFont = _printset.ContentFont;
                         }
 
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 105, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 65, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
@@ -2079,23 +2067,23 @@ namespace PrintModel
                         }
                         if (x == 1)
                         {
-                            f1 = new Font("宋体", 12, FontStyle.Bold);
+                            contentFont = new Font("宋体", 12, FontStyle.Bold);
                         }
                         else if (y == 1)
                         {
-                            f1 = new Font(f1.FontFamily, f1.SizeInPoints, FontStyle.Bold);
+                            contentFont = new Font(contentFont.FontFamily, contentFont.SizeInPoints, FontStyle.Bold);
                         }
                         else
                         {
-                            f1 = _printset.ContentFont;
+                            contentFont = _printset.ContentFont;
                         }
                         if (_printset.PrintRemark)
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 45, StringFormat.GenericTypographic);
                         }
                         else
                         {
-                            e.Graphics.DrawString(_printset.ButtomHeader[sl], f1, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
+                            e.Graphics.DrawString(_printset.ButtomHeader[sl], contentFont, Brushes.Black, e.MarginBounds.Width * jl + _printset.LeftMargin, cur_y + i * _printset.RowSpacing + _printset.RowSpacing * (x + 1) + 5, StringFormat.GenericTypographic);
                         }
                         sl++;
                     }
