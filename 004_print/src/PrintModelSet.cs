@@ -144,7 +144,7 @@ namespace print
         /// 打印全部
         /// </summary>
         /// <param name="type"></param>
-        public static void Print(string type, object objects, bool b)
+        public static void Print(string type, object objects, bool isPrint)
         {
             // These are independent ifs rather than else-ifs. The type strings are all distinct,
             // so at most one branch runs. A null type throws at the first Equals.
@@ -152,113 +152,108 @@ namespace print
             {
                 // The three work-order documents ignore objects and always print the work order
                 // returned by GetLastWorkOrder.
-                WorkOrderConsumePrint(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderConsumePrint(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("派工单"))
             {
-                WorkOrderDispatchList(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderDispatchList(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("工单小票"))
             {
-                WorkOrderReceipt(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderReceipt(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("采购入库单"))
             {
                 // A freshly created GoodsStock is passed to getPrevGoodsStock; which saved
                 // document comes back is decided there. The same pattern is used for the other
                 // stock documents below.
-                StockWorkOrderReceipt(Business.BusinessObject.GoodsStock.getPrevGoodsStock(GoodsStock.NewGoodsStock()), b);
+                StockWorkOrderReceipt(Business.BusinessObject.GoodsStock.getPrevGoodsStock(GoodsStock.NewGoodsStock()), isPrint);
             }
             if (type.Equals("采购退货单"))
             {
-                CancelMerchandiseWorkOrderReceipt(GoodsStockReturn.getPrevGoodsStockReturn(GoodsStockReturn.NewGoodsStockReturn()), b);
+                CancelMerchandiseWorkOrderReceipt(GoodsStockReturn.getPrevGoodsStockReturn(GoodsStockReturn.NewGoodsStockReturn()), isPrint);
             }
             if (type.Equals("应付帐款"))
             {
-                // A typed null is passed on so the receipt method takes its own null path: with b
-                // false it builds a sample preview, with b true it shows a message and returns.
+                // null is passed on so the receipt method takes its own null path: with isPrint
+                // false it builds a sample preview, with isPrint true it shows a message and returns.
                 if (objects == null)
                 {
-                    PaymentOrderSettle t = null;
-                    AccountPayableWorkOrderReceipt(t, b);
+                    AccountPayableWorkOrderReceipt(null, isPrint);
                 }
                 else
                 {
                     // The cast throws InvalidCastException if objects is not a PaymentOrderSettle.
                     // The same holds for the other casts in this method.
-                    AccountPayableWorkOrderReceipt((PaymentOrderSettle)objects, b);
+                    AccountPayableWorkOrderReceipt((PaymentOrderSettle)objects, isPrint);
                 }
             }
             if (type.Equals("应收帐款"))
             {
                 if (objects == null)
                 {
-                    PaymentReceiving t = null;
-                    AccountReceivableWorkOrderReceipt(t, b);
+                    AccountReceivableWorkOrderReceipt(null, isPrint);
                 }
                 else
                 {
-                    AccountReceivableWorkOrderReceipt((PaymentReceiving)objects, b);
+                    AccountReceivableWorkOrderReceipt((PaymentReceiving)objects, isPrint);
                 }
             }
             if (type.Equals("会员办理"))
             {
                 if (objects == null)
                 {
-                    MemberCardAdd t = null;
-                    MemberCardReceipt(t, b);
+                    MemberCardReceipt(null, isPrint);
                 }
                 else
                 {
-                    MemberCardReceipt((MemberCardAdd)objects, b);
+                    MemberCardReceipt((MemberCardAdd)objects, isPrint);
                 }
             }
             if (type.Equals("会员续费"))
             {
                 if (objects == null)
                 {
-                    MemberCardPrestore t = null;
-                    MemberCardPrestoreReceipt(t, b);
+                    MemberCardPrestoreReceipt(null, isPrint);
                 }
                 else
                 {
-                    MemberCardPrestoreReceipt((MemberCardPrestore)objects, b);
+                    MemberCardPrestoreReceipt((MemberCardPrestore)objects, isPrint);
                 }
             }
             if (type.Equals("期初库存"))
             {
                 // The opening-stock document is always loaded for the default warehouse; objects
                 // is not consulted.
-                ExpectStockReceipt(GoodsStocktake.GetGoodsStocktake(WarehouseList.GetWarehouseList().GetDefaultWarehouse()), b);
+                ExpectStockReceipt(GoodsStocktake.GetGoodsStocktake(WarehouseList.GetWarehouseList().GetDefaultWarehouse()), isPrint);
             }
             if (type.Equals("商品调拨"))
             {
-                GoodsRedeployReceipt(GoodsRedeploy.getPrevGoodsRedeploy(GoodsRedeploy.NewGoodsRedeploy()), b);
+                GoodsRedeployReceipt(GoodsRedeploy.getPrevGoodsRedeploy(GoodsRedeploy.NewGoodsRedeploy()), isPrint);
             }
             if (type.Equals("材料领用"))
             {
-                GoodsInnerReceipt(GoodsInner.getPrevGoodsInner(GoodsInner.NewGoodsInner()), b);
+                GoodsInnerReceipt(GoodsInner.getPrevGoodsInner(GoodsInner.NewGoodsInner()), isPrint);
             }
             if (type.Equals("商品损溢"))
             {
-                GoodsProfitAndLossReceipt(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.getPrevGoodsProfitAndLoss(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.NewGoodsProfitAndLoss(WarehouseList.GetWarehouseList().GetDefaultWarehouse())), b);
+                GoodsProfitAndLossReceipt(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.getPrevGoodsProfitAndLoss(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.NewGoodsProfitAndLoss(WarehouseList.GetWarehouseList().GetDefaultWarehouse())), isPrint);
             }
             if (type.Equals("销售退货单"))
             {
                 // With no document, preview shows sample data and printing ends at the "nothing to
                 // print" message.
-                GoodsSaleReturnReceipt((GoodsSaleReturn)objects, b);
+                GoodsSaleReturnReceipt((GoodsSaleReturn)objects, isPrint);
             }
             if (type.Equals("远程商品调拨"))
             {
                 if (objects == null)
                 {
-                    GoodsRemoteRedeploy t = null;
-                    GoodsRemoteRedeployReceipt(t, b);
+                    GoodsRemoteRedeployReceipt(null, isPrint);
                 }
                 else
                 {
-                    GoodsRemoteRedeployReceipt((GoodsRemoteRedeploy)objects, b);
+                    GoodsRemoteRedeployReceipt((GoodsRemoteRedeploy)objects, isPrint);
                 }
             }
         }
