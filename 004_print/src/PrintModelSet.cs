@@ -349,29 +349,27 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
-                // A missing file is not an exception path: b stays false and the "set template
+                // A missing file is not an exception path: hasSettings stays false and the "set template
                 // first" message is shown. The FileNotFoundException catch only covers the file
                 // vanishing between Exists and ReadXml. Other read errors, such as malformed XML,
                 // are not caught here and propagate to the caller.
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
                         // The table name must match the document type exactly, and the first
                         // matching table wins.
-                        if (dis.TableName == "销售退货单")
+                        if (table.TableName == "销售退货单")
                         {
-                            dt = dis;
                             // The memo is read before the template is known, so InitReportInit
                             // must succeed even when the template name later turns out not to
                             // match.
-                            model = InitReportInit(printerSet, dis, theGoodsReturn.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoodsReturn.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -383,7 +381,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 // An empty model from a failed InitReportInit fails this test and lands in the
@@ -542,24 +540,22 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "消费单")
+                        if (table.TableName == "消费单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
+                            model = InitReportInit(printerSet, table, theWork.Memo);
                             // PrintRemark is set as soon as the settings table is found, before
                             // the template is known, so every consumption template prints the
                             // remark.
                             printerSet.PrintRemark = true;
-                            b = true;
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -570,7 +566,7 @@ namespace print
                 MessageBox.Show("未找到打印配置文件！", "错误提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            // The report is built before checking b, so it is computed even when no
+            // The report is built before checking hasSettings, so it is computed even when no
             // consumption-sheet settings exist.
             ConsumeReport report = ConsumeReport.GetConsumeReport(theWork);
             printerSet.CompanyName = report.ReportName;
@@ -592,7 +588,7 @@ namespace print
                 strlist.Add(str);
             }
 
-            if (b)
+            if (hasSettings)
             {
                 string[] Title;
 
@@ -1059,20 +1055,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "派工单")
+                        if (table.TableName == "派工单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theWork.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1084,7 +1078,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 IList<string> strlist = new List<string>();
                 string[,] ary = null;
@@ -1409,20 +1403,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "工单小票")
+                        if (table.TableName == "工单小票")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theWork.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1434,7 +1426,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 IList<string> strlist = new List<string>();
 
@@ -1613,20 +1605,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "采购入库单")
+                        if (table.TableName == "采购入库单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1638,7 +1628,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("采购入库单模板"))
@@ -1818,20 +1808,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "采购退货单")
+                        if (table.TableName == "采购退货单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoodsReturn.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoodsReturn.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1843,7 +1831,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("采购退货单模板"))
@@ -2011,20 +1999,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "应付帐款")
+                        if (table.TableName == "应付帐款")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, thePayment.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, thePayment.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2036,7 +2022,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("应付帐款模板"))
@@ -2178,8 +2164,7 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists
@@ -2189,13 +2174,12 @@ namespace print
                     (Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "应收帐款")
+                        if (table.TableName == "应收帐款")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, thePayment.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, thePayment.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2207,7 +2191,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("应收帐款模板"))
@@ -2337,20 +2321,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "会员办理")
+                        if (table.TableName == "会员办理")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theMember.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theMember.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2362,7 +2344,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 PreferenceProjectEntryList thepreferenceproject = theMember.PreferenceProjectList;
 
@@ -2599,20 +2581,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "会员续费")
+                        if (table.TableName == "会员续费")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theMember.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theMember.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2624,7 +2604,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 PreferenceProjectEntryList thepreferenceproject = theMember.PreferenceProjectList;
 
@@ -2841,20 +2821,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "期初库存")
+                        if (table.TableName == "期初库存")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2866,7 +2844,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 // Despite its name, this variable holds the stocktake entry list.
                 GoodsStocktakeEntryList thepreferenceproject = theGoods.TheGoodsEntryList;
@@ -3012,20 +2990,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "商品调拨")
+                        if (table.TableName == "商品调拨")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3037,7 +3013,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("商品调拨模板"))
                 {
@@ -3160,20 +3136,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "材料领用")
+                        if (table.TableName == "材料领用")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3185,7 +3159,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("材料领用模板"))
                 {
@@ -3305,20 +3279,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "商品损溢")
+                        if (table.TableName == "商品损溢")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3330,7 +3302,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("商品损溢模板"))
                 {
@@ -3458,20 +3430,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "远程商品调拨")
+                        if (table.TableName == "远程商品调拨")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3483,7 +3453,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("远程商品调拨模板"))
                 {
