@@ -1460,7 +1460,7 @@ namespace print
                     }
                     // The receipt total comes from report.SumMoney, not from summing the rows
                     // here.
-                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, con, printerSet, isPrint,(float)(float)report.SumMoney);
+                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, con, printerSet, isPrint,(float)report.SumMoney);
                 }
                 #endregion
 
@@ -1519,7 +1519,7 @@ namespace print
                     for (int i = 0; i < ary.GetLength(0); i++)
                     {
 
-                        string str = string.Empty; ;
+                        string str = string.Empty;
 
                         for (int j = 0; j < ary.GetLength(1); j++)
                         {
@@ -1558,7 +1558,7 @@ namespace print
                     // lines built above.
                     printerSet.PrintCord = true;
                     printerSet.CordCount = cord;
-                    SmallTicketPrint sm = new SmallTicketPrint(printerSet, isPrint, (float)(float)report.SumMoney);
+                    SmallTicketPrint sm = new SmallTicketPrint(printerSet, isPrint, (float)report.SumMoney);
                 }
                 #endregion
 
@@ -2167,11 +2167,7 @@ namespace print
             bool hasSettings = false;
             try
             {
-                if (File.Exists
-
-                    
-
-                    (Application.StartupPath + "\\ReportSettings.xml"))
+                if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
                     foreach (DataTable table in ds.Tables)
@@ -2513,7 +2509,7 @@ namespace print
 
                             // The ticket total passed to SmallTicketPrint is built from OldTotal,
                             // while each row shows Total.
-                            sum += (float)(float)thepreferenceproject[i].OldTotal;
+                            sum += (float)thepreferenceproject[i].OldTotal;
 
                             ret.Add(stry);
                         }
@@ -2763,7 +2759,7 @@ namespace print
                             stry = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
-                            sum += (float)(float)thepreferenceproject[i].OldTotal;
+                            sum += (float)thepreferenceproject[i].OldTotal;
 
                             ret.Add(stry);
                         }
