@@ -389,7 +389,7 @@ namespace print
                 if (model.Equals("销售退货单模板"))
                 {
                     
-                    string warehouse = theGoodsReturn.Customer == null ? string.Empty : theGoodsReturn.Customer.CustomerName;
+                    string customerName = theGoodsReturn.Customer == null ? string.Empty : theGoodsReturn.Customer.CustomerName;
                     string[] Title;
                     // Prepaid-card settlement adds a sixth header field for the advance amount;
                     // the other settlement types print five fields.
@@ -400,7 +400,7 @@ namespace print
                     "商品总金额:"+theGoodsReturn.GoodsMoney.ToString(), 
                     "时间:"+theGoodsReturn.CreatTime.ToShortDateString(),
                     "结算方式:"+theGoodsReturn.SettleType.ToString(), 
-                    "退货客户:"+warehouse,
+                    "退货客户:"+customerName,
                     "预付金额:"+theGoodsReturn.AdvanceMoney
                     
                     };
@@ -414,7 +414,7 @@ namespace print
                     "商品总金额:"+theGoodsReturn.GoodsMoney.ToString(), 
                     "时间:"+theGoodsReturn.CreatTime.ToShortDateString(),
                     "结算方式:"+theGoodsReturn.SettleType.ToString(), 
-                    "退货客户:"+warehouse  };
+                    "退货客户:"+customerName  };
 
                         printerSet.PrintHeader = Title;
                     }
@@ -1147,11 +1147,10 @@ namespace print
 
                     foreach (GoodsSaleEntry entry in theWork.GoodsList)
                     {
-                        GoodsSaleEntry ge = entry;
                         // Goods rows fill every column except 施工班组, which is left empty after the
                         // trailing '|'.
-                        strlist.Add(ge.Encoding + "|" + ge.Name + "|" + ge.Unit + "|"
-                           + ge.Number + "|" + ge.TheWarehouse + "|");
+                        strlist.Add(entry.Encoding + "|" + entry.Name + "|" + entry.Unit + "|"
+                           + entry.Number + "|" + entry.TheWarehouse + "|");
                     }
 
                     // Eight bottom cells. The empty strings keep the labels in fixed positions
@@ -1245,28 +1244,28 @@ namespace print
 
                     ary = dreport.EntryList;
 
-                    IList<WorkOrderProjectEntry> worlproject = theWork.ProjectList;
-                    for (int idx = 0; idx < worlproject.Count; idx++)
+                    IList<WorkOrderProjectEntry> projectList = theWork.ProjectList;
+                    for (int idx = 0; idx < projectList.Count; idx++)
                     {
                         string str = string.Empty;
 
-                        IList<EmployeeDeductEntry> empdeductlist = worlproject[idx].TheEmployeeDeductEntryList;
-                        string emploee = string.Empty;
+                        IList<EmployeeDeductEntry> empdeductlist = projectList[idx].TheEmployeeDeductEntryList;
+                        string employees = string.Empty;
                         // Employee names are joined with "、" and have no trailing separator. For
                         // example A, B, C give "A、B、C".
                         for (int i = 0; i < empdeductlist.Count; i++)
                         {
                             if (i == empdeductlist.Count - 1)
-                                emploee = emploee + empdeductlist[i].SubDeductEntry.Name;
+                                employees = employees + empdeductlist[i].SubDeductEntry.Name;
                             else
-                                emploee = emploee + empdeductlist[i].SubDeductEntry.Name + "、";
+                                employees = employees + empdeductlist[i].SubDeductEntry.Name + "、";
                         }
 
                         // name|memo|employees followed by "|||||" gives eight fields ending in an
                         // empty one, which the check label appended later fills, as for goods rows.
-                        str = worlproject[idx].Name + "|"
-                            + worlproject[idx].GetOwnEntry().Memo + "|"
-                            + emploee
+                        str = projectList[idx].Name + "|"
+                            + projectList[idx].GetOwnEntry().Memo + "|"
+                            + employees
                             + "|||||";
                         strlist.Add(str);
                     }
@@ -1275,10 +1274,9 @@ namespace print
 
                     foreach (GoodsSaleEntry entry in theWork.GoodsList)
                     {
-                        GoodsSaleEntry he = entry;
                         // Goods rows carry only the name plus seven separators, so they have eight
                         // fields with the last one empty until a label is appended.
-                        strlist.Add(he.Name + "|||||||");
+                        strlist.Add(entry.Name + "|||||||");
                     }
 
 
@@ -1299,11 +1297,11 @@ namespace print
                         // With five rows or fewer, padding rows "|||||||"+label are added so all
                         // five labels always print. For example two rows gain three padding rows,
                         // giving five rows in total.
-                        int strcndt = strlist.Count;
+                        int rowCount = strlist.Count;
 
                         for (int i = 0; i < 5; i++)
                         {
-                            if (i < strcndt)
+                            if (i < rowCount)
                                 strlist[i] = strlist[i] + verification[i];
                             else
                             {
@@ -1344,19 +1342,19 @@ namespace print
 
                 else if (model.Equals("派工单小票模板"))
                 {
-                    DisSmallTicketModelHeader diz = new DisSmallTicketModelHeader();
+                    DisSmallTicketModelHeader ticketHeader = new DisSmallTicketModelHeader();
                         // The company size from settings is truncated to int for the ticket
                         // header.
-                        diz.CompanyFontSize =(int)printerSet.CompanyFontSize;
-                        diz.CompanyName=dreport.ReportName;//公司名称
-                        diz.CarCardsNumber=dreport.CarNumber;//车牌号
-                        diz.Members=dreport.MemberNo;//会员卡号
+                        ticketHeader.CompanyFontSize =(int)printerSet.CompanyFontSize;
+                        ticketHeader.CompanyName=dreport.ReportName;//公司名称
+                        ticketHeader.CarCardsNumber=dreport.CarNumber;//车牌号
+                        ticketHeader.Members=dreport.MemberNo;//会员卡号
                         // The card balance is rounded to two decimals before narrowing to float.
-                        diz.Money=(float)Math.Round( dreport.MemberMoney,2);//会员卡金额
-                        diz.OderNumber=dreport.WorkId;//单据编号
-                        diz.Operates=dreport.CustomerName;//客户名称
-                        diz.CarName = dreport.CarName;//车名
-                        diz.CustomerMobile= dreport.CustomerMobile;//客户电话
+                        ticketHeader.Money=(float)Math.Round( dreport.MemberMoney,2);//会员卡金额
+                        ticketHeader.OderNumber=dreport.WorkId;//单据编号
+                        ticketHeader.Operates=dreport.CustomerName;//客户名称
+                        ticketHeader.CarName = dreport.CarName;//车名
+                        ticketHeader.CustomerMobile= dreport.CustomerMobile;//客户电话
                         ary = dreport.EntryList;
                         for (int idx = 0; idx < ary.GetLength(0); idx++)
                         {
@@ -1375,7 +1373,7 @@ namespace print
                         }
                         // Car condition text (CarInfo) is passed separately to the ticket model
                         // rather than as a row.
-                        SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, diz, printerSet,isPrint,dreport.CarInfo);
+                        SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, ticketHeader, printerSet,isPrint,dreport.CarInfo);
                 }
                 else
                 {
@@ -1436,14 +1434,14 @@ namespace print
                 #region 工单小票模板
                 if (model.Equals("工单小票通用模板"))
                 {
-                    SmallTicketModelHeader con = new SmallTicketModelHeader();
-                    con.CompanyFontSize = (int)printerSet.CompanyFontSize;
-                    con.CompanyName = report.ReportName;
-                    con.CarCardsNumber = report.CarNumber;
-                    con.Members = report.MemberNo;
-                    con.Money = (float)Math.Round(report.CardMoney, 2);
-                    con.OderNumber = report.WorkId;
-                    con.Operates = report.CustomerName;
+                    SmallTicketModelHeader ticketHeader = new SmallTicketModelHeader();
+                    ticketHeader.CompanyFontSize = (int)printerSet.CompanyFontSize;
+                    ticketHeader.CompanyName = report.ReportName;
+                    ticketHeader.CarCardsNumber = report.CarNumber;
+                    ticketHeader.Members = report.MemberNo;
+                    ticketHeader.Money = (float)Math.Round(report.CardMoney, 2);
+                    ticketHeader.OderNumber = report.WorkId;
+                    ticketHeader.Operates = report.CustomerName;
 
                     string[,] ary = report.EntryList;
                     for (int idx = 0; idx < ary.GetLength(0); idx++)
@@ -1460,7 +1458,7 @@ namespace print
                     }
                     // The receipt total comes from report.SumMoney, not from summing the rows
                     // here.
-                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, con, printerSet, isPrint,(float)report.SumMoney);
+                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, ticketHeader, printerSet, isPrint,(float)report.SumMoney);
                 }
                 #endregion
 
@@ -2502,16 +2500,16 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string stry = string.Empty;
+                            string str = string.Empty;
 
-                            stry = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
                             // The ticket total passed to SmallTicketPrint is built from OldTotal,
                             // while each row shows Total.
                             sum += (float)thepreferenceproject[i].OldTotal;
 
-                            ret.Add(stry);
+                            ret.Add(str);
                         }
                     }
 
@@ -2560,11 +2558,8 @@ namespace print
                     // one year from today lets the preview header fill in.
                     theMember.TheMemberCard = MemberCard.NewMemberCard();
                     theMember.TheMemberCard.MemberNumber = "11111";
-                    // A typed null is passed as the parent category argument.
-                    MemberCardCategory category = null;
-                    theMember.TheMemberCard.TheCategory = MemberCardCategory.NewMemberCardCategory(EMemberCategory.储值卡, category);
-                    Customer custo = Customer.NewCustomer("");
-                    theMember.TheMemberCard.OwnCustomer = custo;
+                    theMember.TheMemberCard.TheCategory = MemberCardCategory.NewMemberCardCategory(EMemberCategory.储值卡, null);
+                    theMember.TheMemberCard.OwnCustomer = Customer.NewCustomer("");
                     theMember.TheMemberCard.EndValid = DateTime.Now.AddYears(1).ToShortDateString();
                 }
                 else
@@ -2754,14 +2749,14 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string stry = string.Empty;
+                            string str = string.Empty;
 
-                            stry = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
                             sum += (float)thepreferenceproject[i].OldTotal;
 
-                            ret.Add(stry);
+                            ret.Add(str);
                         }
                     }
 
