@@ -2837,8 +2837,7 @@ namespace print
 
             if (hasSettings)
             {
-                // Despite its name, this variable holds the stocktake entry list.
-                GoodsStocktakeEntryList thepreferenceproject = theGoods.TheGoodsEntryList;
+                GoodsStocktakeEntryList theGoodsEntryList = theGoods.TheGoodsEntryList;
 
                 printerSet.CompanyName = Business.BusinessObject.安全.Config.CurEnterprise.Name + "期初库单";
 
@@ -2894,19 +2893,19 @@ namespace print
 
                     printerSet.PrintTableHeader = tabtitle;
 
-                    if (thepreferenceproject.Count > 0)
+                    if (theGoodsEntryList.Count > 0)
                     {
-                        for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
+                        for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
 
                             string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
-                                + "|" + thepreferenceproject[cnt].BarCode
-                                + "|" + thepreferenceproject[cnt].Name
-                                + "|" + thepreferenceproject[cnt].Unit
-                                + "|" + thepreferenceproject[cnt].Number
-                                + "|" + thepreferenceproject[cnt].BuyMoney
-                                + "|" + thepreferenceproject[cnt].Total;
+                            str = theGoodsEntryList[cnt].Encoding
+                                + "|" + theGoodsEntryList[cnt].BarCode
+                                + "|" + theGoodsEntryList[cnt].Name
+                                + "|" + theGoodsEntryList[cnt].Unit
+                                + "|" + theGoodsEntryList[cnt].Number
+                                + "|" + theGoodsEntryList[cnt].BuyMoney
+                                + "|" + theGoodsEntryList[cnt].Total;
                             ret.Add(str);
 
                         }
@@ -2914,7 +2913,7 @@ namespace print
 
                     if (!isPrint)
                     {
-                        if (thepreferenceproject.Count == 0)
+                        if (theGoodsEntryList.Count == 0)
                         {
                             // The placeholder row has seven fields, matching the seven columns.
                             string str = "A001|0001|测试|个|10|100|1000";
