@@ -471,8 +471,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].stockWarehouse.Name
+                            string str = theGoodsEntryList[cnt].stockWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -1714,10 +1713,9 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
                             // Here quantity comes before unit price, matching the column order
                             // above, which differs from the sales return.
-                            str = theGoodsEntryList[cnt].TheWarehouse.Name
+                            string str = theGoodsEntryList[cnt].TheWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -1915,10 +1913,9 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
                             // Each row uses the line's own warehouse (stockWarehouse) and its
                             // StockPreference as the unit price.
-                            str = theGoodsEntryList[cnt].stockWarehouse.Name
+                            string str = theGoodsEntryList[cnt].stockWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -2084,8 +2081,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].CustomerName
+                            string str = theGoodsEntryList[cnt].CustomerName
                                 + "|" + theGoodsEntryList[cnt].WorkId
                                 + "|" + theGoodsEntryList[cnt].CreatTime
                                 + "|" + theGoodsEntryList[cnt].NotPayMoney
@@ -2242,8 +2238,7 @@ namespace print
                     for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                     {
 
-                        string str = string.Empty;
-                        str = theGoodsEntryList[cnt].CustomerName
+                        string str = theGoodsEntryList[cnt].CustomerName
                             + "|" + theGoodsEntryList[cnt].WorkId
                             + "|" + theGoodsEntryList[cnt].CreatTime
                             + "|" + theGoodsEntryList[cnt].NotPayMoney
@@ -2408,8 +2403,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
+                            string str = thepreferenceproject[cnt].Encoding
                                 + "|" + thepreferenceproject[cnt].Name
                                 + "|" + thepreferenceproject[cnt].Price
                                 + "|" + thepreferenceproject[cnt].Number
@@ -2500,9 +2494,7 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string str = string.Empty;
-
-                            str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            string str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
                             // The ticket total passed to SmallTicketPrint is built from OldTotal,
@@ -2664,8 +2656,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
+                            string str = thepreferenceproject[cnt].Encoding
                                 + "|" + thepreferenceproject[cnt].Name
                                 + "|" + thepreferenceproject[cnt].Price
                                 + "|" + thepreferenceproject[cnt].Number
@@ -2749,9 +2740,7 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string str = string.Empty;
-
-                            str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            string str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
                             sum += (float)thepreferenceproject[i].OldTotal;
@@ -2898,8 +2887,7 @@ namespace print
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
 
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3049,8 +3037,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3192,8 +3179,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3342,8 +3328,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3490,8 +3475,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
