@@ -330,8 +330,7 @@ namespace print
                 {
                     // The sample row has the same eight '|'-separated fields, in the same order,
                     // as the eight column headers built below.
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     // Sample header values exist only so the preview has something to show; this
                     // object is never saved here.
                     theGoodsReturn = GoodsSaleReturn.NewGoodsSaleReturn();
@@ -1304,8 +1303,7 @@ namespace print
                                 strlist[i] = strlist[i] + verification[i];
                             else
                             {
-                                string s = "|||||||" + verification[i];
-                                strlist.Add(s);
+                                strlist.Add("|||||||" + verification[i]);
                             }
                         }
                     }
@@ -1584,8 +1582,7 @@ namespace print
                 {
                     // Preview without a document shows this one fixed sample row with the same
                     // eight fields as the columns.
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     theGoods = GoodsStock.NewGoodsStock();
                     theGoods.WorkId = "GB-2009-04-13";
                     theGoods.SettleType = EPaySettleType.现金;
@@ -1736,8 +1733,7 @@ namespace print
                     // quantity under 数量, nothing under 单价 and the money under 金额. The money is
                     // formatted as currency in the current culture. It is added even when there
                     // are no entries, showing 0.
-                    string total = string.Format("||||小计：|{0}||{1:C}", totalnumber, totalmoney);
-                    ret.Add(total);
+                    ret.Add(string.Format("||||小计：|{0}||{1:C}", totalnumber, totalmoney));
 
                     printerSet.IsTableButtom = false;
 
@@ -1787,8 +1783,7 @@ namespace print
             {
                 if (!isPrint)
                 {
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     theGoodsReturn = GoodsStockReturn.NewGoodsStockReturn();
                     theGoodsReturn.WorkId = "GB-2009-04-13";
                     theGoodsReturn.SettleType = EPaySettleType.现金;
@@ -1978,8 +1973,7 @@ namespace print
                 {
                     // The sample row has six fields, matching the six settlement columns: party,
                     // bill id, date, unpaid, paid now, discount now.
-                    string str = "示例供应商|FK-200810-0001|2009-05-01|2000|2000|0";
-                    ret.Add(str);
+                    ret.Add("示例供应商|FK-200810-0001|2009-05-01|2000|2000|0");
                     thePayment = PaymentOrderSettle.NewPaymentOrderSettle();
                     thePayment.WorkId = "GB-2009-04-13";
                     thePayment.OptPerson = "系统管理员";
@@ -2142,8 +2136,7 @@ namespace print
                 {
                     // This reuses the payable sample row; the six fields line up with the
                     // receivable columns as well.
-                    string str = "示例供应商|FK-200810-0001|2009-05-01|2000|2000|0";
-                    ret.Add(str);
+                    ret.Add("示例供应商|FK-200810-0001|2009-05-01|2000|2000|0");
                     thePayment = PaymentReceiving.NewPaymentReceiving();
                     thePayment.WorkId = "GB-2009-04-13";
                     thePayment.OptPerson = "系统管理员";
@@ -2421,8 +2414,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string str = "A001|测试|100|10|1.00|100|100|100";
-                            ret.Add(str);
+                            ret.Add("A001|测试|100|10|1.00|100|100|100");
                         }
                     }
 
@@ -2512,8 +2504,7 @@ namespace print
                         {
                             // The preview placeholder has four fields, matching the four ticket
                             // columns.
-                            string s = "测试|10|10|100";
-                            ret.Add(s);
+                            ret.Add("测试|10|10|100");
                         }
                     }
 
@@ -2672,8 +2663,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string str = "A001|测试|100|10|1.00|100|100|100";
-                            ret.Add(str);
+                            ret.Add("A001|测试|100|10|1.00|100|100|100");
                         }
                     }
 
@@ -2754,8 +2744,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string s = "测试|10|10|100";
-                            ret.Add(s);
+                            ret.Add("测试|10|10|100");
                         }
                     }
 
@@ -2904,8 +2893,7 @@ namespace print
                         if (theGoodsEntryList.Count == 0)
                         {
                             // The placeholder row has seven fields, matching the seven columns.
-                            string str = "A001|0001|测试|个|10|100|1000";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10|100|1000");
                         }
                     }
 
@@ -3051,8 +3039,7 @@ namespace print
                         if (theGoodsEntryList.Count == 0)
                         {
                             // The placeholder row has five fields, matching the five columns.
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
@@ -3192,8 +3179,7 @@ namespace print
                     {
                         if (theGoodsEntryList.Count == 0)
                         {
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
@@ -3344,8 +3330,7 @@ namespace print
                         {
                             // The placeholder row shows book 10 against counted 9 so the preview
                             // has a visible difference.
-                            string str = "A001|0001|测试|个|10|9";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10|9");
                         }
                     }
 
@@ -3488,8 +3473,7 @@ namespace print
                     {
                         if (theGoodsEntryList.Count == 0)
                         {
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
