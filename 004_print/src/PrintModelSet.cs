@@ -1506,10 +1506,10 @@ namespace print
 
                     string[,] ary = report.EntryList;
 
-                    MemberCard temember = MemberCard.GetMemberCardByNumber(report.MemberNo);
+                    MemberCard memberCard = MemberCard.GetMemberCardByNumber(report.MemberNo);
                     // Each preference project on the card yields one line such as "洗车:剩余3次"
                     // through the cord list.
-                    PreferenceProjectEntryList thepreferenceproject = temember.PreferenceProjectList;
+                    PreferenceProjectEntryList thepreferenceproject = memberCard.PreferenceProjectList;
 
                     for (int i = 0; i < ary.GetLength(0); i++)
                     {
