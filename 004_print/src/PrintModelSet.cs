@@ -175,8 +175,8 @@ namespace print
             }
             if (type.Equals("应付帐款"))
             {
-                // null is passed on so the receipt method takes its own null path: with isPrint
-                // false it builds a sample preview, with isPrint true it shows a message and returns.
+                // null is passed on so the receipt method takes its own null path: with isPrint false
+                // it builds a sample preview, with isPrint true it shows a message and returns.
                 if (objects == null)
                 {
                     AccountPayableWorkOrderReceipt(null, isPrint);
