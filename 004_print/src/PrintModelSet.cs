@@ -144,7 +144,7 @@ namespace print
         /// 打印全部
         /// </summary>
         /// <param name="type"></param>
-        public static void Print(string type, object objects, bool b)
+        public static void Print(string type, object objects, bool isPrint)
         {
             // These are independent ifs rather than else-ifs. The type strings are all distinct,
             // so at most one branch runs. A null type throws at the first Equals.
@@ -152,113 +152,108 @@ namespace print
             {
                 // The three work-order documents ignore objects and always print the work order
                 // returned by GetLastWorkOrder.
-                WorkOrderConsumePrint(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderConsumePrint(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("派工单"))
             {
-                WorkOrderDispatchList(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderDispatchList(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("工单小票"))
             {
-                WorkOrderReceipt(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), b);
+                WorkOrderReceipt(Business.BusinessObject.WorkOrder.GetLastWorkOrder(), isPrint);
             }
             if (type.Equals("采购入库单"))
             {
                 // A freshly created GoodsStock is passed to getPrevGoodsStock; which saved
                 // document comes back is decided there. The same pattern is used for the other
                 // stock documents below.
-                StockWorkOrderReceipt(Business.BusinessObject.GoodsStock.getPrevGoodsStock(GoodsStock.NewGoodsStock()), b);
+                StockWorkOrderReceipt(Business.BusinessObject.GoodsStock.getPrevGoodsStock(GoodsStock.NewGoodsStock()), isPrint);
             }
             if (type.Equals("采购退货单"))
             {
-                CancelMerchandiseWorkOrderReceipt(GoodsStockReturn.getPrevGoodsStockReturn(GoodsStockReturn.NewGoodsStockReturn()), b);
+                CancelMerchandiseWorkOrderReceipt(GoodsStockReturn.getPrevGoodsStockReturn(GoodsStockReturn.NewGoodsStockReturn()), isPrint);
             }
             if (type.Equals("应付帐款"))
             {
-                // A typed null is passed on so the receipt method takes its own null path: with b
-                // false it builds a sample preview, with b true it shows a message and returns.
+                // null is passed on so the receipt method takes its own null path: with isPrint false
+                // it builds a sample preview, with isPrint true it shows a message and returns.
                 if (objects == null)
                 {
-                    PaymentOrderSettle t = null;
-                    AccountPayableWorkOrderReceipt(t, b);
+                    AccountPayableWorkOrderReceipt(null, isPrint);
                 }
                 else
                 {
                     // The cast throws InvalidCastException if objects is not a PaymentOrderSettle.
                     // The same holds for the other casts in this method.
-                    AccountPayableWorkOrderReceipt((PaymentOrderSettle)objects, b);
+                    AccountPayableWorkOrderReceipt((PaymentOrderSettle)objects, isPrint);
                 }
             }
             if (type.Equals("应收帐款"))
             {
                 if (objects == null)
                 {
-                    PaymentReceiving t = null;
-                    AccountReceivableWorkOrderReceipt(t, b);
+                    AccountReceivableWorkOrderReceipt(null, isPrint);
                 }
                 else
                 {
-                    AccountReceivableWorkOrderReceipt((PaymentReceiving)objects, b);
+                    AccountReceivableWorkOrderReceipt((PaymentReceiving)objects, isPrint);
                 }
             }
             if (type.Equals("会员办理"))
             {
                 if (objects == null)
                 {
-                    MemberCardAdd t = null;
-                    MemberCardReceipt(t, b);
+                    MemberCardReceipt(null, isPrint);
                 }
                 else
                 {
-                    MemberCardReceipt((MemberCardAdd)objects, b);
+                    MemberCardReceipt((MemberCardAdd)objects, isPrint);
                 }
             }
             if (type.Equals("会员续费"))
             {
                 if (objects == null)
                 {
-                    MemberCardPrestore t = null;
-                    MemberCardPrestoreReceipt(t, b);
+                    MemberCardPrestoreReceipt(null, isPrint);
                 }
                 else
                 {
-                    MemberCardPrestoreReceipt((MemberCardPrestore)objects, b);
+                    MemberCardPrestoreReceipt((MemberCardPrestore)objects, isPrint);
                 }
             }
             if (type.Equals("期初库存"))
             {
                 // The opening-stock document is always loaded for the default warehouse; objects
                 // is not consulted.
-                ExpectStockReceipt(GoodsStocktake.GetGoodsStocktake(WarehouseList.GetWarehouseList().GetDefaultWarehouse()), b);
+                ExpectStockReceipt(GoodsStocktake.GetGoodsStocktake(WarehouseList.GetWarehouseList().GetDefaultWarehouse()), isPrint);
             }
             if (type.Equals("商品调拨"))
             {
-                GoodsRedeployReceipt(GoodsRedeploy.getPrevGoodsRedeploy(GoodsRedeploy.NewGoodsRedeploy()), b);
+                GoodsRedeployReceipt(GoodsRedeploy.getPrevGoodsRedeploy(GoodsRedeploy.NewGoodsRedeploy()), isPrint);
             }
             if (type.Equals("材料领用"))
             {
-                GoodsInnerReceipt(GoodsInner.getPrevGoodsInner(GoodsInner.NewGoodsInner()), b);
+                GoodsInnerReceipt(GoodsInner.getPrevGoodsInner(GoodsInner.NewGoodsInner()), isPrint);
             }
             if (type.Equals("商品损溢"))
             {
-                GoodsProfitAndLossReceipt(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.getPrevGoodsProfitAndLoss(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.NewGoodsProfitAndLoss(WarehouseList.GetWarehouseList().GetDefaultWarehouse())), b);
+                GoodsProfitAndLossReceipt(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.getPrevGoodsProfitAndLoss(Business.BusinessObject.商品管理.商品库存盘点盈亏.GoodsProfitAndLoss.NewGoodsProfitAndLoss(WarehouseList.GetWarehouseList().GetDefaultWarehouse())), isPrint);
             }
             if (type.Equals("销售退货单"))
             {
                 // With no document, preview shows sample data and printing ends at the "nothing to
                 // print" message.
-                GoodsSaleReturnReceipt((GoodsSaleReturn)objects, b);
+                GoodsSaleReturnReceipt((GoodsSaleReturn)objects, isPrint);
             }
             if (type.Equals("远程商品调拨"))
             {
                 if (objects == null)
                 {
-                    GoodsRemoteRedeploy t = null;
-                    GoodsRemoteRedeployReceipt(t, b);
+                    GoodsRemoteRedeployReceipt(null, isPrint);
                 }
                 else
                 {
-                    GoodsRemoteRedeployReceipt((GoodsRemoteRedeploy)objects, b);
+                    GoodsRemoteRedeployReceipt((GoodsRemoteRedeploy)objects, isPrint);
                 }
             }
         }
@@ -335,8 +330,7 @@ namespace print
                 {
                     // The sample row has the same eight '|'-separated fields, in the same order,
                     // as the eight column headers built below.
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     // Sample header values exist only so the preview has something to show; this
                     // object is never saved here.
                     theGoodsReturn = GoodsSaleReturn.NewGoodsSaleReturn();
@@ -354,29 +348,27 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
-                // A missing file is not an exception path: b stays false and the "set template
+                // A missing file is not an exception path: hasSettings stays false and the "set template
                 // first" message is shown. The FileNotFoundException catch only covers the file
                 // vanishing between Exists and ReadXml. Other read errors, such as malformed XML,
                 // are not caught here and propagate to the caller.
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
                         // The table name must match the document type exactly, and the first
                         // matching table wins.
-                        if (dis.TableName == "销售退货单")
+                        if (table.TableName == "销售退货单")
                         {
-                            dt = dis;
                             // The memo is read before the template is known, so InitReportInit
                             // must succeed even when the template name later turns out not to
                             // match.
-                            model = InitReportInit(printerSet, dis, theGoodsReturn.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoodsReturn.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -388,7 +380,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 // An empty model from a failed InitReportInit fails this test and lands in the
@@ -396,7 +388,7 @@ namespace print
                 if (model.Equals("销售退货单模板"))
                 {
                     
-                    string warehouse = theGoodsReturn.Customer == null ? string.Empty : theGoodsReturn.Customer.CustomerName;
+                    string customerName = theGoodsReturn.Customer == null ? string.Empty : theGoodsReturn.Customer.CustomerName;
                     string[] Title;
                     // Prepaid-card settlement adds a sixth header field for the advance amount;
                     // the other settlement types print five fields.
@@ -407,7 +399,7 @@ namespace print
                     "商品总金额:"+theGoodsReturn.GoodsMoney.ToString(), 
                     "时间:"+theGoodsReturn.CreatTime.ToShortDateString(),
                     "结算方式:"+theGoodsReturn.SettleType.ToString(), 
-                    "退货客户:"+warehouse,
+                    "退货客户:"+customerName,
                     "预付金额:"+theGoodsReturn.AdvanceMoney
                     
                     };
@@ -421,7 +413,7 @@ namespace print
                     "商品总金额:"+theGoodsReturn.GoodsMoney.ToString(), 
                     "时间:"+theGoodsReturn.CreatTime.ToShortDateString(),
                     "结算方式:"+theGoodsReturn.SettleType.ToString(), 
-                    "退货客户:"+warehouse  };
+                    "退货客户:"+customerName  };
 
                         printerSet.PrintHeader = Title;
                     }
@@ -478,8 +470,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].stockWarehouse.Name
+                            string str = theGoodsEntryList[cnt].stockWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -547,24 +538,22 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "消费单")
+                        if (table.TableName == "消费单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
+                            model = InitReportInit(printerSet, table, theWork.Memo);
                             // PrintRemark is set as soon as the settings table is found, before
                             // the template is known, so every consumption template prints the
                             // remark.
                             printerSet.PrintRemark = true;
-                            b = true;
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -575,7 +564,7 @@ namespace print
                 MessageBox.Show("未找到打印配置文件！", "错误提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }
-            // The report is built before checking b, so it is computed even when no
+            // The report is built before checking hasSettings, so it is computed even when no
             // consumption-sheet settings exist.
             ConsumeReport report = ConsumeReport.GetConsumeReport(theWork);
             printerSet.CompanyName = report.ReportName;
@@ -597,7 +586,7 @@ namespace print
                 strlist.Add(str);
             }
 
-            if (b)
+            if (hasSettings)
             {
                 string[] Title;
 
@@ -1064,20 +1053,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "派工单")
+                        if (table.TableName == "派工单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theWork.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1089,7 +1076,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 IList<string> strlist = new List<string>();
                 string[,] ary = null;
@@ -1158,11 +1145,10 @@ namespace print
 
                     foreach (GoodsSaleEntry entry in theWork.GoodsList)
                     {
-                        GoodsSaleEntry ge = entry;
                         // Goods rows fill every column except 施工班组, which is left empty after the
                         // trailing '|'.
-                        strlist.Add(ge.Encoding + "|" + ge.Name + "|" + ge.Unit + "|"
-                           + ge.Number + "|" + ge.TheWarehouse + "|");
+                        strlist.Add(entry.Encoding + "|" + entry.Name + "|" + entry.Unit + "|"
+                           + entry.Number + "|" + entry.TheWarehouse + "|");
                     }
 
                     // Eight bottom cells. The empty strings keep the labels in fixed positions
@@ -1256,28 +1242,28 @@ namespace print
 
                     ary = dreport.EntryList;
 
-                    IList<WorkOrderProjectEntry> worlproject = theWork.ProjectList;
-                    for (int idx = 0; idx < worlproject.Count; idx++)
+                    IList<WorkOrderProjectEntry> projectList = theWork.ProjectList;
+                    for (int idx = 0; idx < projectList.Count; idx++)
                     {
                         string str = string.Empty;
 
-                        IList<EmployeeDeductEntry> empdeductlist = worlproject[idx].TheEmployeeDeductEntryList;
-                        string emploee = string.Empty;
+                        IList<EmployeeDeductEntry> empdeductlist = projectList[idx].TheEmployeeDeductEntryList;
+                        string employees = string.Empty;
                         // Employee names are joined with "、" and have no trailing separator. For
                         // example A, B, C give "A、B、C".
                         for (int i = 0; i < empdeductlist.Count; i++)
                         {
                             if (i == empdeductlist.Count - 1)
-                                emploee = emploee + empdeductlist[i].SubDeductEntry.Name;
+                                employees = employees + empdeductlist[i].SubDeductEntry.Name;
                             else
-                                emploee = emploee + empdeductlist[i].SubDeductEntry.Name + "、";
+                                employees = employees + empdeductlist[i].SubDeductEntry.Name + "、";
                         }
 
                         // name|memo|employees followed by "|||||" gives eight fields ending in an
                         // empty one, which the check label appended later fills, as for goods rows.
-                        str = worlproject[idx].Name + "|"
-                            + worlproject[idx].GetOwnEntry().Memo + "|"
-                            + emploee
+                        str = projectList[idx].Name + "|"
+                            + projectList[idx].GetOwnEntry().Memo + "|"
+                            + employees
                             + "|||||";
                         strlist.Add(str);
                     }
@@ -1286,10 +1272,9 @@ namespace print
 
                     foreach (GoodsSaleEntry entry in theWork.GoodsList)
                     {
-                        GoodsSaleEntry he = entry;
                         // Goods rows carry only the name plus seven separators, so they have eight
                         // fields with the last one empty until a label is appended.
-                        strlist.Add(he.Name + "|||||||");
+                        strlist.Add(entry.Name + "|||||||");
                     }
 
 
@@ -1310,16 +1295,15 @@ namespace print
                         // With five rows or fewer, padding rows "|||||||"+label are added so all
                         // five labels always print. For example two rows gain three padding rows,
                         // giving five rows in total.
-                        int strcndt = strlist.Count;
+                        int rowCount = strlist.Count;
 
                         for (int i = 0; i < 5; i++)
                         {
-                            if (i < strcndt)
+                            if (i < rowCount)
                                 strlist[i] = strlist[i] + verification[i];
                             else
                             {
-                                string s = "|||||||" + verification[i];
-                                strlist.Add(s);
+                                strlist.Add("|||||||" + verification[i]);
                             }
                         }
                     }
@@ -1355,19 +1339,19 @@ namespace print
 
                 else if (model.Equals("派工单小票模板"))
                 {
-                    DisSmallTicketModelHeader diz = new DisSmallTicketModelHeader();
+                    DisSmallTicketModelHeader ticketHeader = new DisSmallTicketModelHeader();
                         // The company size from settings is truncated to int for the ticket
                         // header.
-                        diz.CompanyFontSize =(int)printerSet.CompanyFontSize;
-                        diz.CompanyName=dreport.ReportName;//公司名称
-                        diz.CarCardsNumber=dreport.CarNumber;//车牌号
-                        diz.Members=dreport.MemberNo;//会员卡号
+                        ticketHeader.CompanyFontSize =(int)printerSet.CompanyFontSize;
+                        ticketHeader.CompanyName=dreport.ReportName;//公司名称
+                        ticketHeader.CarCardsNumber=dreport.CarNumber;//车牌号
+                        ticketHeader.Members=dreport.MemberNo;//会员卡号
                         // The card balance is rounded to two decimals before narrowing to float.
-                        diz.Money=(float)Math.Round( dreport.MemberMoney,2);//会员卡金额
-                        diz.OderNumber=dreport.WorkId;//单据编号
-                        diz.Operates=dreport.CustomerName;//客户名称
-                        diz.CarName = dreport.CarName;//车名
-                        diz.CustomerMobile= dreport.CustomerMobile;//客户电话
+                        ticketHeader.Money=(float)Math.Round( dreport.MemberMoney,2);//会员卡金额
+                        ticketHeader.OderNumber=dreport.WorkId;//单据编号
+                        ticketHeader.Operates=dreport.CustomerName;//客户名称
+                        ticketHeader.CarName = dreport.CarName;//车名
+                        ticketHeader.CustomerMobile= dreport.CustomerMobile;//客户电话
                         ary = dreport.EntryList;
                         for (int idx = 0; idx < ary.GetLength(0); idx++)
                         {
@@ -1386,7 +1370,7 @@ namespace print
                         }
                         // Car condition text (CarInfo) is passed separately to the ticket model
                         // rather than as a row.
-                        SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, diz, printerSet,isPrint,dreport.CarInfo);
+                        SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, ticketHeader, printerSet,isPrint,dreport.CarInfo);
                 }
                 else
                 {
@@ -1414,20 +1398,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "工单小票")
+                        if (table.TableName == "工单小票")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theWork.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theWork.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1439,7 +1421,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 IList<string> strlist = new List<string>();
 
@@ -1449,14 +1431,14 @@ namespace print
                 #region 工单小票模板
                 if (model.Equals("工单小票通用模板"))
                 {
-                    SmallTicketModelHeader con = new SmallTicketModelHeader();
-                    con.CompanyFontSize = (int)printerSet.CompanyFontSize;
-                    con.CompanyName = report.ReportName;
-                    con.CarCardsNumber = report.CarNumber;
-                    con.Members = report.MemberNo;
-                    con.Money = (float)Math.Round(report.CardMoney, 2);
-                    con.OderNumber = report.WorkId;
-                    con.Operates = report.CustomerName;
+                    SmallTicketModelHeader ticketHeader = new SmallTicketModelHeader();
+                    ticketHeader.CompanyFontSize = (int)printerSet.CompanyFontSize;
+                    ticketHeader.CompanyName = report.ReportName;
+                    ticketHeader.CarCardsNumber = report.CarNumber;
+                    ticketHeader.Members = report.MemberNo;
+                    ticketHeader.Money = (float)Math.Round(report.CardMoney, 2);
+                    ticketHeader.OderNumber = report.WorkId;
+                    ticketHeader.Operates = report.CustomerName;
 
                     string[,] ary = report.EntryList;
                     for (int idx = 0; idx < ary.GetLength(0); idx++)
@@ -1473,7 +1455,7 @@ namespace print
                     }
                     // The receipt total comes from report.SumMoney, not from summing the rows
                     // here.
-                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, con, printerSet, isPrint,(float)(float)report.SumMoney);
+                    SmallTicketPrintModel sm = new SmallTicketPrintModel(strlist, ticketHeader, printerSet, isPrint,(float)report.SumMoney);
                 }
                 #endregion
 
@@ -1524,15 +1506,15 @@ namespace print
 
                     string[,] ary = report.EntryList;
 
-                    MemberCard temember = MemberCard.GetMemberCardByNumber(report.MemberNo);
+                    MemberCard memberCard = MemberCard.GetMemberCardByNumber(report.MemberNo);
                     // Each preference project on the card yields one line such as "洗车:剩余3次"
                     // through the cord list.
-                    PreferenceProjectEntryList thepreferenceproject = temember.PreferenceProjectList;
+                    PreferenceProjectEntryList thepreferenceproject = memberCard.PreferenceProjectList;
 
                     for (int i = 0; i < ary.GetLength(0); i++)
                     {
 
-                        string str = string.Empty; ;
+                        string str = string.Empty;
 
                         for (int j = 0; j < ary.GetLength(1); j++)
                         {
@@ -1571,7 +1553,7 @@ namespace print
                     // lines built above.
                     printerSet.PrintCord = true;
                     printerSet.CordCount = cord;
-                    SmallTicketPrint sm = new SmallTicketPrint(printerSet, isPrint, (float)(float)report.SumMoney);
+                    SmallTicketPrint sm = new SmallTicketPrint(printerSet, isPrint, (float)report.SumMoney);
                 }
                 #endregion
 
@@ -1600,8 +1582,7 @@ namespace print
                 {
                     // Preview without a document shows this one fixed sample row with the same
                     // eight fields as the columns.
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     theGoods = GoodsStock.NewGoodsStock();
                     theGoods.WorkId = "GB-2009-04-13";
                     theGoods.SettleType = EPaySettleType.现金;
@@ -1618,20 +1599,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "采购入库单")
+                        if (table.TableName == "采购入库单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1643,7 +1622,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("采购入库单模板"))
@@ -1731,10 +1710,9 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
                             // Here quantity comes before unit price, matching the column order
                             // above, which differs from the sales return.
-                            str = theGoodsEntryList[cnt].TheWarehouse.Name
+                            string str = theGoodsEntryList[cnt].TheWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -1755,8 +1733,7 @@ namespace print
                     // quantity under 数量, nothing under 单价 and the money under 金额. The money is
                     // formatted as currency in the current culture. It is added even when there
                     // are no entries, showing 0.
-                    string total = string.Format("||||小计：|{0}||{1:C}", totalnumber, totalmoney);
-                    ret.Add(total);
+                    ret.Add(string.Format("||||小计：|{0}||{1:C}", totalnumber, totalmoney));
 
                     printerSet.IsTableButtom = false;
 
@@ -1806,8 +1783,7 @@ namespace print
             {
                 if (!isPrint)
                 {
-                    string str = "成品仓库|A001|1234|座垫|个|1|300.5|300.5";
-                    ret.Add(str);
+                    ret.Add("成品仓库|A001|1234|座垫|个|1|300.5|300.5");
                     theGoodsReturn = GoodsStockReturn.NewGoodsStockReturn();
                     theGoodsReturn.WorkId = "GB-2009-04-13";
                     theGoodsReturn.SettleType = EPaySettleType.现金;
@@ -1823,20 +1799,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "采购退货单")
+                        if (table.TableName == "采购退货单")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoodsReturn.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoodsReturn.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -1848,7 +1822,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("采购退货单模板"))
@@ -1934,10 +1908,9 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
                             // Each row uses the line's own warehouse (stockWarehouse) and its
                             // StockPreference as the unit price.
-                            str = theGoodsEntryList[cnt].stockWarehouse.Name
+                            string str = theGoodsEntryList[cnt].stockWarehouse.Name
                                 + "|" + theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
@@ -2000,8 +1973,7 @@ namespace print
                 {
                     // The sample row has six fields, matching the six settlement columns: party,
                     // bill id, date, unpaid, paid now, discount now.
-                    string str = "示例供应商|FK-200810-0001|2009-05-01|2000|2000|0";
-                    ret.Add(str);
+                    ret.Add("示例供应商|FK-200810-0001|2009-05-01|2000|2000|0");
                     thePayment = PaymentOrderSettle.NewPaymentOrderSettle();
                     thePayment.WorkId = "GB-2009-04-13";
                     thePayment.OptPerson = "系统管理员";
@@ -2016,20 +1988,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "应付帐款")
+                        if (table.TableName == "应付帐款")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, thePayment.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, thePayment.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2041,7 +2011,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("应付帐款模板"))
@@ -2105,8 +2075,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].CustomerName
+                            string str = theGoodsEntryList[cnt].CustomerName
                                 + "|" + theGoodsEntryList[cnt].WorkId
                                 + "|" + theGoodsEntryList[cnt].CreatTime
                                 + "|" + theGoodsEntryList[cnt].NotPayMoney
@@ -2167,8 +2136,7 @@ namespace print
                 {
                     // This reuses the payable sample row; the six fields line up with the
                     // receivable columns as well.
-                    string str = "示例供应商|FK-200810-0001|2009-05-01|2000|2000|0";
-                    ret.Add(str);
+                    ret.Add("示例供应商|FK-200810-0001|2009-05-01|2000|2000|0");
                     thePayment = PaymentReceiving.NewPaymentReceiving();
                     thePayment.WorkId = "GB-2009-04-13";
                     thePayment.OptPerson = "系统管理员";
@@ -2183,24 +2151,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
-                if (File.Exists
-
-                    
-
-                    (Application.StartupPath + "\\ReportSettings.xml"))
+                if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "应收帐款")
+                        if (table.TableName == "应收帐款")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, thePayment.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, thePayment.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2212,7 +2174,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 #region
                 if (model.Equals("应收帐款模板"))
@@ -2269,8 +2231,7 @@ namespace print
                     for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                     {
 
-                        string str = string.Empty;
-                        str = theGoodsEntryList[cnt].CustomerName
+                        string str = theGoodsEntryList[cnt].CustomerName
                             + "|" + theGoodsEntryList[cnt].WorkId
                             + "|" + theGoodsEntryList[cnt].CreatTime
                             + "|" + theGoodsEntryList[cnt].NotPayMoney
@@ -2342,20 +2303,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "会员办理")
+                        if (table.TableName == "会员办理")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theMember.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theMember.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2367,7 +2326,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 PreferenceProjectEntryList thepreferenceproject = theMember.PreferenceProjectList;
 
@@ -2437,8 +2396,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
+                            string str = thepreferenceproject[cnt].Encoding
                                 + "|" + thepreferenceproject[cnt].Name
                                 + "|" + thepreferenceproject[cnt].Price
                                 + "|" + thepreferenceproject[cnt].Number
@@ -2456,8 +2414,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string str = "A001|测试|100|10|1.00|100|100|100";
-                            ret.Add(str);
+                            ret.Add("A001|测试|100|10|1.00|100|100|100");
                         }
                     }
 
@@ -2529,16 +2486,14 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string stry = string.Empty;
-
-                            stry = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            string str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
                             // The ticket total passed to SmallTicketPrint is built from OldTotal,
                             // while each row shows Total.
-                            sum += (float)(float)thepreferenceproject[i].OldTotal;
+                            sum += (float)thepreferenceproject[i].OldTotal;
 
-                            ret.Add(stry);
+                            ret.Add(str);
                         }
                     }
 
@@ -2549,8 +2504,7 @@ namespace print
                         {
                             // The preview placeholder has four fields, matching the four ticket
                             // columns.
-                            string s = "测试|10|10|100";
-                            ret.Add(s);
+                            ret.Add("测试|10|10|100");
                         }
                     }
 
@@ -2587,11 +2541,8 @@ namespace print
                     // one year from today lets the preview header fill in.
                     theMember.TheMemberCard = MemberCard.NewMemberCard();
                     theMember.TheMemberCard.MemberNumber = "11111";
-                    // A typed null is passed as the parent category argument.
-                    MemberCardCategory category = null;
-                    theMember.TheMemberCard.TheCategory = MemberCardCategory.NewMemberCardCategory(EMemberCategory.储值卡, category);
-                    Customer custo = Customer.NewCustomer("");
-                    theMember.TheMemberCard.OwnCustomer = custo;
+                    theMember.TheMemberCard.TheCategory = MemberCardCategory.NewMemberCardCategory(EMemberCategory.储值卡, null);
+                    theMember.TheMemberCard.OwnCustomer = Customer.NewCustomer("");
                     theMember.TheMemberCard.EndValid = DateTime.Now.AddYears(1).ToShortDateString();
                 }
                 else
@@ -2604,20 +2555,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "会员续费")
+                        if (table.TableName == "会员续费")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theMember.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theMember.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2629,7 +2578,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 PreferenceProjectEntryList thepreferenceproject = theMember.PreferenceProjectList;
 
@@ -2698,8 +2647,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
+                            string str = thepreferenceproject[cnt].Encoding
                                 + "|" + thepreferenceproject[cnt].Name
                                 + "|" + thepreferenceproject[cnt].Price
                                 + "|" + thepreferenceproject[cnt].Number
@@ -2715,8 +2663,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string str = "A001|测试|100|10|1.00|100|100|100";
-                            ret.Add(str);
+                            ret.Add("A001|测试|100|10|1.00|100|100|100");
                         }
                     }
 
@@ -2783,14 +2730,12 @@ namespace print
                     {
                         for (int i = 0; i < thepreferenceproject.Count; i++)
                         {
-                            string stry = string.Empty;
-
-                            stry = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
+                            string str = thepreferenceproject[i].Name + "|" + thepreferenceproject[i].Number + "|"
                                 + thepreferenceproject[i].Preference + "|" + thepreferenceproject[i].Total;
 
-                            sum += (float)(float)thepreferenceproject[i].OldTotal;
+                            sum += (float)thepreferenceproject[i].OldTotal;
 
-                            ret.Add(stry);
+                            ret.Add(str);
                         }
                     }
 
@@ -2799,8 +2744,7 @@ namespace print
                     {
                         if (thepreferenceproject.Count == 0)
                         {
-                            string s = "测试|10|10|100";
-                            ret.Add(s);
+                            ret.Add("测试|10|10|100");
                         }
                     }
 
@@ -2846,20 +2790,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "期初库存")
+                        if (table.TableName == "期初库存")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -2871,10 +2813,9 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
-                // Despite its name, this variable holds the stocktake entry list.
-                GoodsStocktakeEntryList thepreferenceproject = theGoods.TheGoodsEntryList;
+                GoodsStocktakeEntryList theGoodsEntryList = theGoods.TheGoodsEntryList;
 
                 printerSet.CompanyName = Business.BusinessObject.安全.Config.CurEnterprise.Name + "期初库单";
 
@@ -2930,19 +2871,18 @@ namespace print
 
                     printerSet.PrintTableHeader = tabtitle;
 
-                    if (thepreferenceproject.Count > 0)
+                    if (theGoodsEntryList.Count > 0)
                     {
-                        for (int cnt = 0; cnt < thepreferenceproject.Count; cnt++)
+                        for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
 
-                            string str = string.Empty;
-                            str = thepreferenceproject[cnt].Encoding
-                                + "|" + thepreferenceproject[cnt].BarCode
-                                + "|" + thepreferenceproject[cnt].Name
-                                + "|" + thepreferenceproject[cnt].Unit
-                                + "|" + thepreferenceproject[cnt].Number
-                                + "|" + thepreferenceproject[cnt].BuyMoney
-                                + "|" + thepreferenceproject[cnt].Total;
+                            string str = theGoodsEntryList[cnt].Encoding
+                                + "|" + theGoodsEntryList[cnt].BarCode
+                                + "|" + theGoodsEntryList[cnt].Name
+                                + "|" + theGoodsEntryList[cnt].Unit
+                                + "|" + theGoodsEntryList[cnt].Number
+                                + "|" + theGoodsEntryList[cnt].BuyMoney
+                                + "|" + theGoodsEntryList[cnt].Total;
                             ret.Add(str);
 
                         }
@@ -2950,11 +2890,10 @@ namespace print
 
                     if (!isPrint)
                     {
-                        if (thepreferenceproject.Count == 0)
+                        if (theGoodsEntryList.Count == 0)
                         {
                             // The placeholder row has seven fields, matching the seven columns.
-                            string str = "A001|0001|测试|个|10|100|1000";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10|100|1000");
                         }
                     }
 
@@ -3017,20 +2956,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "商品调拨")
+                        if (table.TableName == "商品调拨")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3042,7 +2979,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("商品调拨模板"))
                 {
@@ -3088,8 +3025,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3103,8 +3039,7 @@ namespace print
                         if (theGoodsEntryList.Count == 0)
                         {
                             // The placeholder row has five fields, matching the five columns.
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
@@ -3165,20 +3100,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "材料领用")
+                        if (table.TableName == "材料领用")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3190,7 +3123,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("材料领用模板"))
                 {
@@ -3233,8 +3166,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3247,8 +3179,7 @@ namespace print
                     {
                         if (theGoodsEntryList.Count == 0)
                         {
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
@@ -3310,20 +3241,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "商品损溢")
+                        if (table.TableName == "商品损溢")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3335,7 +3264,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("商品损溢模板"))
                 {
@@ -3385,8 +3314,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3402,8 +3330,7 @@ namespace print
                         {
                             // The placeholder row shows book 10 against counted 9 so the preview
                             // has a visible difference.
-                            string str = "A001|0001|测试|个|10|9";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10|9");
                         }
                     }
 
@@ -3463,20 +3390,18 @@ namespace print
             string model = string.Empty; //模板类型
             PrintSet printerSet = new PrintSet();
             DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            bool b = false;
+            bool hasSettings = false;
             try
             {
                 if (File.Exists(Application.StartupPath + "\\ReportSettings.xml"))
                 {
                     ds.ReadXml(Application.StartupPath + "\\ReportSettings.xml");
-                    foreach (DataTable dis in ds.Tables)
+                    foreach (DataTable table in ds.Tables)
                     {
-                        if (dis.TableName == "远程商品调拨")
+                        if (table.TableName == "远程商品调拨")
                         {
-                            dt = dis;
-                            model = InitReportInit(printerSet, dis, theGoods.Memo);
-                            b = true;
+                            model = InitReportInit(printerSet, table, theGoods.Memo);
+                            hasSettings = true;
                             break;
                         }
                     }
@@ -3488,7 +3413,7 @@ namespace print
                 return;
             }
 
-            if (b)
+            if (hasSettings)
             {
                 if (model.Equals("远程商品调拨模板"))
                 {
@@ -3535,8 +3460,7 @@ namespace print
                     {
                         for (int cnt = 0; cnt < theGoodsEntryList.Count; cnt++)
                         {
-                            string str = string.Empty;
-                            str = theGoodsEntryList[cnt].Encoding
+                            string str = theGoodsEntryList[cnt].Encoding
                                 + "|" + theGoodsEntryList[cnt].BarCode
                                 + "|" + theGoodsEntryList[cnt].Name
                                 + "|" + theGoodsEntryList[cnt].Unit
@@ -3549,8 +3473,7 @@ namespace print
                     {
                         if (theGoodsEntryList.Count == 0)
                         {
-                            string str = "A001|0001|测试|个|10";
-                            ret.Add(str);
+                            ret.Add("A001|0001|测试|个|10");
                         }
                     }
 
